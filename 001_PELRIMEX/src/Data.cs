@@ -72,7 +72,7 @@ namespace PELRIMEX
         /// <summary>
         /// DO NOT USE FOR PASSWORDS.
         /// </summary>
-        public static byte[] Encrypt(byte[] data, byte[] key = null)
+        public static byte[] Encrypt(this byte[] data, byte[] key = null)
         {
             return Encrypt(data, data.Length, key);
         }
@@ -106,7 +106,7 @@ namespace PELRIMEX
         /// DO NOT USE FOR PASSWORDS.
         /// Use it also for encrypting text with various lengths (longer or shorter).
         /// </summary>
-        public static byte[] EncryptText(byte[] data, byte[] key = null)
+        public static byte[] EncryptText(this byte[] data, byte[] key = null)
         {
             return EncryptText(data, data.Length, key);
         }
@@ -132,7 +132,7 @@ namespace PELRIMEX
         /// <summary>
         /// DO NOT USE FOR PASSWORDS.
         /// </summary>
-        public static byte[] Decrypt(byte[] data, byte[] key = null)
+        public static byte[] Decrypt(this byte[] data, byte[] key = null)
         {
             return Decrypt(data, data.Length, key);
         }
@@ -166,7 +166,7 @@ namespace PELRIMEX
         /// DO NOT USE FOR PASSWORDS.
         /// Use it also for decrypting text with various lengths (longer or shorter).
         /// </summary>
-        public static byte[] DecryptText(byte[] data, byte[] key = null)
+        public static byte[] DecryptText(this byte[] data, byte[] key = null)
         {
             return DecryptText(data, data.Length, key);
         }
@@ -188,7 +188,7 @@ namespace PELRIMEX
         /// Compares the length and the bytes of 'b1' with 'b2'.
         /// </summary>
         /// <returns>False if the length of the two byte arrays are different.</returns>
-        public static bool IsEqual(byte[] b1, byte[] b2)
+        public static bool IsEqual(this byte[] b1, byte[] b2)
         {
             int len = b1.Length;
             if (len == b2.Length)
@@ -207,7 +207,7 @@ namespace PELRIMEX
         /// <summary>
         /// Compares only the first 'len' bytes of 'b1' and 'b2'.
         /// </summary>
-        public static bool IsEqual(byte[] b1, byte[] b2, int len)
+        public static bool IsEqual(this byte[] b1, byte[] b2, int len)
         {
             for (int i = 0; i < len; i++)
             {
@@ -499,7 +499,7 @@ namespace PELRIMEX
         }
 
         public static bool HasData(BinaryReader br) { return br.BaseStream.Length > 0L; }
-        public static bool HasData(StreamReader sr) { return sr.BaseStream.Length > 0L; }
+        public static bool HasData(this StreamReader sr) { return sr.BaseStream.Length > 0L; }
         public static bool IsEmpty(BinaryReader br) { return br.BaseStream.Length == 0L; }
         public static bool IsEmpty(StreamReader sr) { return sr.BaseStream.Length == 0L; }
         public static bool EOS(BinaryReader br) { return br.BaseStream.Position >= br.BaseStream.Length; }
@@ -509,19 +509,19 @@ namespace PELRIMEX
         public static MemoryStream MS(byte[] buffer) { return new MemoryStream(buffer); }
         public static MemoryStream MS(MemoryStream ms) { return new MemoryStream(ms.ToArray()); }
 
-        public static byte[] ToArray(Stream stream)
+        public static byte[] ToArray(this Stream stream)
         {
             stream.Flush();
             return (stream as MemoryStream).ToArray();
         }
 
-        public static byte[] ToArray(StreamWriter sw)
+        public static byte[] ToArray(this StreamWriter sw)
         {
             sw.Flush();
             return (sw.BaseStream as MemoryStream).ToArray();
         }
 
-        public static byte[] ToArray(BinaryWriter bw)
+        public static byte[] ToArray(this BinaryWriter bw)
         {
             bw.Flush();
             return (bw.BaseStream as MemoryStream).ToArray();

@@ -130,7 +130,7 @@ namespace PELRIMEX
                     bw.Write(Theme);
                 },
 
-                File("UI.dat", ResType.PerUserOrProtected), 0, showErr, keySource: "UI");
+                File("UI.dat", ResType.PerUserOrProtected), 0, showErr, crossUseID: "UI");
             }
         }
 
@@ -482,7 +482,7 @@ namespace PELRIMEX
 
                 if (ResMan != null) AppIcon = (Icon)ResMan.GetObject("AppIcon");
 
-                string assemblyDir = new Uri(Path.GetDirectoryName(Assembly.GetExecutingAssembly().CodeBase)).LocalPath;
+                string assemblyDir = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().CodeBase).LocalPath);
 
                 IsStoreApp = assemblyDir.Contains(Str.DS + "WindowsApps" + Str.DS) && !Files.Create(Str.AddDS(assemblyDir) + IsModule.ToString() + ".dat", Err.Silent);
 
@@ -853,7 +853,7 @@ namespace PELRIMEX
                     var bytes = new BitArray(br.ReadBytes(2));
                     perUserSettings = bytes[0];
                     syncSharedData = bytes[1];
-                    appDataSettings = bytes[3];
+                    appDataSettings = bytes[2];
                 }
 
                 return true;
@@ -1381,7 +1381,7 @@ namespace PELRIMEX
                             doneUpdate();
                             return;
                         }
-                        else if (Licensed && OS.OSVersion >= OSVersion.Win10)
+                        else if (Licensed && OS.OSVersion >= OS.Version.Ten)
                         {
                             while (!reader.EndOfStream)
                             {
@@ -1393,7 +1393,7 @@ namespace PELRIMEX
                         }
                         else
                         {
-                            string s1 = OS.OSVersion < OSVersion.Win10 ? Str.NL + Trans.Get("Automatic updates require Windows 10 or newer.") : Str.Empty;
+                            string s1 = OS.OSVersion < OS.Version.Ten ? Str.NL + Trans.Get("Automatic updates require Windows 10 or newer.") : Str.Empty;
 
                             if (CheckPause() && UI.Ask(Trans.Get("New version available. Visit website?") + s1, false, false)) PELRIMEX.Run.Web(null, Err.Dialog);
 
@@ -1853,7 +1853,7 @@ namespace PELRIMEX
                     }
                 },
 
-                file, 1, showErr, keySource: Paths.GetName(file) + appID, encryptionType: EncryptionType.SafeText, keyIv: Str.ToBytes(appID));
+                file, 1, showErr, crossUseID: Paths.GetName(file) + appID, encr: EncryptionType.SafeText, key: Str.ToBytes(appID));
             }
         }
 
@@ -1893,7 +1893,7 @@ namespace PELRIMEX
                     }
                 },
 
-                file, 1, showErr, keySource: Paths.GetName(file) + AppID, encryptionType: EncryptionType.SafeText, keyIv: Str.ToBytes(AppID));
+                file, 1, showErr, crossUseID: Paths.GetName(file) + AppID, encr: EncryptionType.SafeText, key: Str.ToBytes(AppID));
             }
         }
 

@@ -366,7 +366,7 @@ Class that contain text processing methods.
 		public static bool SplitTrim(string text, out List<string> split, bool remEmpty, char[] trimChars, params string[] sep) => SplitTrim(text, out split, out int count, 1, remEmpty, trimChars, sep);
 		public static bool SplitTrim(string text, out List<string> split, char[] trimChars, params string[] sep) => SplitTrim(text, out split, out int count, 1, true, trimChars, sep);
 		public static bool SplitTrim(string text, out List<string> split, bool remEmpty, params string[] sep) => SplitTrim(text, out split, out int count, 1, remEmpty, null, sep);
-		public static bool SplitTrim(string text, out List<string> split, params string[] sep) => SplitTrim(text, out split, out int count, 1, true, null, sep);
+		public static bool SplitTrim(this string text, out List<string> split, params string[] sep) => SplitTrim(text, out split, out int count, 1, true, null, sep);
 
 		#endregion
 
@@ -612,7 +612,7 @@ Class that contain text processing methods.
 			</code>
 		 
 		*/
-		public static bool StartsAndEndsWith(string text, string start, string end, bool ignoreCase = true) => StartsWith(text, ignoreCase, start) && EndsWith(text, ignoreCase, end);
+		public static bool StartsAndEndsWith(this string text, string start, string end, bool ignoreCase = true) => StartsWith(text, ignoreCase, start) && EndsWith(text, ignoreCase, end);
 
 		/**
 		 Determines whether this string <paramref name="text"/> begins or ends with the specified string in <paramref name="arr"/>.<br/>
@@ -951,7 +951,7 @@ Class that contain text processing methods.
 			</code>
 		 
 		*/
-		public static string Remove(string text, string toRemove, bool ignoreCase = true)
+		public static string Remove(this string text, string toRemove, bool ignoreCase = true)
 		{
 			if (ignoreCase)
 			{
@@ -2615,7 +2615,7 @@ Class that contain text processing methods.
 			</code>
 		 
 		*/
-		public static bool IsEmpty(string text) => string.IsNullOrEmpty(text);
+		public static bool IsEmpty(this string text) => string.IsNullOrEmpty(text);
 		/**
          If string <paramref name="maybeEmpty"/> is 'empty', then the return of this method is <paramref name="nonEmpty"/>. Otherwise, the return is <paramref name="maybeEmpty"/>.<br/>
          @param maybeEmpty Can be <see langword="null"/> or <see cref="Empty"/> string.
@@ -2655,7 +2655,7 @@ Class that contain text processing methods.
 			</code>
 		 
 		*/
-		public static bool NotEmpty(string text) => !string.IsNullOrEmpty(text);
+		public static bool NotEmpty(this string text) => !string.IsNullOrEmpty(text);
 
 		/**
 		 Returns 'true' if given <paramref name="a"/> == <paramref name="b"/>.
@@ -2676,7 +2676,7 @@ Class that contain text processing methods.
 			</code>
 		 
 		*/
-		public static bool Equal(string a, string b, bool ignoreCase = true)
+		public static bool Equal(this string a, string b, bool ignoreCase = true)
 		{
 			// The case-sensitive path uses the string == operator, which compares ordinally and
 			// treats two nulls as equal.
@@ -2905,7 +2905,7 @@ Class that contain text processing methods.
 			</code>
 		 
 		*/
-		public static bool NonEmptyEqual(string a, string b, bool ignoreCase = true)
+		public static bool NonEmptyEqual(this string a, string b, bool ignoreCase = true)
 		{
 			// A null or empty side is never equal, so NonEmptyNotEqual returns true for two empty
 			// strings.

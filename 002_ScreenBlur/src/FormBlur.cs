@@ -80,12 +80,12 @@ namespace ScreenBlur
             Forms.SetSlim(this, InitializeComponent);
 
             // Translate some strings
-            SUPP = Tr.Get("Supported files");
-            FILES = Tr.Get("files");
+            SUPP = Trans.Get("Supported files");
+            FILES = Trans.Get("files");
             FILTER = SUPP + "|*.png;*.jpeg;*.jpg;*.bmp|PNG " + FILES + " (*.png)|*.png|JPEG " + FILES + " (*.jpeg;*.jpg)|*.jpeg;*.jpg|Bitmap " + FILES + " (*.bmp)|*.bmp";
-            SELECT = Tr.Get("Select a PNG, JPEG or Bitmap file");
-            CAPS = Tr.Get("Caps Lock is active");
-            PREVIEW = Tr.Get("Locked in preview mode") + Str.NL + Tr.Get("Click here to unlock");
+            SELECT = Trans.Get("Select a PNG, JPEG or Bitmap file");
+            CAPS = Trans.Get("Caps Lock is active");
+            PREVIEW = Trans.Get("Locked in preview mode") + Str.NL + Trans.Get("Click here to unlock");
 
             // Reason is assigned here, overriding its preview initialiser, and Preview is derived
             // in the same expression.
@@ -95,8 +95,8 @@ namespace ScreenBlur
             // DisableLockOnUse-on-Vista rule, and only when HideUserButton.txt exists for this
             // user.
             HideUserButton = !Preview
-                && (Sett.Licensed || (Program.Set.DisableLockOnUse && OS.OSVersion >= OS.Vers.Vista_2008))
-                && File.Exists(Sett.File("HideUserButton.txt", ResType.ThisUser));
+                && (Sett.Licensed || (Program.Set.DisableLockOnUse && OS.OSVersion >= OS.Version.Vista))
+                && File.Exists(Sett.File("HideUserButton.txt", ResType.PerUser));
 
             btnUser.Visible = !HideUserButton;
 
@@ -180,7 +180,7 @@ namespace ScreenBlur
                         string hrMin = span.Hours.ToString("00") + ":" + span.Minutes.ToString("00");
 
                         MenuUnlock.Items[i].Text = span.Days > 0
-                            ? span.Days + " " + Tr.Get(span.Days == 1 ? "day" : "days") + " + " + hrMin
+                            ? span.Days + " " + Trans.Get(span.Days == 1 ? "day" : "days") + " + " + hrMin
                             : hrMin;
                     }
                 }
@@ -378,27 +378,27 @@ namespace ScreenBlur
             switch (Reason)
             {
                 case LockReason.demand:
-                    label = Tr.Get("Locked on demand");
+                    label = Trans.Get("Locked on demand");
                     break;
 
                 case LockReason.idle:
-                    label = Tr.Get("Locked on idle");
+                    label = Trans.Get("Locked on idle");
                     break;
 
                 case LockReason.resume:
-                    label = Tr.Get("Locked on resume");
+                    label = Trans.Get("Locked on resume");
                     break;
 
                 case LockReason.login:
-                    label = Tr.Get("Locked on login");
+                    label = Trans.Get("Locked on login");
                     break;
 
                 case LockReason.restart:
-                    label = Tr.Get("Locked on restart");
+                    label = Trans.Get("Locked on restart");
                     break;
 
                 case LockReason.use:
-                    label = Tr.Get("Locked on schedule");
+                    label = Trans.Get("Locked on schedule");
                     break;
             }
 
@@ -419,11 +419,11 @@ namespace ScreenBlur
                     int m = remSpan.Minutes;
                     int s = remSpan.Seconds;
 
-                    label += Str.NL + Tr.Get("Unlocks in") + " ";
+                    label += Str.NL + Trans.Get("Unlocks in") + " ";
 
                     if (d > 0 || h > 0 || m > 0)
                     {
-                        if (d > 0) { label += d + " " + (d == 1 ? Tr.Get("day") : Tr.Get("days")); }
+                        if (d > 0) { label += d + " " + (d == 1 ? Trans.Get("day") : Trans.Get("days")); }
                         if (h > 0 || m > 0)
                         {
                             if (d > 0)
@@ -432,21 +432,21 @@ namespace ScreenBlur
                             }
                             if (h > 0)
                             {
-                                label += h + " " + (h == 1 ? Tr.Get("hour") : Tr.Get("hours"));
+                                label += h + " " + (h == 1 ? Trans.Get("hour") : Trans.Get("hours"));
                             }
                             if ((d > 0 || h > 0) && m > 0)
                             {
-                                label += " " + Tr.Get("and") + " ";
+                                label += " " + Trans.Get("and") + " ";
                             }
                             if (m > 0)
                             {
-                                label += m + " " + (m == 1 ? Tr.Get("minute") : Tr.Get("minutes"));
+                                label += m + " " + (m == 1 ? Trans.Get("minute") : Trans.Get("minutes"));
                             }
                         }
                     }
                     else
                     {
-                        label += s + " " + (s == 1 ? Tr.Get("second") : Tr.Get("seconds"));
+                        label += s + " " + (s == 1 ? Trans.Get("second") : Trans.Get("seconds"));
                     }
                 }
                 else
@@ -825,17 +825,17 @@ namespace ScreenBlur
 
                 case 1:
                     Program.Log.UserLogOffRequested();
-                    Run.LogOff(true, Err.Ignore);
+                    Run.LogOff(true, Err.Show);
                     break;
 
                 case 2:
                     Program.Log.SystemShutDownRequested();
-                    Run.ShutDown(true, Err.Ignore);
+                    Run.ShutDown(true, Err.Show);
                     break;
 
                 case 3:
                     Program.Log.SystemRestartRequested();
-                    Run.Restart(true, Err.Ignore);
+                    Run.Restart(true, Err.Show);
                     break;
             }
         }
@@ -893,7 +893,7 @@ namespace ScreenBlur
                     }
                     catch (Exception ex)
                     {
-                        UI.Say(ex, Err.Ignore);
+                        UI.Say(ex, Err.Show);
                     }
                 }
             }
@@ -1012,7 +1012,7 @@ namespace ScreenBlur
                     }
                     catch (Exception ex)
                     {
-                        UI.Say(ex, Err.Ignore);
+                        UI.Say(ex, Err.Show);
                     }
                 }
             }
@@ -1100,7 +1100,7 @@ namespace ScreenBlur
             }
 
             // Standard
-            if (Program.Set.UnlockOnSwipeType == SwipeType.standard)
+            if (Program.Set.UnlockOnSwipeType == SwipeType.anywhere)
             {
                 setStart();
             }
@@ -1167,7 +1167,7 @@ namespace ScreenBlur
             }
 
             // Standard
-            if (Program.Set.UnlockOnSwipeType == SwipeType.standard)
+            if (Program.Set.UnlockOnSwipeType == SwipeType.anywhere)
             {
                 unlock();
             }

@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using PELRIMEX;
 using PELRIMEX.Interface;
 using ScreenBlur.Properties;
+using Interface = PELRIMEX.Interface;
+using Translate = PELRIMEX.Translate;
 
 namespace ScreenBlur
 {
@@ -67,7 +69,7 @@ namespace ScreenBlur
 			}
 
 			labOSD.ForeColor = Color.WhiteSmoke;
-			Translate.Tr.Set(labOSD, labEnabled, labDisabled);
+			Translate.Trans.Set(labOSD, labEnabled, labDisabled);
 		}
 
 		#endregion Constructor

@@ -4,6 +4,7 @@ using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using Interface = PELRIMEX.Interface;
 
 namespace ScreenBlur
 {
@@ -34,7 +35,7 @@ namespace ScreenBlur
 				ShowInTaskbar = (MinimizeBox = false);
 			}
 			labReason.Text = reason;
-			Tr.Set(new Control[] { labPass, btnMask, btnHide, btnShow, btnCancel, btnOK });
+			Trans.Set(new Control[] { labPass, btnMask, btnHide, btnShow, btnCancel, btnOK });
 			labReason.BackColor = Interface.LabColors.BackColor;
 			tboxPass.ForeColor = Interface.GridColors.ForeColor;
 			tboxPass.BackColor = Interface.GridColors.BackColor;
@@ -120,7 +121,7 @@ namespace ScreenBlur
 				// A length equal to Program.MaxPassLen is accepted.
 				if (length > Program.MaxPassLen)
 				{
-					Interface.UI.Say(Tr.Get("The password is too long." + Str.NL + "Maximum number of characters is:") + Str.SP + Program.MaxPassLen, false, (Err)0, true);
+					Interface.UI.Say(Trans.Get("The password is too long." + Str.NL + "Maximum number of characters is:") + Str.SP + Program.MaxPassLen, false, (Err)0, true);
 					tboxPass.Focus();
 				}
 				else
@@ -131,7 +132,7 @@ namespace ScreenBlur
 			}
 			else
 			{
-				Interface.UI.Say(Tr.Get("Type the password"), false, (Err)0, true);
+				Interface.UI.Say(Trans.Get("Type the password"), false, (Err)0, true);
 				tboxPass.Focus();
 			}
 		}

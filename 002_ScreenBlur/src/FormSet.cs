@@ -3,6 +3,8 @@ using PELRIMEX.Interface;
 using PELRIMEX.Translate;
 using System;
 using System.Windows.Forms;
+using IO = PELRIMEX.IO;
+using API = PELRIMEX.API;
 
 namespace ScreenBlur
 {
@@ -42,13 +44,13 @@ namespace ScreenBlur
             CBtn.Set(btnMonitor, Program.Set.TurnMonitorOff);
             CBtn.Set(btnSleep, Program.Set.SleepOnIdle);
             CBtn.Set(btnMute, Program.Set.MuteSound);
-            CBtn.Set(btnHide, Program.Set.WhileLocked != LockAction.nothing);
+            CBtn.Set(btnHide, Program.Set.WhileLocked != LockAction.hideNothing);
             CBtn.Set(btnIcon, !Program.Set.HideIcon);
 
             Lab.Add(false, labAuto, labLock, labHotkey);
 
-            gridUse.Columns[0].HeaderText = Tr.Get("Day");
-            gridUse.Columns[1].HeaderText = Tr.Get("After (minutes)");
+            gridUse.Columns[0].HeaderText = Trans.Get("Day");
+            gridUse.Columns[1].HeaderText = Trans.Get("After (minutes)");
 
             btnStartOnLogin = MenuX.NewItem("Start on login");
             btnProtectSet = MenuX.NewItem("Protect settings");
@@ -80,14 +82,14 @@ namespace ScreenBlur
 
             MenuX.Init(ref MenuOnIdle, this, () =>
             {
-                string a = Tr.Get("When idle for"), m = " " + Tr.Get("minute"), s = " " + Tr.Get("minutes");
+                string a = Trans.Get("When idle for"), m = " " + Trans.Get("minute"), s = " " + Trans.Get("minutes");
                 if (Program.Set.LockOnIdle)
                 {
                     btnOnIdle.Text = a + " " + Program.Set.LockOnIdleAfter.ToString() + (Program.Set.LockOnIdleAfter == 1 ? m : s) + Str.ArrowDown;
                 }
                 else
                 {
-                    btnOnIdle.Text = Tr.Get("When idle") + Str.ArrowDown;
+                    btnOnIdle.Text = Trans.Get("When idle") + Str.ArrowDown;
                 }
 
                 MenuOnIdle.SetItem(0, a + " 1" + m, Program.Set.LockOnIdle && Program.Set.LockOnIdleAfter == 1, false);
@@ -131,12 +133,12 @@ namespace ScreenBlur
                         if (time > 0)
                         {
                             Program.Set.LockOnIdleAfter = (byte)time;
-                            btnOnIdle.Text = Tr.Get("When idle for") + " " + Program.Set.LockOnIdleAfter.ToString() + " " + (Program.Set.LockOnIdleAfter == 1 ? Tr.Get("minute") : Tr.Get("minutes")) + Str.ArrowDown;
+                            btnOnIdle.Text = Trans.Get("When idle for") + " " + Program.Set.LockOnIdleAfter.ToString() + " " + (Program.Set.LockOnIdleAfter == 1 ? Trans.Get("minute") : Trans.Get("minutes")) + Str.ArrowDown;
                             (MenuOnIdle.Items[MenuOnIdle.Items.Count - 1] as ToolStripMenuItem).Checked = false;
                         }
                         else
                         {
-                            btnOnIdle.Text = Tr.Get("When idle") + Str.ArrowDown;
+                            btnOnIdle.Text = Trans.Get("When idle") + Str.ArrowDown;
                         }
 
                         CBtn.Set(btnOnIdle, Program.Set.LockOnIdle = time > 0);
@@ -188,14 +190,14 @@ namespace ScreenBlur
                 Program.Set.WhileLocked = (LockAction)MenuHide.ItemIndex(e);
                 MenuHide.UncheckItems(0);
                 MenuHide.Item((int)Program.Set.WhileLocked).Checked = true;
-                CBtn.Set(btnHide, Program.Set.WhileLocked != LockAction.nothing);
+                CBtn.Set(btnHide, Program.Set.WhileLocked != LockAction.hideNothing);
                 UpHideText();
             },
                 "Hide nothing", "Minimize windows", "Hide windows", "Close File Explorer");
 
             void upMenuOnResume()
             {
-                btnOnResume.Text = Tr.Get("On resume") + Str.ArrowDown;
+                btnOnResume.Text = Trans.Get("On resume") + Str.ArrowDown;
                 // Items 0–2 act as one radio group and items 4–6 as a second one, with a separator
                 // at 3. The sleep group exists only in the licensed menu.
                 MenuOnResume.SetItem(0, "Lock (if lock on use is disabled)", Program.Set.LockOnResume, true);
@@ -282,14 +284,14 @@ namespace ScreenBlur
             // capture, and column 2 ("X") clears it.
             Grid.Add(gridHotkeys, false, false, Program.HK.Count, () =>
             {
-                gridHotkeys.Rows[0].SetValues(Tr.Get("Open quick menu"), Program.HK.Status(0), "X");
-                gridHotkeys.Rows[1].SetValues(Tr.Get("Open settings"), Program.HK.Status(1), "X");
-                gridHotkeys.Rows[2].SetValues(Tr.Get("Lock screen"), Program.HK.Status(2), "X");
-                gridHotkeys.Rows[3].SetValues(Tr.Get("Desktop blackout"), Program.HK.Status(3), "X");
-                gridHotkeys.Rows[4].SetValues(Tr.Get("Turn off monitor"), Program.HK.Status(4), "X");
-                gridHotkeys.Rows[5].SetValues(Tr.Get("Put computer to sleep"), Program.HK.Status(5), "X");
-                gridHotkeys.Rows[6].SetValues(Tr.Get("Temporarily disable Lock when idle"), Program.HK.Status(6), "X");
-                gridHotkeys.Rows[7].SetValues(Tr.Get("Close or start File Explorer"), Program.HK.Status(7), "X");
+                gridHotkeys.Rows[0].SetValues(Trans.Get("Open quick menu"), Program.HK.Status(0), "X");
+                gridHotkeys.Rows[1].SetValues(Trans.Get("Open settings"), Program.HK.Status(1), "X");
+                gridHotkeys.Rows[2].SetValues(Trans.Get("Lock screen"), Program.HK.Status(2), "X");
+                gridHotkeys.Rows[3].SetValues(Trans.Get("Desktop blackout"), Program.HK.Status(3), "X");
+                gridHotkeys.Rows[4].SetValues(Trans.Get("Turn off monitor"), Program.HK.Status(4), "X");
+                gridHotkeys.Rows[5].SetValues(Trans.Get("Put computer to sleep"), Program.HK.Status(5), "X");
+                gridHotkeys.Rows[6].SetValues(Trans.Get("Temporarily disable Lock when idle"), Program.HK.Status(6), "X");
+                gridHotkeys.Rows[7].SetValues(Trans.Get("Close or start File Explorer"), Program.HK.Status(7), "X");
             }, null, true);
             // The handler ignores its arguments. Calling it with nulls resets every hotkey row to
             // the default style.
@@ -300,7 +302,7 @@ namespace ScreenBlur
             // (OnUse[1]) and a stored 6 shows as 30.
             Grid.Add(gridUse, true, false, 7, () =>
             {
-                string[] days = Tr.GetTexts("Sunday", "Monday", "Tuesday", "Wednesday", "Thursday", "Friday", "Saturday");
+                string[] days = Trans.GetTexts("Sunday", "Monday", "Tuesday", "Wednesday", "Thursday", "Friday", "Saturday");
                 int first = Time.FirstDayOfWeek;
                 for (int d = 0; d < 7; d++)
                 {
@@ -310,8 +312,8 @@ namespace ScreenBlur
                     else
                         first++;
                 }
-                gridUse.Columns[0].HeaderText = Tr.Get("Day");
-                gridUse.Columns[1].HeaderText = Tr.Get("After (minutes)");
+                gridUse.Columns[0].HeaderText = Trans.Get("Day");
+                gridUse.Columns[1].HeaderText = Trans.Get("After (minutes)");
             }, panUse, false);
 
             // Lock on login only works if the app starts at login. If startup is off, the setting
@@ -340,18 +342,18 @@ namespace ScreenBlur
             }
             Btn.Set(btnUsers, Program.Set.Users.GotAdminPass);
             // The Users button is hidden when this file exists in the data folder.
-            btnUsers.Visible = IO.Files.Missing(Sett.File("HideUsersButton.txt", ResType.dataFolder));
+            btnUsers.Visible = IO.Files.Missing(Sett.File("HideUsersButton.txt", ResType.Global));
             btnLogs.Visible = Program.Log.Enabled;
             btnEnableLogs.Checked = Program.Log.Enabled;
             UI.ResumeLayout(tableTop, tableOK, tableMain, tableSet, tableLock, tableHotkeys, panUse, tableUse, this);
         }
         private int UseSet;
 
-        private void UpOnUseText() => btnOnUse.Text = Tr.Get("On use") + Str.ArrowDown;
+        private void UpOnUseText() => btnOnUse.Text = Trans.Get("On use") + Str.ArrowDown;
 
-        private void UpSetUseText() => btnSetUse.Text = UseSet.ToString() + " " + Tr.Get("minutes");
+        private void UpSetUseText() => btnSetUse.Text = UseSet.ToString() + " " + Trans.Get("minutes");
 
-        private void UpIconText() => btnIcon.Text = Tr.Get("Notification icon") + Str.ArrowDown;
+        private void UpIconText() => btnIcon.Text = Trans.Get("Notification icon") + Str.ArrowDown;
 
         private void FormSet_Shown(object sender, EventArgs e)
         {
@@ -451,7 +453,7 @@ namespace ScreenBlur
                     break;
                 case DialogResult.No:
                     {
-                        Program.Quit();
+                        Program.Quit(true);
                     }
                     break;
             }
@@ -511,7 +513,7 @@ namespace ScreenBlur
         {
             HidePanUse();
             // A new log window opens only when no existing one could be activated.
-            if (!Forms.Activate(typeof(FormLog), out Form fl, FormActivationType.rebuildOnAdmin) && fl == null)
+            if (!Forms.Activate(typeof(FormLog), out Form fl, FormActivationType.Hybrid) && fl == null)
             {
                 using (FormLog formLog = new FormLog())
                 {
@@ -559,8 +561,8 @@ namespace ScreenBlur
             if (!Program.Set.ProtectSet)
             {
                 // Store builds add a warning about not forgetting the password.
-                string s = Sett.IsStoreApp ? Str.Join("." + Str.NL + Tr.Get("Do this if you must but don't forget your password")) : Str.Empty;
-                if (!Program.Set.Users.AskAdminPass(Tr.Get("To protect the settings, your password is required") + s))
+                string s = Sett.IsStoreApp ? Str.Join("." + Str.NL + Trans.Get("Do this if you must but don't forget your password")) : Str.Empty;
+                if (!Program.Set.Users.AskAdminPass(Trans.Get("To protect the settings, your password is required") + s))
                 {
                     return;
                 }
@@ -706,7 +708,7 @@ namespace ScreenBlur
                 gridHotkeys.Rows[hkey].Cells[1].Value = Program.HK.EndSetup(hkey);
         }
 
-        private void UpHideText() => btnHide.Text = Tr.Get(MenuHide.ItemText((int)Program.Set.WhileLocked)) + Str.ArrowDown;
+        private void UpHideText() => btnHide.Text = Trans.Get(MenuHide.ItemText((int)Program.Set.WhileLocked)) + Str.ArrowDown;
 
         private void gridHotkeys_CellClick(object sender, DataGridViewCellEventArgs e)
         {

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using ScreenBlur.Properties;
 using PELRIMEX;
 using PELRIMEX.Interface;
+using Translate = PELRIMEX.Translate;
 
 namespace ScreenBlur
 {
@@ -12,7 +13,7 @@ namespace ScreenBlur
 
 		public FormUsers()
 		{
-			Forms.Set(	this, InitializeComponent, Translate.Tr.Get("User passwords") ,SaveBounds.Size, false);
+			Forms.Set(	this, InitializeComponent, Translate.Trans.Get("User passwords") ,SaveBounds.Size, false);
 			Btn.SetMouseDownBackColor(GridColors.BackColor, btnUsers, btnGuests);
 			Btn.Add(new[]{ btnApply }, new MethodInvoker[]
 			{
@@ -35,7 +36,7 @@ namespace ScreenBlur
 
 			MenuX.SetCPP(this, rtboxUsers, rtboxGuests);
 
-			Translate.Tr.Set(btnUsers, btnGuests, btnApply);
+			Translate.Trans.Set(btnUsers, btnGuests, btnApply);
 
 			rtboxUsers.Text  = Program.Set.Users.GetUsersText();
 			rtboxGuests.Text = Program.Set.Users.GetGuestsText();
@@ -56,7 +57,7 @@ namespace ScreenBlur
 			else
 			{
 				tableUsers.Focus();
-				UI.Say(Translate.Tr.Get("Additional users and passwords are only available with a paid license."), false);
+				UI.Say(Translate.Trans.Get("Additional users and passwords are only available with a paid license."), false);
 				Close();
 				UI.ShowAboutDelayed(0.1);
 			}
@@ -92,7 +93,7 @@ namespace ScreenBlur
 		private void btnHelp_Click(object sender, EventArgs e)
 		{
 			tableUsers.Focus();
-			UI.Say(Translate.Tr.Get(Resources.Users), false, Err.Ok, true);
+			UI.Say(Translate.Trans.Get(Resources.Users), false, Err.Dialog, true);
 		}
 
 		#endregion Events

@@ -35,7 +35,7 @@ namespace ScreenBlur{
 			// With no admin password the lock could never be opened, so the settings window is
 			// shown instead.
 			if(!Program.Set.Users.GotAdminPass){
-				UI.Say(Tr.Get("The password was not set"),false,Err.Ignore,false);
+				UI.Say(Trans.Get("The password was not set"),false,Err.Show,false);
 				Timers.JustRunOnce(new MethodInvoker(Program.ShowSettings));
 				return;
 			}
@@ -138,7 +138,7 @@ namespace ScreenBlur{
 							FormWork.RestoreMinimizedWindows();
 							FormWork.ShowDesktopIcons();
 						}catch(Exception ex){
-							UI.Say(ex,Err.IgnoreRetry);
+							UI.Say(ex,Err.Show);
 						}
 						break;
 					case LockAction.hideWindows:
@@ -227,7 +227,7 @@ namespace ScreenBlur{
 				// SoundVolumeMuted records only a change this method made, so an already silent
 				// device is left alone on unlock.
 				if(Program.Set.MuteSound&&!SoundVolumeMuted&&Locked){
-					if(OS.OSVersion<=OS.Version.WindowsXp){
+					if(OS.OSVersion<=OS.Version.Xp){
 						// On XP the old level is saved, and a level of zero is neither changed nor
 						// flagged.
 						if(SoundVolumeMuted=(SoundVolume=Sound.GetVolumeXp())!=0){
@@ -248,7 +248,7 @@ namespace ScreenBlur{
 				if(SoundVolumeMuted){
 					// Restores the XP level only on exactly XP, while muting used any version up
 					// to XP.
-					if(OS.OSVersion==OS.Version.WindowsXp){
+					if(OS.OSVersion==OS.Version.Xp){
 						Sound.SetVolumeXp(SoundVolume);
 					}else{
 						new MMDeviceEnumerator().GetDefaultAudioEndpoint(EDataFlow.eRender,ERole.eMultimedia).AudioEndpointVolume.Mute=false;

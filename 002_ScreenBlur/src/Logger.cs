@@ -31,33 +31,33 @@ namespace ScreenBlur{
 		/// </summary>
 		internal void Init(){
 			Events=new string[]{
-				Tr.Get("Application start"),
-				Tr.Get("Application exit"),
-				Tr.Get("Application exit after computer restart"),
-				Tr.Get("Lock on idle enabled"),
-				Tr.Get("Lock on idle temporarily disabled"),
-				Tr.Get("Screen locked on demand"),
-				Tr.Get("Screen locked on idle"),
-				Tr.Get("Screen locked on resume"),
-				Tr.Get("Screen locked on login"),
-				Tr.Get("Screen locked on restart"),
-				Tr.Get("Screen locked on schedule"),
-				Tr.Get("Screen unlocked"),
-				Tr.Get("Screen unlocked on schedule"),
-				Tr.Get("Screen unlocked on user disconnect"),
-				Tr.Get("Windows user locked"),
-				Tr.Get("Windows user unlocked"),
-				Tr.Get("Windows user logs off"),
-				Tr.Get("System sleep requested on idle"),
-				Tr.Get("System sleep requested"),
-				Tr.Get("Windows user log off requested"),
-				Tr.Get("System shut down requested"),
-				Tr.Get("System restart requested"),
-				Tr.Get("System enters sleep mode"),
-				Tr.Get("System resumed from sleep"),
-				Tr.Get("System shuts down"),
-				Tr.Get("Windows File Explorer closed"),
-				Tr.Get("Windows File Explorer started")
+				Trans.Get("Application start"),
+				Trans.Get("Application exit"),
+				Trans.Get("Application exit after computer restart"),
+				Trans.Get("Lock on idle enabled"),
+				Trans.Get("Lock on idle temporarily disabled"),
+				Trans.Get("Screen locked on demand"),
+				Trans.Get("Screen locked on idle"),
+				Trans.Get("Screen locked on resume"),
+				Trans.Get("Screen locked on login"),
+				Trans.Get("Screen locked on restart"),
+				Trans.Get("Screen locked on schedule"),
+				Trans.Get("Screen unlocked"),
+				Trans.Get("Screen unlocked on schedule"),
+				Trans.Get("Screen unlocked on user disconnect"),
+				Trans.Get("Windows user locked"),
+				Trans.Get("Windows user unlocked"),
+				Trans.Get("Windows user logs off"),
+				Trans.Get("System sleep requested on idle"),
+				Trans.Get("System sleep requested"),
+				Trans.Get("Windows user log off requested"),
+				Trans.Get("System shut down requested"),
+				Trans.Get("System restart requested"),
+				Trans.Get("System enters sleep mode"),
+				Trans.Get("System resumed from sleep"),
+				Trans.Get("System shuts down"),
+				Trans.Get("Windows File Explorer closed"),
+				Trans.Get("Windows File Explorer started")
 			};
 		}
 
@@ -90,7 +90,7 @@ namespace ScreenBlur{
 				}
 				// Write errors are shown while locked and ignored otherwise, each with a retry
 				// option.
-				Try.WriteBW(binaryWriter,path,Program.Lock.Locked?Err.ShowRetry:Err.IgnoreRetry,true);
+				Try.WriteBW(binaryWriter,path,Program.Lock.Locked?Err.Dialog:Err.Show,true);
 			}
 		}
 
@@ -156,7 +156,7 @@ namespace ScreenBlur{
 		internal void Clean(params string[] paths){
 			// Keeps 31 files by default; a value read from the file is limited to 10 through 100.
 			int num=31;
-			using(StreamReader streamReader=Try.StreamReader(Program.DaysToKeepLogsFile,Err.Ignore)){
+			using(StreamReader streamReader=Try.StreamReader(Program.DaysToKeepLogsFile,Err.Show)){
 				int days;
 				if(Data.HasData(streamReader)&&int.TryParse(streamReader.ReadLine().Trim(),out days)){
 					num=days;
@@ -170,13 +170,13 @@ namespace ScreenBlur{
 			foreach(string path in paths){
 				List<string> names=null;
 				int length=0;
-				if(Folders.GetFiles(path,".dat",ref names,ref length,false,Err.Ignore)&&length>num){
+				if(Folders.GetFiles(path,".dat",out names,out length,false,Err.Show)&&length>num){
 					// Ascending name order is oldest first for yymmdd names, so the oldest surplus
 					// files are deleted.
 					names.Sort(new FileNameAscendingComparer());
 					length-=num;
 					for(int i=0;i<length;i++){
-						Files.Delete(names[i],Err.ShowRetry);
+						Files.Delete(names[i],Err.Dialog);
 					}
 				}
 			}

@@ -148,40 +148,40 @@ namespace ScreenBlur
 
         private static void Set_WriteFiles()
         {
-            Try.WriteTextCon("taskmgr.exe" + Str.NL + "Create New Task", CloseWindowsFile, SkipPathType.none);
-            Try.WriteTextCon("15.30.45.60.90.120".Replace(".", Str.NL), AutoUnlockFile, SkipPathType.none);
-            Try.WriteTextCon("31", DaysToKeepLogsFile, SkipPathType.none);
-            Try.WriteSettTextCon("5", "_BackgroundImageBlur.txt", SkipPathType.sett);
+            Try.WriteTextCon("taskmgr.exe" + Str.NL + "Create New Task", CloseWindowsFile, SkipPathType.File);
+            Try.WriteTextCon("15.30.45.60.90.120".Replace(".", Str.NL), AutoUnlockFile, SkipPathType.File);
+            Try.WriteTextCon("31", DaysToKeepLogsFile, SkipPathType.File);
+            Try.WriteSettTextCon("5", "_BackgroundImageBlur.txt", SkipPathType.SettFile);
 
-            Try.CreateSettFileCon("_AllowMediaKeys.txt", SkipPathType.sett);
-            Try.CreateSettFileCon("_DimOnIdle.txt", SkipPathType.sett);
-            Try.CreateSettFileCon("_SwapPageKeysForArrowKeys.txt", SkipPathType.sett);
+            Try.CreateSettFileCon("_AllowMediaKeys.txt", SkipPathType.SettFile);
+            Try.CreateSettFileCon("_DimOnIdle.txt", SkipPathType.SettFile);
+            Try.CreateSettFileCon("_SwapPageKeysForArrowKeys.txt", SkipPathType.SettFile);
 
-            Try.WriteDataCon(Properties.Resources.LockSound, LockSoundFile, SkipPathType.settData);
-            Try.WriteDataCon(Properties.Resources.UnlockSound, UnlockSoundFile, SkipPathType.settData);
+            Try.WriteDataCon(Properties.Resources.LockSound, LockSoundFile, SkipPathType.File);
+            Try.WriteDataCon(Properties.Resources.UnlockSound, UnlockSoundFile, SkipPathType.File);
 
-            Try.WriteDataCon(Properties.Resources.__none, FrontImPath + "__solid color.png", SkipPathType.none);
-            Try.WriteDataCon(Properties.Resources._AccessDenied, FrontImPath + "Access Denied.png", SkipPathType.none);
-            Try.WriteDataCon(Properties.Resources._BeeNice, FrontImPath + "Bee Nice.png", SkipPathType.none);
+            Try.WriteDataCon(Properties.Resources.__none, FrontImPath + "__solid color.png", SkipPathType.None);
+            Try.WriteDataCon(Properties.Resources._AccessDenied, FrontImPath + "Access Denied.png", SkipPathType.None);
+            Try.WriteDataCon(Properties.Resources._BeeNice, FrontImPath + "Bee Nice.png", SkipPathType.None);
 
-            Try.WriteDataCon(Properties.Resources.__none, BgImPath + "__no image.png", SkipPathType.none);
+            Try.WriteDataCon(Properties.Resources.__none, BgImPath + "__no image.png", SkipPathType.None);
 
-            Try.WriteDataCon(Properties.Resources.screen_blur, BgImPath + "screen+blur.png", SkipPathType.none);
-            Try.WriteDataCon(Properties.Resources._screen_blur, BgImPath + "_screen+blur.png", SkipPathType.none);
-            Try.WriteDataCon(Properties.Resources._Crystallized_1, BgImPath + "_Crystallized 1.png", SkipPathType.none);
-            Try.WriteDataCon(Properties.Resources._Crystallized_HD, BgImPath + "_Crystallized HD.png", SkipPathType.none);
-            Try.WriteDataCon(Properties.Resources._Crystallized_UHD, BgImPath + "_Crystallized UHD.png", SkipPathType.none);
-            Try.WriteDataCon(Properties.Resources._Honeycomb_1, BgImPath + "_Honeycomb 1.png", SkipPathType.none);
-            Try.WriteDataCon(Properties.Resources._Honeycomb_2, BgImPath + "_Honeycomb 2.png", SkipPathType.none);
-            Try.WriteDataCon(Properties.Resources._Honeycomb_3, BgImPath + "_Honeycomb 3.png", SkipPathType.none);
-            Try.WriteDataCon(Properties.Resources._Honeycomb_4, BgImPath + "_Honeycomb 4.png", SkipPathType.none);
-            Try.WriteDataCon(Properties.Resources._Honeycomb_5, BgImPath + "_Honeycomb 5.png", SkipPathType.none);
-            Try.WriteDataCon(Properties.Resources._Material_1, BgImPath + "_Material 1.png", SkipPathType.none);
-            Try.WriteDataCon(Properties.Resources._Material_HD, BgImPath + "_Material HD.png", SkipPathType.none);
-            Try.WriteDataCon(Properties.Resources._Material_UHD, BgImPath + "_Material UHD.png", SkipPathType.none);
-            Try.WriteDataCon(Properties.Resources._Rugged_1, BgImPath + "_Rugged 1.png", SkipPathType.none);
-            Try.WriteDataCon(Properties.Resources._Rugged_HD, BgImPath + "_Rugged HD.png", SkipPathType.none);
-            Try.WriteDataCon(Properties.Resources._Rugged_UHD, BgImPath + "_Rugged UHD.png", SkipPathType.none);
+            Try.WriteDataCon(Properties.Resources.screen_blur, BgImPath + "screen+blur.png", SkipPathType.None);
+            Try.WriteDataCon(Properties.Resources._screen_blur, BgImPath + "_screen+blur.png", SkipPathType.None);
+            Try.WriteDataCon(Properties.Resources._Crystallized_1, BgImPath + "_Crystallized 1.png", SkipPathType.None);
+            Try.WriteDataCon(Properties.Resources._Crystallized_HD, BgImPath + "_Crystallized HD.png", SkipPathType.None);
+            Try.WriteDataCon(Properties.Resources._Crystallized_UHD, BgImPath + "_Crystallized UHD.png", SkipPathType.None);
+            Try.WriteDataCon(Properties.Resources._Honeycomb_1, BgImPath + "_Honeycomb 1.png", SkipPathType.None);
+            Try.WriteDataCon(Properties.Resources._Honeycomb_2, BgImPath + "_Honeycomb 2.png", SkipPathType.None);
+            Try.WriteDataCon(Properties.Resources._Honeycomb_3, BgImPath + "_Honeycomb 3.png", SkipPathType.None);
+            Try.WriteDataCon(Properties.Resources._Honeycomb_4, BgImPath + "_Honeycomb 4.png", SkipPathType.None);
+            Try.WriteDataCon(Properties.Resources._Honeycomb_5, BgImPath + "_Honeycomb 5.png", SkipPathType.None);
+            Try.WriteDataCon(Properties.Resources._Material_1, BgImPath + "_Material 1.png", SkipPathType.None);
+            Try.WriteDataCon(Properties.Resources._Material_HD, BgImPath + "_Material HD.png", SkipPathType.None);
+            Try.WriteDataCon(Properties.Resources._Material_UHD, BgImPath + "_Material UHD.png", SkipPathType.None);
+            Try.WriteDataCon(Properties.Resources._Rugged_1, BgImPath + "_Rugged 1.png", SkipPathType.None);
+            Try.WriteDataCon(Properties.Resources._Rugged_HD, BgImPath + "_Rugged HD.png", SkipPathType.None);
+            Try.WriteDataCon(Properties.Resources._Rugged_UHD, BgImPath + "_Rugged UHD.png", SkipPathType.None);
         }
         private static void w_FileWritten(object sender, FileSystemEventArgs e)
         {
@@ -189,7 +189,7 @@ namespace ScreenBlur
             {
                 if (Sett.Licensed)
                 {
-                    if (IPC.Is(e, "Lock", out string l, false, Err.Tidy))
+                    if (IPC.Is(e, "Lock", out string l, false, Err.Silent))
                     {
                         if (Str.NotEmpty(l) && Forms.IsOpen(typeof(FormBlur), out Form f))
                         {
@@ -197,7 +197,7 @@ namespace ScreenBlur
                         }
                         return;
                     }
-                    if (IPC.Are(e, out l, Err.Tidy, "Switch", "Unlock"))
+                    if (IPC.Are(e, out l, Err.Silent, "Switch", "Unlock"))
                     {
                         if (Lock.Unlock())
                             Log.ScreenUnlocked(l);
@@ -305,12 +305,12 @@ namespace ScreenBlur
         }
         private static void ApplyLanguage()
         {
-            btnLock.Text = "1   " + Tr.Get("Lock screen");
-            btnBlack.Text = "2   " + Tr.Get("Desktop blackout");
-            btnMonitor.Text = "3   " + Tr.Get("Turn off monitor");
-            btnSleep.Text = "4   " + Tr.Get("Put computer to sleep");
-            btnSet.Text = "9   " + Tr.Get("Settings");
-            btnQuit.Text = "0   " + Tr.Get("Quit");
+            btnLock.Text = "1   " + Trans.Get("Lock screen");
+            btnBlack.Text = "2   " + Trans.Get("Desktop blackout");
+            btnMonitor.Text = "3   " + Trans.Get("Turn off monitor");
+            btnSleep.Text = "4   " + Trans.Get("Put computer to sleep");
+            btnSet.Text = "9   " + Trans.Get("Settings");
+            btnQuit.Text = "0   " + Trans.Get("Quit");
         }
         private static void NIcon_MouseClick(object sender, MouseEventArgs e)
         {

@@ -123,7 +123,7 @@ namespace ScreenBlur
             if (Lock.Locked) return;
             if (FileExplorerClosed)
             {
-                if (Set.Users.AskUserPass(Tr.Get("To start File Explorer, your password is required"),
+                if (Set.Users.AskUserPass(Trans.Get("To start File Explorer, your password is required"),
                     Log.FileExplorerStarted))
                 {
                     StartFileExplorer();
@@ -192,7 +192,7 @@ namespace ScreenBlur
                     }
                 }
             }
-            catch (Exception ex) { UI.Say(ex, Err.Tidy); }
+            catch (Exception ex) { UI.Say(ex, Err.Silent); }
         }
         private static void w_PowerModeChanged()
         {
@@ -256,21 +256,21 @@ namespace ScreenBlur
 
             if (Sett.Licensed)
             {
-                if (Files.Is(Sett.File("TemporaryPasswords.txt", ResType.settData, false)))
+                if (Files.Is(Sett.File("TemporaryPasswords.txt", ResType.PerUser, false)))
                 {
                     if (!Set.TemporaryPasswords)
                     {
-                        if (Set.Users.AskAdminPass(Tr.Get("To enable the Temporary User Passwords, your password is required")))
+                        if (Set.Users.AskAdminPass(Trans.Get("To enable the Temporary User Passwords, your password is required")))
                         {
                             Set.TemporaryPasswords = true;
                             if ((Set.TemporaryPasswords = Set.Write(false)))
                             {
-                                UI.Say(Tr.Get("Temporary User Passwords feature, is now enabled"));
+                                UI.Say(Trans.Get("Temporary User Passwords feature, is now enabled"));
                             }
                         }
                         else
                         {
-                            Files.Delete(Sett.File("TemporaryPasswords.txt", ResType.settData, false));
+                            Files.Delete(Sett.File("TemporaryPasswords.txt", ResType.PerUser, false));
                         }
 
                         Set.Users.WriteUsersDisableAt(null);
@@ -289,28 +289,28 @@ namespace ScreenBlur
         {
             PassDialogsShowing = true;
 
-            if (Files.Is(Sett.File("UnlockOnSwipe.txt", ResType.settData, false)))
+            if (Files.Is(Sett.File("UnlockOnSwipe.txt", ResType.PerUser, false)))
             {
                 if (!Set.UnlockOnSwipe)
                 {
-                    if (Set.Users.AskAdminPass(Tr.Get("To enable the Unlock on swipe feature, your password is required")))
+                    if (Set.Users.AskAdminPass(Trans.Get("To enable the Unlock on swipe feature, your password is required")))
                     {
                         Set.UnlockOnSwipe = true;
                         if ((Set.UnlockOnSwipe = Set.Write(false)))
                         {
-                            UI.Say(Tr.Get("Unlock on swipe feature is now enabled"));
+                            UI.Say(Trans.Get("Unlock on swipe feature is now enabled"));
                         }
                     }
                     else
                     {
-                        Files.Delete(Sett.File("UnlockOnSwipe.txt", ResType.settData, false));
+                        Files.Delete(Sett.File("UnlockOnSwipe.txt", ResType.PerUser, false));
                     }
                 }
 
                 if (Set.UnlockOnSwipe)
                 {
                     // read swipe line length
-                    using (var sr = Try.StreamReader(Sett.File("UnlockOnSwipe.txt", ResType.settData, false)))
+                    using (var sr = Try.StreamReader(Sett.File("UnlockOnSwipe.txt", ResType.PerUser, false)))
                     {
                         if (Data.HasData(sr))
                         {
@@ -377,19 +377,19 @@ namespace ScreenBlur
             {
                 Set.DisableLockOnUse = false;
             }
-            else if (!Set.DisableLockOnUse && Files.Is(Sett.File("DisableLockOnUse.txt", ResType.settData, false)))
+            else if (!Set.DisableLockOnUse && Files.Is(Sett.File("DisableLockOnUse.txt", ResType.PerUser, false)))
             {
-                if (Set.Users.AskAdminPass(Tr.Get("To disable the Lock on use feature, your password is required")))
+                if (Set.Users.AskAdminPass(Trans.Get("To disable the Lock on use feature, your password is required")))
                 {
                     Set.DisableLockOnUse = true;
                     if ((Set.DisableLockOnUse = Set.Write(false)))
                     {
-                        UI.Say(Tr.Get("Lock on use feature is now disabled."));
+                        UI.Say(Trans.Get("Lock on use feature is now disabled."));
                     }
                 }
                 else
                 {
-                    Files.Delete(Sett.File("DisableLockOnUse.txt", ResType.settData, false));
+                    Files.Delete(Sett.File("DisableLockOnUse.txt", ResType.PerUser, false));
                 }
             }
 
@@ -554,7 +554,7 @@ namespace ScreenBlur
 
             if (Program.Set.ProtectSet || ProtectLockOnUse)
             {
-                if (!Program.Set.Users.AskAdminPass(Tr.Get("To access the settings, your password is required")))
+                if (!Program.Set.Users.AskAdminPass(Trans.Get("To access the settings, your password is required")))
                 {
                     return;
                 }
@@ -665,7 +665,7 @@ namespace ScreenBlur
         {
             if (Set.Users.GotAdminPass && !FileExplorerClosed && IsExplorerOn())
             {
-                Sett.StopUpdateMessage = Tr.Get("Turn on Windows File Explorer");
+                Sett.StopUpdateMessage = Trans.Get("Turn on Windows File Explorer");
 
                 try
                 {
@@ -775,7 +775,7 @@ namespace ScreenBlur
             bool g = TimerOnLogin.Enabled;
             if (g || PassDialogsShowing || !askPass ||
                     (!(Set.AskPassToQuit || ProtectLockOnUse) ||
-                        Set.Users.AskAdminPass(Tr.Get("To quit ScreenBlur, your password is required"))))
+                        Set.Users.AskAdminPass(Trans.Get("To quit ScreenBlur, your password is required"))))
             {
                 var t = typeof(FormBlur);
                 int OpenFormsCount = 0;
@@ -790,8 +790,8 @@ namespace ScreenBlur
                 Log.ApplicationExit();
                 if (g)
                 {
-                    Files.Create(NoAutoLockFile, Err.Tidy);
-                    Files.Delete(LockFile, Err.Tidy);
+                    Files.Create(NoAutoLockFile, Err.Silent);
+                    Files.Delete(LockFile, Err.Silent);
                 }
                 StartFileExplorer();
                 Set.Dispose();

@@ -174,31 +174,31 @@ namespace ScreenBlur
             Sett.SysEvents(w_PowerModeChanged, w_SessionEnding, w_SessionSwitch, w_DisplaySettingsChanged);
 
             OnLogin = Sett.StartedOnLogin;
-            SettingsFile = Sett.File(Sett.AppID + ".dat", ResType.settDataDir, false);
-            UsersFile = Sett.File("Users.dat", ResType.dataDir, true);
-            GuestsFile = Sett.File("Guests.dat", ResType.dataDir, true);
-            CloseWindowsFile = Sett.File("CloseWindows.txt", ResType.data, true);
-            DaysToKeepLogsFile = Sett.File("DaysToKeepLogs.txt", ResType.data, true);
-            DisableNewUsersFile = Sett.File("DisableNewUsers.txt", ResType.data, true);
-            DisableNewGuestsFile = Sett.File("DisableNewGuests.txt", ResType.data, true);
-            BackImBlurFile = Sett.File("BackgroundImageBlur.txt", ResType.settData, false);
+            SettingsFile = Sett.File(Sett.AppID + ".dat", ResType.PerUser, false);
+            UsersFile = Sett.File("Users.dat", ResType.Global, true);
+            GuestsFile = Sett.File("Guests.dat", ResType.Global, true);
+            CloseWindowsFile = Sett.File("CloseWindows.txt", ResType.Global, true);
+            DaysToKeepLogsFile = Sett.File("DaysToKeepLogs.txt", ResType.Global, true);
+            DisableNewUsersFile = Sett.File("DisableNewUsers.txt", ResType.Global, true);
+            DisableNewGuestsFile = Sett.File("DisableNewGuests.txt", ResType.Global, true);
+            BackImBlurFile = Sett.File("BackgroundImageBlur.txt", ResType.PerUser, false);
 
-            LogsPath = Sett.DataDir("Logs", ResType.settDataDir, true);
-            FrontImPath = Sett.DataDir("Front Images", ResType.settData, false);
-            BgImPath = Sett.DataDir("Background Images", ResType.settData, false);
-            SoundsPath = Sett.DataDir("Sounds", ResType.settData, false);
-            UsersPath = Sett.Dir("Users", ResType.data, true);
-            GuestsPath = Sett.Dir("Guests", ResType.data, true);
+            LogsPath = Sett.DataDir("Logs", ResType.PerUser, true);
+            FrontImPath = Sett.DataDir("Front Images", ResType.PerUser, false);
+            BgImPath = Sett.DataDir("Background Images", ResType.PerUser, false);
+            SoundsPath = Sett.DataDir("Sounds", ResType.PerUser, false);
+            UsersPath = Sett.Dir("Users", ResType.Global, true);
+            GuestsPath = Sett.Dir("Guests", ResType.Global, true);
             LockSoundFile = SoundsPath + "LockSound.wav";
             UnlockSoundFile = SoundsPath + "UnlockSound.wav";
-            GotLockFile = Files.Is(LockFile = Sett.File("Locked.dat", ResType.settData, false));
-            NoAutoLockFile = Sett.File("NoAutoLock.txt", ResType.settData, false);
-            UseFile = Sett.File("Use.dat", ResType.settData, false);
-            AutoUnlockFile = Sett.File("AutoUnlock.txt", ResType.settData, false);
+            GotLockFile = Files.Is(LockFile = Sett.File("Locked.dat", ResType.PerUser, false));
+            NoAutoLockFile = Sett.File("NoAutoLock.txt", ResType.PerUser, false);
+            UseFile = Sett.File("Use.dat", ResType.PerUser, false);
+            AutoUnlockFile = Sett.File("AutoUnlock.txt", ResType.PerUser, false);
             IconFile = Sett.DataPath + "NotificationIcon.ico";
-            DimOnIdleFile = Sett.File("DimOnIdle.txt", ResType.settData, false);
+            DimOnIdleFile = Sett.File("DimOnIdle.txt", ResType.PerUser, false);
 
-            SwapPageKeys = Files.Is(Sett.File("SwapPageKeysForArrowKeys.txt", ResType.settData, false));
+            SwapPageKeys = Files.Is(Sett.File("SwapPageKeysForArrowKeys.txt", ResType.PerUser, false));
 
             BlackForm = new FormBlack();
             Time.Init();
@@ -277,7 +277,7 @@ namespace ScreenBlur
 
                 if (!hkPrev.Register() || !hkNext.Register())
                 {
-                    UI.Say(Tr.Get("Can't swap Page Up/Down keys for Arrow keys. Hotkeys are in use."), false, Err.Show);
+                    UI.Say(Trans.Get("Can't swap Page Up/Down keys for Arrow keys. Hotkeys are in use."), false, Err.Show);
                 }
             }
 

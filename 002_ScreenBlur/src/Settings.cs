@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using Interface = PELRIMEX.Interface;
 
 namespace ScreenBlur
 {
@@ -172,7 +173,7 @@ namespace ScreenBlur
                     // format.
                     if (Data.NotEOS(br))
                     {
-                        Program.HK = new HotkeyManager(Err.ShowAndLog, "Quick", "Lock", "Black", "Monitor", "Sleep", "Wait", "Set", "Exp");
+                        Program.HK = new HotkeyManager(Err.Show, "Quick", "Lock", "Black", "Monitor", "Sleep", "Wait", "Set", "Exp");
 
                         // A length byte gives the size of a bit table. For each hotkey, one bit
                         // marks it as present, followed by four modifier bits only when it is set.

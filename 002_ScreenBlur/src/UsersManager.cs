@@ -74,8 +74,8 @@ namespace ScreenBlur
 			}
 			List<string> newUsers = GetUsers(RTBox.GetTextLines(rtboxUsers, true), out int newUsersLen);
 			List<Guest> newGuests = GetGuests(RTBox.GetTextLines(rtboxGuests, true), out int newGuestsLen);
-			string oc = Tr.Get("Operation cancelled.");
-			string TooLongMessage(string message, string name) => Str.Join(oc, Str.NL, Tr.Get(message), Str.SP, Tr.Get("Maximum length is:"), Str.SP, Program.MaxPassLen.ToString(), Str.NL, Tr.Get("Name:"), Str.SP, name);
+			string oc = Trans.Get("Operation cancelled.");
+			string TooLongMessage(string message, string name) => Str.Join(oc, Str.NL, Trans.Get(message), Str.SP, Trans.Get("Maximum length is:"), Str.SP, Program.MaxPassLen.ToString(), Str.NL, Trans.Get("Name:"), Str.SP, name);
 			static bool ParseUser(string user, out string name, out int id)
 			{
 				if (user.StartsWith("#ID-") && N.Parse(user.Substring(4, 3), out id))
@@ -146,7 +146,7 @@ namespace ScreenBlur
 			}
 			if (newUsersLen > 255)
 			{
-				return Cancel(Str.Join(oc, Str.NL, Tr.Get("Too many users. Maximum number of users is:"), " 255", Str.NL, Tr.Get("Number of users to remove:"), Str.SP, (newUsersLen - 255).ToString()));
+				return Cancel(Str.Join(oc, Str.NL, Trans.Get("Too many users. Maximum number of users is:"), " 255", Str.NL, Trans.Get("Number of users to remove:"), Str.SP, (newUsersLen - 255).ToString()));
 			}
 			for (int i = 0; i < newUsersLen; i++)
 			{
@@ -283,7 +283,7 @@ namespace ScreenBlur
 				// Delete/Rename unrelated text files in the users' folder:
 				List<string> txtFiles = null;
 				int txtLn = 0;
-				if (Folders.GetFiles(Program.UsersPath, ".txt", ref txtFiles, ref txtLn, false))
+				if (Folders.GetFiles(Program.UsersPath, ".txt", out txtFiles, out txtLn, false))
 				{
 					for (i_users = 0; i_users < txtLn; i_users++)
 					{
@@ -324,7 +324,7 @@ namespace ScreenBlur
 				// Delete/Rename unrelated text files in the guests folder:
 				List<string> txtFiles = null;
 				int txtLn = 0;
-				if (Folders.GetFiles(Program.GuestsPath, ".txt", ref txtFiles, ref txtLn, false))
+				if (Folders.GetFiles(Program.GuestsPath, ".txt", out txtFiles, out txtLn, false))
 				{
 					for (i_users = 0; i_users < txtLn; i_users++)
 					{
@@ -358,7 +358,7 @@ namespace ScreenBlur
 				{
 					if (usersRenamed > 0)
 					{
-						sb.Append(Tr.Get("Users renamed:"));
+						sb.Append(Trans.Get("Users renamed:"));
 						sb.Append(Str.SP);
 						sb.Append(usersRenamed.ToString());
 					}
@@ -368,7 +368,7 @@ namespace ScreenBlur
 						{
 							sb.AppendLine();
 						}
-						sb.Append(Tr.Get("Users removed:"));
+						sb.Append(Trans.Get("Users removed:"));
 						sb.Append(Str.SP);
 						sb.Append(usersRemoved.ToString());
 					}
@@ -379,7 +379,7 @@ namespace ScreenBlur
 					{
 						sb.AppendLine();
 					}
-					sb.Append(Tr.Get("Guests updated."));
+					sb.Append(Trans.Get("Guests updated."));
 				}
 				UI.Say(sb.ToString());
 			}
@@ -622,7 +622,7 @@ namespace ScreenBlur
 					IPC.Pause();
 					for (int i = 0; i < ln; i++)
 					{
-						Files.WriteText(Program.UsersPath + users[i].Name + ".txt", GetTimeStr(dt), ref ok);
+						Files.WriteText(Program.UsersPath + users[i].Name + ".txt", GetTimeStr(dt), out ok, true);
 						if (!ok)
 						{
 							users[i].DisableAt = dt;
@@ -649,7 +649,7 @@ namespace ScreenBlur
 					IPC.Pause();
 					for (int i = 0; i < ln; i++)
 					{
-						Files.WriteText(Program.GuestsPath + guests[i].Name + ".txt", GetTimeStr(dt), ref ok);
+						Files.WriteText(Program.GuestsPath + guests[i].Name + ".txt", GetTimeStr(dt), out ok, true);
 						if (!ok)
 						{
 							guests[i].DisableAt = dt;
@@ -726,7 +726,7 @@ namespace ScreenBlur
 			{
 				return;
 			}
-			using (BinaryReader br = Try.BR(Program.GuestsFile, out int error, 0, Err.DoShowDialog))
+			using (BinaryReader br = Try.BR(Program.GuestsFile, out int error, 0, Err.Dialog))
 			{
 				try
 				{
@@ -747,10 +747,10 @@ namespace ScreenBlur
 				catch (Exception ex)
 				{
 					Guests.Clear();
-					string path = Sett.File("Guests.txt", ResType.Settings, false);
+					string path = Sett.File("Guests.txt", ResType.Global, false);
 					if (Files.Is(path))
 					{
-						using (StreamReader sr = Try.StreamReader(path, out bool ok, Err.DoShowDialog))
+						using (StreamReader sr = Try.StreamReader(path, out bool ok, Err.Dialog))
 						{
 							if (ok)
 							{
@@ -783,7 +783,7 @@ namespace ScreenBlur
 					}
 					else
 					{
-						UI.Say(ex, Err.DoShowDialog);
+						UI.Say(ex, Err.Dialog);
 					}
 				}
 			}
@@ -837,10 +837,10 @@ namespace ScreenBlur
 		/// </summary>
 		public bool SetAdminPass()
 		{
-			if (!Forms.Activate(typeof(FormPass), out Form activeForm, FormActivationType.DoNothing) && activeForm == null)
+			if (!Forms.Activate(typeof(FormPass), out Form activeForm, FormActivationType.Hybrid) && activeForm == null)
 			{
 				Program.PassDialogsShowing = true;
-				using (FormPass form = new FormPass(Tr.Get("Set password for: App administrator")))
+				using (FormPass form = new FormPass(Trans.Get("Set password for: App administrator")))
 				{
 					if (form.ShowDialog() == DialogResult.OK)
 					{
@@ -851,14 +851,14 @@ namespace ScreenBlur
 							if (Write(admin, Users))
 							{
 								Admin = admin;
-								UI.Say(Tr.Get("The password is set"));
+								UI.Say(Trans.Get("The password is set"));
 								Program.PassDialogsShowing = false;
 								return true;
 							}
 						}
 						else
 						{
-							UI.Say(Tr.Get("The password wasn't set"));
+							UI.Say(Trans.Get("The password wasn't set"));
 						}
 					}
 				}
@@ -869,7 +869,7 @@ namespace ScreenBlur
 
 		private bool SetUserPass(User u)
 		{
-			using (FormPass form = new FormPass(Tr.Get("Set password for user:") + " " + u.Name))
+			using (FormPass form = new FormPass(Trans.Get("Set password for user:") + " " + u.Name))
 			{
 				if (form.ShowDialog() == DialogResult.OK)
 				{
@@ -879,12 +879,12 @@ namespace ScreenBlur
 						u.Hash = PassHasher.GetHash(pass, UserSpinsMultiplier);
 						u.PassLen = pass.Length;
 						u.FirstChar = pass[0].ToString();
-						UI.Say(Tr.Get("Password is set for user:") + " " + u.Name);
+						UI.Say(Trans.Get("Password is set for user:") + " " + u.Name);
 						return true;
 					}
 					else
 					{
-						UI.Say(Tr.Get("Password wasn't set for user:") + " " + u.Name);
+						UI.Say(Trans.Get("Password wasn't set for user:") + " " + u.Name);
 					}
 				}
 			}
@@ -895,7 +895,7 @@ namespace ScreenBlur
 		{
 			do
 			{
-				using (FormPass form = new FormPass(Tr.Get("Enter password again for user:") + " " + userName))
+				using (FormPass form = new FormPass(Trans.Get("Enter password again for user:") + " " + userName))
 				{
 					if (hideText)
 					{
@@ -975,7 +975,7 @@ namespace ScreenBlur
 			{
 				return true;
 			}
-			while (!(Program.Lock.Locked || Forms.Activate(typeof(FormPass), out Form activeForm, FormActivationType.DoNothing) || activeForm != null))
+			while (!(Program.Lock.Locked || Forms.Activate(typeof(FormPass), out Form activeForm, FormActivationType.Hybrid) || activeForm != null))
 			{
 				using (FormPass form = new FormPass(reason))
 				{
@@ -985,7 +985,7 @@ namespace ScreenBlur
 						{
 							return true;
 						}
-						reason = Tr.Get("Wrong password. Try again");
+						reason = Trans.Get("Wrong password. Try again");
 						continue;
 					}
 				}
@@ -1003,7 +1003,7 @@ namespace ScreenBlur
 			{
 				return true; // Admin can run apps.
 			}
-			while (!(Program.Lock.Locked || Forms.Activate(typeof(FormPass), out Form activeForm, FormActivationType.DoNothing) || activeForm != null))
+			while (!(Program.Lock.Locked || Forms.Activate(typeof(FormPass), out Form activeForm, FormActivationType.Hybrid) || activeForm != null))
 			{
 				using (FormPass form = new FormPass(reason))
 				{
@@ -1014,7 +1014,7 @@ namespace ScreenBlur
 							func?.Invoke(user);
 							return true;
 						}
-						reason = Tr.Get("Wrong password. Try again");
+						reason = Trans.Get("Wrong password. Try again");
 						continue;
 					}
 				}
@@ -1155,7 +1155,7 @@ namespace ScreenBlur
 		public List<Guest> Guests = new List<Guest>();
 		public List<User> Users = new List<User>();
 		private User Admin = new User();
-		public string AdminName = Tr.Get("Administrator");
+		public string AdminName = Trans.Get("Administrator");
 		private readonly int AdminSpinsMultiplier = 3276;
 		private readonly int UserSpinsMultiplier = 255;
 	}

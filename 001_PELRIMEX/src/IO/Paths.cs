@@ -390,6 +390,11 @@ namespace PELRIMEX.IO
             {
                 return path.Substring(0, driveIndex);
             }
+            // On Unix the volume and directory separators are both "/", and the root is the drive.
+            if (Ch.VS == Ch.DS && path.StartsWith(Str.DS))
+            {
+                return Str.DS;
+            }
 
             return Str.Empty;
         }

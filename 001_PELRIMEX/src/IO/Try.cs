@@ -5,8 +5,6 @@ using System.Text;
 using static PELRIMEX.Interface.UI;
 using static PELRIMEX.Threads.Th;
 using static PELRIMEX.Data;
-using static PELRIMEX.Files;
-using static PELRIMEX.Folders;
 using Trans = PELRIMEX.Translate.Trans;
 using B2 = PELRIMEX.Hash.B2;
 

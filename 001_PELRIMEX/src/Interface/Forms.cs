@@ -491,10 +491,9 @@ namespace PELRIMEX.Interface
                 return true;
             }
 
-            using (var f = (Form)Activator.CreateInstance(t, true))
-            {
-                if (showDialog) f.ShowDialog(); else f.Show();
-            }
+            // A form shown without a dialog stays open, so only a dialog is disposed here.
+            var f = (Form)Activator.CreateInstance(t, true);
+            if (showDialog) using (f) f.ShowDialog(); else f.Show();
 
             return false;
         }
@@ -506,10 +505,8 @@ namespace PELRIMEX.Interface
         {
             if (IsOpen(t)) return true;
 
-            using (var f = (Form)Activator.CreateInstance(t, true))
-            {
-                if (showDialog) f.ShowDialog(); else f.Show();
-            }
+            var f = (Form)Activator.CreateInstance(t, true);
+            if (showDialog) using (f) f.ShowDialog(); else f.Show();
 
             return false;
         }
@@ -522,10 +519,8 @@ namespace PELRIMEX.Interface
         {
             if (IsOpen(t, out found)) return true;
 
-            using (var f = (Form)Activator.CreateInstance(t, true))
-            {
-                if (showDialog) f.ShowDialog(); else f.Show();
-            }
+            var f = (Form)Activator.CreateInstance(t, true);
+            if (showDialog) using (f) f.ShowDialog(); else f.Show();
 
             return false;
         }

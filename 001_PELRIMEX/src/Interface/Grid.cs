@@ -129,7 +129,7 @@ namespace PELRIMEX.Interface
 		{
 			lock(UI.Lock)
 			{
-				DefaultStyle       = new DataGridViewCellStyle { ForeColor = GridColors.ForeColor,  BackColor = GridColors.BackColor,  SelectionForeColor = GridColors.SelectionForeColor,  SelectionBackColor = GridColors.SelectionBackColor,  Padding = Padd };
+				DefaultStyle       = new DataGridViewCellStyle { Font = Sett.Font, ForeColor = GridColors.ForeColor,  BackColor = GridColors.BackColor,  SelectionForeColor = GridColors.SelectionForeColor,  SelectionBackColor = GridColors.SelectionBackColor,  Padding = Padd };
 			}
 			DefaultStyleR      = new DataGridViewCellStyle(DefaultStyle)      { Alignment = DataGridViewContentAlignment.MiddleRight };
 			// Header selection colours match the header background so clicking a header never

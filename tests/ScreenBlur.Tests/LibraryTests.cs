@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Text;
+using PELRIMEX;
+using PELRIMEX.Hash;
+using PELRIMEX.IO;
+using Xunit;
+
+namespace ScreenBlur.Tests
+{
+    public class LibraryTests
+    {
+        private static string TempFile(string name) => Path.Combine(Path.GetTempPath(), "sbtest-" + Guid.NewGuid().ToString("N"), name);
+
+        [Theory]
+        [InlineData(EncryptionType.None)]
+        [InlineData(EncryptionType.Unsafe)]
+        [InlineData(EncryptionType.SafeText)]
+        public void TryWrite_ThenBR_GivesTheDataBack(EncryptionType encr)
+        {
+            string file = TempFile("round.dat");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            using (var bw = Data.BW())
+            {
+                Assert.True(Try.Write(bw, () => { bw.Write("text"); bw.Write(42L); }, file, 1, Err.Silent, 8, null, encr));
+            }
+
+            using (var br = Try.BR(file, out int version, 1, Err.Silent))
+            {
+                Assert.Equal(1, version);
+                Assert.Equal("text", br.ReadString());
+                Assert.Equal(42L, br.ReadInt64());
+            }
+        }
+
+        [Fact]
+        public void TryBR_RefusesADamagedFile()
+        {
+            string file = TempFile("damaged.dat");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            using (var bw = Data.BW())
+            {
+                Assert.True(Try.Write(bw, () => bw.Write("payload"), file, 0, Err.Silent));
+            }
+            byte[] bytes = File.ReadAllBytes(file);
+            bytes[bytes.Length - 1] ^= 0x55;
+            File.WriteAllBytes(file, bytes);
+
+            using (Try.BR(file, out int version, 0, Err.Silent))
+            {
+                Assert.True(Try.FileIsCorrupted(version));
+            }
+        }
+
+        [Fact]
+        public void B2_MatchesTheBlake2bTestVectors()
+        {
+            // RFC 7693 appendix A: BLAKE2b-512("abc").
+            Assert.Equal("BA80A53F981C4D0D6A2797B69F12F6E94C212F14685AC4B74B12BB6FDBFFA2D17D87C5392AAB792DC252D5DE4533CC9518D38AA8DBF1925AB92386EDD4009923",
+                BitConverter.ToString(B2.Get(Encoding.ASCII.GetBytes("abc"), 64)).Replace("-", ""));
+            // BLAKE2b-256 of the empty string; parts are hashed joined.
+            Assert.Equal("0E5751C026E543B2E8AB2EB06099DAA1D1E5DF47778F7787FAAB45CDF12FE3A8",
+                BitConverter.ToString(B2.Get(32, new byte[0], new byte[0])).Replace("-", ""));
+        }
+
+        [Fact]
+        public void Crc32C_MatchesTheCheckValue()
+        {
+            Assert.Equal(0xE3069283u, Crc32C.Get(Encoding.ASCII.GetBytes("123456789")));
+        }
+
+        [Fact]
+        public void PassHasher_AcceptsItsPasswordOnly()
+        {
+            byte[] hash = PassHasher.GetHash("secret", 3);
+            Assert.Equal(36, hash.Length);
+            Assert.True(PassHasher.IsPass("secret", hash, 3));
+            Assert.False(PassHasher.IsPass("Secret", hash, 3));
+            Assert.False(PassHasher.IsPass("secret", hash, 4));
+        }
+    }
+}
