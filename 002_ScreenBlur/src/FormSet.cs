@@ -68,11 +68,11 @@ namespace ScreenBlur
             {
                 if (Sett.IsStoreApp)
                 {
-                    MenuX.Init(ref MenuSet, this, btnProtectSet, btnAskPassToQuit, btnEnableLogs, null, btnAbout);
+                    MenuX.Init(ref MenuSet, this, btnProtectSet, btnAskPassToQuit, btnEnableLogs, btnUI, null, btnAbout);
                 }
                 else
                 {
-                    MenuX.Init(ref MenuSet, this, btnStartOnLogin, null, btnProtectSet, btnAskPassToQuit, btnEnableLogs, null, btnAbout);
+                    MenuX.Init(ref MenuSet, this, btnStartOnLogin, null, btnProtectSet, btnAskPassToQuit, btnEnableLogs, btnUI, null, btnAbout);
                 }
             }
             else
@@ -437,7 +437,7 @@ namespace ScreenBlur
         {
             // Cancel stays true if Write throws, because the reset below is not reached.
             e.Cancel = true;
-            Program.Set.Write();
+            Program.Set.Write(true);
             e.Cancel = false;
         }
         private void FormSet_FormClosed(object sender, FormClosedEventArgs e)

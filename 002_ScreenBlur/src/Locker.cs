@@ -246,9 +246,8 @@ namespace ScreenBlur{
 		private void UnmuteSound(){
 			try{
 				if(SoundVolumeMuted){
-					// Restores the XP level only on exactly XP, while muting used any version up
-					// to XP.
-					if(OS.OSVersion==OS.Version.Xp){
+					// Restores the XP level on the same versions that muting used it for.
+					if(OS.OSVersion<=OS.Version.Xp){
 						Sound.SetVolumeXp(SoundVolume);
 					}else{
 						new MMDeviceEnumerator().GetDefaultAudioEndpoint(EDataFlow.eRender,ERole.eMultimedia).AudioEndpointVolume.Mute=false;

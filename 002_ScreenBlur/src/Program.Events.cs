@@ -44,7 +44,7 @@ namespace ScreenBlur
             {
                 if (LockOnIdleEnabled)
                 {
-                    if (idle > Set.LockOnIdleAfter * 60 * 1000 && (Set.LockOnMovie || !MovieRuns()))
+                    if (Set.LockOnIdle && idle > Set.LockOnIdleAfter * 60 * 1000 && (Set.LockOnMovie || !MovieRuns()))
                     {
                         Lock.Show(LockReason.idle);
                     }

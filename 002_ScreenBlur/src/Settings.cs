@@ -75,7 +75,7 @@ namespace ScreenBlur
                     // This is a spare byte of eight false flags. Read already consumes it, so new
                     // flags can use it without changing the layout.
                     bw.Write(Data.ToBytes(1, false, false, false, false, false, false, false, false));
-                }, Program.SettingsFile);
+                }, Program.SettingsFile, 1);
         }
 
         /// <summary>
@@ -85,7 +85,7 @@ namespace ScreenBlur
         internal bool Read()
         {
             int r;
-            using (var br = Try.BR(Program.SettingsFile, out r))
+            using (var br = Try.BR(Program.SettingsFile, out r, 1))
             {
                 if (r == 1)
                 {
