@@ -255,7 +255,12 @@ namespace ScreenBlur
                     MenuOnResume.Item(2).Checked = true;
                 }
 
-                // Any other SleepOnResume value leaves all three sleep items unchecked.
+                // Any other SleepOnResume value leaves all three sleep items unchecked. The
+                // unlicensed menu has no sleep items.
+                if (!Sett.Licensed)
+                {
+                    return;
+                }
                 if (Program.Set.SleepOnResume == 1)
                 {
                     MenuOnResume.Item(4).Checked = true;
