@@ -287,17 +287,32 @@ namespace PELRIMEX.Interface
 
 		/// <summary>
 		/// The extra 2 pixels leave room for the border, e.g. three 22-pixel rows with a 25-pixel
-		/// header give 66 + 25 + 2 = 93.
+		/// header give 66 + 25 + 2 = 93. Visible rows are summed: Mono counts none with the None
+		/// filter.
 		/// </summary>
 		public static void UpdateHeight(DataGridView grid)
 		{
 			if(grid.ColumnHeadersVisible)
-				grid.Height = grid.Rows.GetRowsHeight(DataGridViewElementStates.None) + grid.ColumnHeadersHeight + 2;
+				grid.Height = grid.Rows.GetRowsHeight(DataGridViewElementStates.Visible) + grid.ColumnHeadersHeight + 2;
 			else
-				grid.Height = grid.Rows.GetRowsHeight(DataGridViewElementStates.None) + 2;
+				grid.Height = grid.Rows.GetRowsHeight(DataGridViewElementStates.Visible) + 2;
 		}
 
-		public static void UpdateWidth(DataGridView grid) => grid.Width = grid.Columns.GetColumnsWidth(DataGridViewElementStates.None) + 2;
+		/// <summary>
+		/// Column by column, since Mono neither sizes AllCells columns by itself nor sums widths in
+		/// GetColumnsWidth; on Windows the AllCells columns already have that width.
+		/// </summary>
+		public static void UpdateWidth(DataGridView grid)
+		{
+			int width = 2;
+			foreach(DataGridViewColumn c in grid.Columns)
+			{
+				if(c.AutoSizeMode == DataGridViewAutoSizeColumnMode.AllCells)
+					grid.AutoResizeColumn(c.Index, DataGridViewAutoSizeColumnMode.AllCells);
+				width += c.Width;
+			}
+			grid.Width = width;
+		}
 		public static void UpdateSize(DataGridView grid)
 		{
 			UpdateWidth(grid);
