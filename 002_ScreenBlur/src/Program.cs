@@ -356,7 +356,9 @@ namespace ScreenBlur
 
                 if (GotLockFile)
                 {
-                    using (var br = Try.BR(LockFile, out int err))
+                    // An indefinite lock leaves the file empty, which reads as corrupted: no
+                    // error is shown for it.
+                    using (var br = Try.BR(LockFile, out int err, 0, Err.Silent))
                     {
                         if (err == 0)
                         {
