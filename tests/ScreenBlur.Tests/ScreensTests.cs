@@ -1,0 +1,78 @@
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using PELRIMEX;
+using PELRIMEX.API;
+using Xunit;
+
+namespace ScreenBlur.Tests
+{
+    [Collection("WinForms")]
+    public class ScreensTests
+    {
+        private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+
+        /// <summary>A Settings window as the program builds it, with its handle, so Close saves.</summary>
+        private static FormSet NewFormSet()
+        {
+            TestEnv.Init();
+            Program.HK = new HotkeyManager(Err.Silent, "Quick", "Set", "Lock", "Black", "Monitor", "Sleep", "Wait", "Exp");
+            var f = new FormSet();
+            _ = f.Handle;
+            return f;
+        }
+
+        private static T Field<T>(FormSet f, string name) => (T)typeof(FormSet).GetField(name, Private).GetValue(f);
+
+        [Fact]
+        public void OnResumeMenuChoice_IsSavedWhenSettingsCloses()
+        {
+            using (var f = NewFormSet())
+            {
+                // The unlicensed menu has three items; choosing one must not reach for the sleep items.
+                var menu = Field<ContextMenuStrip>(f, "MenuOnResume");
+                typeof(ToolStrip).GetMethod("OnItemClicked", Private).Invoke(menu, new object[] { new ToolStripItemClickedEventArgs(menu.Items[0]) });
+                f.Close();
+            }
+
+            Program.Set = new Settings();
+            Assert.True(Program.Set.Read());
+            Assert.Equal((true, false), (Program.Set.LockOnResume, Program.Set.UnlockOnResume));
+        }
+
+        [Fact]
+        public void SetStartup_AddsAndRemovesTheRunValue()
+        {
+            // The value is named after the product, so an installed copy's value is put back.
+            const string run = @"Software\Microsoft\Windows\CurrentVersion\Run";
+            object kept = Registry.CurrentUser.OpenSubKey(run)?.GetValue(Sett.Product);
+            try
+            {
+                Assert.True(Env.SetStartup(true));
+                Assert.True(Env.IsStartupEnabled());
+                Assert.True(Env.SetStartup(false));
+                Assert.False(Env.IsStartupEnabled());
+            }
+            finally
+            {
+                Env.SetStartup(false);
+                if (kept != null) using (var key = Registry.CurrentUser.CreateSubKey(run)) key.SetValue(Sett.Product, kept);
+            }
+        }
+
+        [Fact]
+        public void Unlicensed_EnableLoggingLeavesLoggingOff()
+        {
+            using (var f = NewFormSet())
+            {
+                Field<ToolStripMenuItem>(f, "btnEnableLogs").PerformClick();
+                Assert.False(Program.Log.Enabled);
+                f.Close();
+            }
+
+            Program.Log.ScreenLocked(LockReason.demand);
+            Assert.False(Directory.Exists(Program.LogsPath) && Directory.GetFiles(Program.LogsPath).Length > 0);
+        }
+    }
+}
