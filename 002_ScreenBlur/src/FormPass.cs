@@ -27,6 +27,9 @@ namespace ScreenBlur
 		public FormPass(string reason)
 		{
 			Interface.Forms.Set((Form)this, new MethodInvoker(InitializeComponent), null, (Interface.SaveBounds)2, false);
+			// Mono scales the auto-sized table a second time when saved bounds are restored; on
+			// Windows it already has its preferred size.
+			tablePass.Size = tablePass.PreferredSize;
 			// When another form of the application is active, the dialog centres on it and stays
 			// off the taskbar.
 			if (ActiveForm != null)
