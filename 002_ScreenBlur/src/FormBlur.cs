@@ -71,6 +71,7 @@ namespace ScreenBlur
             {
                 CreateParams parentParams = base.CreateParams;
                 parentParams.ExStyle |= 0x02000000; // WS_EX_COMPOSITED - prevents repainting children when moving form
+                parentParams.ExStyle &= ~0x00000001; // WS_EX_DLGMODALFRAME - Mono sets it for ShowIcon false even without a border, and shrinks the form
                 return parentParams;
             }
         }
@@ -155,6 +156,10 @@ namespace ScreenBlur
 
         private void FormBlur_Shown(object sender, EventArgs ev)
         {
+            // Mono scales the form by its font when it loads and never reports the process as
+            // responding to w_TimerUpdate, so the bounds are set again here.
+            UpdateLocations();
+
             pboxIM.Focus();
 
             if (!Preview)
