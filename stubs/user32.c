@@ -1,7 +1,8 @@
 /* Stands in for the Windows DLL user32.dll on Linux (built into libuser32.so next to ScreenBlur.exe).
  * Each export prints one line to stderr and returns what Windows returns on success. There are no
  * Windows windows here: window enumeration finds nothing and window texts are empty.
- * GetLastInputInfo does the real work: it reports the X server's idle time ($DISPLAY, MIT-SCREEN-SAVER).
+ * GetLastInputInfo does the real work: it reports the X server's idle time ($DISPLAY, MIT-SCREEN-SAVER);
+ * so does GetKeyState for the Caps Lock toggle (the X server's locked modifiers).
  * Strings: CharSet.Unicode declarations pass UTF-16 (uint16_t*), bound to the ...W exports. */
 #include <stdint.h>
 #include <stdio.h>
@@ -9,6 +10,7 @@
 #include <pthread.h>
 #include <time.h>
 #include <X11/Xlib.h>
+#include <X11/XKBlib.h>
 #include <X11/extensions/scrnsaver.h>
 
 typedef int BOOL;
@@ -143,6 +145,19 @@ BOOL ShowWindow(HWND hWnd, int cmdShow) { SAY("ShowWindow(%p, %d)", hWnd, cmdSho
 BOOL SetCursorPos(int x, int y) { SAY("SetCursorPos(%d, %d)", x, y); return 1; }
 
 int16_t GetAsyncKeyState(int vKey) { SAY("GetAsyncKeyState(0x%02X) = 0", vKey); return 0; }
+
+/* Bit 0 is the toggle state; only Caps Lock (VK_CAPITAL) is asked for. */
+int16_t GetKeyState(int vKey)
+{
+    XkbStateRec st;
+    int16_t r = 0;
+    pthread_mutex_lock(&x_lock);
+    if (!x_display) x_display = XOpenDisplay(NULL);
+    if (vKey == 0x14 && x_display && XkbGetState(x_display, XkbUseCoreKbd, &st) == Success && (st.locked_mods & LockMask)) r = 1;
+    pthread_mutex_unlock(&x_lock);
+    SAY("GetKeyState(0x%02X) = %d", vKey, r);
+    return r;
+}
 
 BOOL RegisterHotKey(HWND hWnd, int id, uint32_t modifiers, uint32_t vk)
 {

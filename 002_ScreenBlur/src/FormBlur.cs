@@ -10,6 +10,7 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Security.Permissions;
 using System.Text;
 using System.Windows.Forms;
@@ -61,6 +62,11 @@ namespace ScreenBlur
         // Menus
         private MenuX MenuUnlock;
         private readonly MenuX MenuAction;
+
+        // Caps Lock toggle in bit 0; Control.IsKeyLocked reads the same on Windows, but Mono always
+        // answers false
+        [DllImport("user32")]
+        private static extern short GetKeyState(int nVirtKey);
         #endregion
 
         #region UI
@@ -249,7 +255,7 @@ namespace ScreenBlur
 
         private void FormBlur_KeyPress(object sender, KeyPressEventArgs e)
         {
-            if (Control.IsKeyLocked(Keys.CapsLock))
+            if ((GetKeyState((int)Keys.CapsLock) & 1) != 0)
             {
                 // The Caps Lock warning ends with a newline, which marks it as already appended so
                 // repeated keys don't stack it. The next w_TimerCount tick rewrites the text.
