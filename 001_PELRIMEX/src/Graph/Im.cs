@@ -50,11 +50,15 @@ namespace PELRIMEX.Graph
         {
             if (radius < 1) return image;
 
+            // Weights in 1/65536 steps; the centre takes the rounding rest, so they sum to exactly 65536.
             double sigma = Math.Max(radius / 3.0, 0.5);
-            var kernel = new double[radius * 2 + 1];
+            var weights = new double[radius * 2 + 1];
             double sum = 0;
-            for (int i = -radius; i <= radius; i++) sum += kernel[i + radius] = Math.Exp(-i * i / (2 * sigma * sigma));
-            for (int i = 0; i < kernel.Length; i++) kernel[i] /= sum;
+            for (int i = -radius; i <= radius; i++) sum += weights[i + radius] = Math.Exp(-i * i / (2 * sigma * sigma));
+            var kernel = new int[weights.Length];
+            int rest = 65536;
+            for (int i = 0; i < kernel.Length; i++) if (i != radius) rest -= kernel[i] = (int)(weights[i] / sum * 65536 + 0.5);
+            kernel[radius] = rest;
 
             Process(image, (px, w, h) =>
             {
@@ -66,22 +70,30 @@ namespace PELRIMEX.Graph
         }
 
         /// <summary>One direction of the blur: lines of count pixels, step bytes apart, next line lineStep bytes on.</summary>
-        private static void Pass(byte[] src, byte[] dst, int count, int lines, double[] kernel, int radius, int step, int lineStep)
+        private static void Pass(byte[] src, byte[] dst, int count, int lines, int[] kernel, int radius, int step, int lineStep)
         {
+            // Each line is copied with its edge pixels repeated radius times on both sides.
+            var line = new int[(count + radius * 2) * 4];
             for (int l = 0; l < lines; l++)
             {
                 int start = l * lineStep;
+                for (int x = -radius, q = 0; x < count + radius; x++, q += 4)
+                {
+                    int p = start + Math.Min(count - 1, Math.Max(0, x)) * step;
+                    line[q] = src[p]; line[q + 1] = src[p + 1]; line[q + 2] = src[p + 2]; line[q + 3] = src[p + 3];
+                }
                 for (int x = 0; x < count; x++)
                 {
-                    double b = 0, g = 0, r = 0, a = 0;
-                    for (int k = -radius; k <= radius; k++)
+                    // The kernel is symmetric: the pixels at the same distance on both sides share a weight.
+                    int c = (x + radius) * 4, f = kernel[radius];
+                    int b = 32768 + line[c] * f, g = 32768 + line[c + 1] * f, r = 32768 + line[c + 2] * f, a = 32768 + line[c + 3] * f;
+                    for (int k = 0, q = x * 4, e = (x + radius * 2) * 4; k < radius; k++, q += 4, e -= 4)
                     {
-                        int p = start + Math.Min(count - 1, Math.Max(0, x + k)) * step;
-                        double f = kernel[k + radius];
-                        b += src[p] * f; g += src[p + 1] * f; r += src[p + 2] * f; a += src[p + 3] * f;
+                        f = kernel[k];
+                        b += (line[q] + line[e]) * f; g += (line[q + 1] + line[e + 1]) * f; r += (line[q + 2] + line[e + 2]) * f; a += (line[q + 3] + line[e + 3]) * f;
                     }
                     int o = start + x * step;
-                    dst[o] = (byte)(b + 0.5); dst[o + 1] = (byte)(g + 0.5); dst[o + 2] = (byte)(r + 0.5); dst[o + 3] = (byte)(a + 0.5);
+                    dst[o] = (byte)(b >> 16); dst[o + 1] = (byte)(g >> 16); dst[o + 2] = (byte)(r >> 16); dst[o + 3] = (byte)(a >> 16);
                 }
             }
         }
