@@ -19,9 +19,6 @@ namespace ScreenBlur{
 		private uint SoundVolume = Convert.ToUInt32(0);
 		private Thread ThreadLockSound;
 		private Thread ThreadUnlockSound;
-		// Mono's SoundPlayer.PlaySync never returns without a sound card: it spins a CPU and keeps
-		// the process alive after Quit, so the sounds are not played under Mono.
-		private static readonly bool CanPlaySound=Type.GetType("Mono.Runtime")==null;
 
 		internal void Show(LockReason r,bool quit=false){
 			Show(r,TimeSpan.Zero,quit);
@@ -208,10 +205,8 @@ namespace ScreenBlur{
 
 		private void PlayLockSound(){
 			try{
-				if(CanPlaySound){
-					using(SoundPlayer soundPlayer=new SoundPlayer(Program.LockSoundFile)){
-						soundPlayer.PlaySync();
-					}
+				using(SoundPlayer soundPlayer=new SoundPlayer(Program.LockSoundFile)){
+					soundPlayer.PlaySync();
 				}
 			}catch{}
 			// Runs after playback ends even if it failed; MuteSound checks Locked, so an unlock in
@@ -221,10 +216,8 @@ namespace ScreenBlur{
 
 		private void PlayUnlockSound(){
 			try{
-				if(CanPlaySound){
-					using(SoundPlayer soundPlayer=new SoundPlayer(Program.UnlockSoundFile)){
-						soundPlayer.PlaySync();
-					}
+				using(SoundPlayer soundPlayer=new SoundPlayer(Program.UnlockSoundFile)){
+					soundPlayer.PlaySync();
 				}
 			}catch{}
 		}
