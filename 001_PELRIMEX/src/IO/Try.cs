@@ -748,6 +748,7 @@ public static class Try
           else
             lock (Files.LockedStreams) bwLockedFile = Data.BW(Files.LockedStreams[idx], 0);
           bwLockedFile.Write(data);
+          bwLockedFile.Flush(); // on disk now, not at the next write
         }
         else
         {
