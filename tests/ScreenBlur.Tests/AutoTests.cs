@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
 using PELRIMEX;
@@ -10,6 +11,12 @@ using PELRIMEX.Interface;
 using PELRIMEX.IO;
 using Xunit;
 
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>Marks a method the runtime calls when the assembly loads (the attribute is new in .NET 5).</summary>
+    internal sealed class ModuleInitializerAttribute : Attribute { }
+}
+
 namespace ScreenBlur.Tests
 {
     public class AutoTests
@@ -17,9 +24,10 @@ namespace ScreenBlur.Tests
         private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
         private static readonly string[] Names = { "Quick", "Set", "Lock", "Black", "Monitor", "Sleep", "Wait", "Exp" };
 
-        /// <summary>The user32 stand-in (stubs/, built next to ScreenBlur.exe) goes beside the test's shadow copy of
-        /// PELRIMEX.dll, where Mono looks for it.</summary>
-        static AutoTests()
+        /// <summary>The Windows stand-ins (stubs/, built next to ScreenBlur.exe) go beside the test's shadow copy of
+        /// PELRIMEX.dll, where Mono looks for them; before any test, as Mono keeps a DLL it failed to find.</summary>
+        [ModuleInitializer]
+        internal static void CopyStandIns()
         {
             string from = AppDomain.CurrentDomain.BaseDirectory.Replace(Path.Combine("tests", "ScreenBlur.Tests"), "002_ScreenBlur");
             string to = Path.GetDirectoryName(typeof(Hotkey).Assembly.Location) + Str.DS;
