@@ -734,7 +734,7 @@ namespace ScreenBlur
                 catch { }
             }
 
-            UI.SetNIcon(Sett.AppIcon);
+            if (!Sett.Licensed || UI.NIcon.Visible) UI.SetNIcon(Sett.AppIcon); // SetNIcon would show a hidden icon
         }
         internal static void OpenQuickMenu(bool iconClicked)
         {
