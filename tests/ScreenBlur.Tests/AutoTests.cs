@@ -2,20 +2,12 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
 using PELRIMEX;
-using PELRIMEX.Hash;
 using PELRIMEX.Interface;
 using PELRIMEX.IO;
 using Xunit;
-
-namespace System.Runtime.CompilerServices
-{
-    /// <summary>Marks a method the runtime calls when the assembly loads (the attribute is new in .NET 5).</summary>
-    internal sealed class ModuleInitializerAttribute : Attribute { }
-}
 
 namespace ScreenBlur.Tests
 {
@@ -23,16 +15,6 @@ namespace ScreenBlur.Tests
     {
         private const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
         private static readonly string[] Names = { "Quick", "Set", "Lock", "Black", "Monitor", "Sleep", "Wait", "Exp" };
-
-        /// <summary>The Windows stand-ins (stubs/, built next to ScreenBlur.exe) go beside the test's shadow copy of
-        /// PELRIMEX.dll, where Mono looks for them; before any test, as Mono keeps a DLL it failed to find.</summary>
-        [ModuleInitializer]
-        internal static void CopyStandIns()
-        {
-            string from = AppDomain.CurrentDomain.BaseDirectory.Replace(Path.Combine("tests", "ScreenBlur.Tests"), "002_ScreenBlur");
-            string to = Path.GetDirectoryName(typeof(Hotkey).Assembly.Location) + Str.DS;
-            if (Directory.Exists(from)) foreach (string so in Directory.GetFiles(from, "lib*.so")) File.Copy(so, to + Path.GetFileName(so), true);
-        }
 
         private static object Field(Type t, string name, object o = null) => t.GetField(name, Private).GetValue(o);
         private static void SetField(Type t, string name, object value) => t.GetField(name, Private).SetValue(null, value);
@@ -45,9 +27,7 @@ namespace ScreenBlur.Tests
         public void LockOnUse_TheDaysLimitLocksWithReasonUse_AndANewDayResetsTheCount()
         {
             TestEnv.Init();
-            var admin = new User { Hash = PassHasher.GetHash("pass1", 3276), PassLen = 5, FirstChar = "p" };
-            Call(typeof(UsersManager), "Write", Program.Set.Users, admin, Program.Set.Users.Users);
-            Program.Set.Users.Read();
+            TestEnv.SetAdminPass("pass1");
             Program.MenuQuick = MenuX.GetSlim(null, new string[0]);
             Program.Set.OnUse[Time.DayOfWeek] = 2; // 10 minutes
             Time.Init();

@@ -4,7 +4,6 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using PELRIMEX.Graph;
-using PELRIMEX.Hash;
 using PELRIMEX.IO;
 using Xunit;
 
@@ -15,21 +14,11 @@ namespace ScreenBlur.Tests
         private static object Call(object o, string method, params object[] args) =>
             o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
 
-        /// <summary>Stores the admin password as SetAdminPass does, then loads Users.dat as the program does at start.</summary>
-        private static UsersManager WithAdminPass(string pass)
-        {
-            var users = Program.Set.Users;
-            var admin = new User { Hash = PassHasher.GetHash(pass, 3276), PassLen = pass.Length, FirstChar = pass[0].ToString() };
-            Assert.True((bool)Call(users, "Write", admin, users.Users));
-            users.Read();
-            return users;
-        }
-
         [Fact]
         public void Unlock_MatchesTheAdminPasswordAtTheEndOfTheTypedKeys()
         {
             TestEnv.Init();
-            var users = WithAdminPass("pass123");
+            var users = TestEnv.SetAdminPass("pass123");
             Assert.True(users.GotAdminPass);
             Assert.True(users.Unlock("qwpass123", 9, LockReason.demand));
             Assert.False(users.Unlock("qwpass12x", 9, LockReason.demand));

@@ -1,11 +1,19 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using PELRIMEX;
+using PELRIMEX.Hash;
 using Xunit;
 
 // The program keeps its state in static fields, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>Marks a method the runtime calls when the assembly loads (the attribute is new in .NET 5).</summary>
+    internal sealed class ModuleInitializerAttribute : Attribute { }
+}
 
 namespace ScreenBlur.Tests
 {
@@ -48,6 +56,26 @@ namespace ScreenBlur.Tests
             Program.DimOnIdleFile = Sett.File("DimOnIdle.txt");
             Program.Set = new Settings();
             return data;
+        }
+
+        /// <summary>Stores the admin password as SetAdminPass does, then loads Users.dat as the program does at start.</summary>
+        internal static UsersManager SetAdminPass(string pass)
+        {
+            var users = Program.Set.Users;
+            var admin = new User { Hash = PassHasher.GetHash(pass, 3276), PassLen = pass.Length, FirstChar = pass[0].ToString() };
+            Assert.True((bool)typeof(UsersManager).GetMethod("Write", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(users, new object[] { admin, users.Users }));
+            users.Read();
+            return users;
+        }
+
+        /// <summary>The Windows stand-ins (stubs/, built next to ScreenBlur.exe) go beside the test's shadow copy of
+        /// PELRIMEX.dll, where Mono looks for them; before any test, as Mono keeps a DLL it failed to find.</summary>
+        [ModuleInitializer]
+        internal static void CopyStandIns()
+        {
+            string from = AppDomain.CurrentDomain.BaseDirectory.Replace(Path.Combine("tests", "ScreenBlur.Tests"), "002_ScreenBlur");
+            string to = Path.GetDirectoryName(typeof(Hotkey).Assembly.Location) + Str.DS;
+            if (Directory.Exists(from)) foreach (string so in Directory.GetFiles(from, "lib*.so")) File.Copy(so, to + Path.GetFileName(so), true);
         }
 
         private static void SetSett(string property, string value)
