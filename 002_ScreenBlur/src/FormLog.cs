@@ -4,7 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using PELRIMEX;
-using PELRIMEX.Compare;
 using PELRIMEX.Interface;
 using PELRIMEX.IO;
 using PELRIMEX.Translate;
@@ -26,9 +25,8 @@ namespace ScreenBlur
 			Program.Log.Init();
 			Program.Log.Clean(Program.LogsPath);
 
-			if (Folders.GetFiles(Program.LogsPath, ".dat", out List<string> days, out int count, false, Err.Show))
+			if (Folders.GetFilesSorted(Program.LogsPath, ".dat", out List<string> days, out int count, false, Err.Show))
 			{
-				days.Sort(new FileNameAscendingComparer());
 				for (int i = count - 1; i >= 0; i--) cboxDays.Items.Add(Paths.GetNameWithoutExt(days[i]));
 			}
 
