@@ -203,9 +203,9 @@ namespace ScreenBlur
             BlackForm = new FormBlack();
             Time.Init();
 
+            GotSettings = Set.Read();
             Set.Users.Read();
             Set.Users.ReadGuests();
-            GotSettings = Set.Read();
             Set.ReadDimOnIdle();
             Set.ReadWindowsToClose(false);
             Set.ReadBackImBlur();
