@@ -49,6 +49,12 @@ namespace PELRIMEX.Interface
 		public static Padding Padd = new Padding(5, 2, 10, 2);
 
 		/// <summary>
+		/// Under Mono, AllCells columns are sized by AutoSizeColumn, since Mono's own measure leaves
+		/// out the cell padding.
+		/// </summary>
+		private static readonly bool Mono = Type.GetType("Mono.Runtime") != null;
+
+		/// <summary>
 		/// Registers a grid and applies the shared look; a non-null updater also marks the grid for
 		/// font-driven resizing in UpdateFonts and UpdateSize.
 		/// </summary>
@@ -97,6 +103,12 @@ namespace PELRIMEX.Interface
 			// column plus 2, height every row plus the header plus 2.
 			if(updater != null)
 				UpdateSize(grid);
+			// Windows measures an AllCells column again when a value changes; Mono only at layout.
+			grid.CellValueChanged += (sender, e) =>
+			{
+				if(grid.Columns[e.ColumnIndex].AutoSizeMode == DataGridViewAutoSizeColumnMode.AllCells)
+					AutoSizeColumn(grid, grid.Columns[e.ColumnIndex]);
+			};
 			grid.MouseDown += (sender, e) =>
 			{
 				if(e.Button == MouseButtons.Left)
@@ -299,8 +311,8 @@ namespace PELRIMEX.Interface
 		}
 
 		/// <summary>
-		/// Column by column, since Mono neither sizes AllCells columns by itself nor sums widths in
-		/// GetColumnsWidth; on Windows the AllCells columns already have that width.
+		/// Column by column, since Mono sums no widths in GetColumnsWidth; AllCells columns are
+		/// measured first (see AutoSizeColumn).
 		/// </summary>
 		public static void UpdateWidth(DataGridView grid)
 		{
@@ -308,10 +320,31 @@ namespace PELRIMEX.Interface
 			foreach(DataGridViewColumn c in grid.Columns)
 			{
 				if(c.AutoSizeMode == DataGridViewAutoSizeColumnMode.AllCells)
-					grid.AutoResizeColumn(c.Index, DataGridViewAutoSizeColumnMode.AllCells);
+					AutoSizeColumn(grid, c);
 				width += c.Width;
 			}
 			grid.Width = width;
+		}
+
+		/// <summary>
+		/// Mono measures an AllCells column without the cell padding, which it still paints, so the
+		/// widest text was cut ("Wednes...", "Ctrl+Al..."). It measures at every layout, down to no
+		/// less than MinimumWidth, so under Mono the widest text with the padding and the 1-pixel
+		/// border becomes that minimum, and a layout applies it and refits the Fill columns, which
+		/// Mono does only then. Windows' own measure holds the padding.
+		/// </summary>
+		private static void AutoSizeColumn(DataGridView grid, DataGridViewColumn c)
+		{
+			if(!Mono)
+			{
+				grid.AutoResizeColumn(c.Index, DataGridViewAutoSizeColumnMode.AllCells);
+				return;
+			}
+			int width = grid.ColumnHeadersVisible ? TextRenderer.MeasureText(c.HeaderText, c.HeaderCell.InheritedStyle.Font).Width : 0;
+			foreach(DataGridViewRow r in grid.Rows)
+				width = Math.Max(width, TextRenderer.MeasureText(Convert.ToString(r.Cells[c.Index].Value), r.Cells[c.Index].InheritedStyle.Font).Width);
+			c.MinimumWidth = width + Padd.Horizontal + 1;
+			grid.PerformLayout();
 		}
 		public static void UpdateSize(DataGridView grid)
 		{
