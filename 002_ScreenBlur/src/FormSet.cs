@@ -351,6 +351,10 @@ namespace ScreenBlur
             btnLogs.Visible = Program.Log.Enabled;
             btnEnableLogs.Checked = Program.Log.Enabled;
             UI.ResumeLayout(tableTop, tableOK, tableMain, tableSet, tableLock, tableHotkeys, panUse, tableUse, this);
+            // Mono scales the form for its font only here, when its layout resumes, and so shrank
+            // the hotkey grid that Grid.Add had measured (Windows scales when Forms.Set sets the
+            // font, before Grid.Add); it gets the height of all its rows back.
+            Grid.UpdateHeight(gridHotkeys);
         }
         private int UseSet;
 
@@ -377,6 +381,10 @@ namespace ScreenBlur
                 Program.AutoSizeFormSet = AutoSize = false;
                 Size = size;
             }
+            // Later windows keep the designer's height, which Mono's font scaling leaves below the
+            // hotkey rows (490 px for 554 here); a window that holds them is left as it is.
+            if (tableMain.Bottom > tableOK.Top)
+                Height += tableMain.Bottom - tableOK.Top;
 
             // Subscribed only after the first show, so initial positioning does not hide the panel
             // or stop hotkey capture.
