@@ -320,6 +320,10 @@ namespace ScreenBlur
                 gridUse.Columns[0].HeaderText = Trans.Get("Day");
                 gridUse.Columns[1].HeaderText = Trans.Get("After (minutes)");
             }, panUse, false);
+            // Mono's table layout leaves out a control that spans all its columns, and cut the grid
+            // to the width of the buttons below it; the table gets the grid's width, which Windows'
+            // layout gives it already.
+            tableUse.MinimumSize = new System.Drawing.Size(gridUse.PreferredSize.Width + gridUse.Margin.Horizontal + tableUse.Padding.Horizontal, 0);
 
             // Lock on login only works if the app starts at login. If startup is off, the setting
             // is cleared.
