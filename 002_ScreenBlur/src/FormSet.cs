@@ -854,6 +854,13 @@ namespace ScreenBlur
                 EnableStartup();
             }
         }
+        private void gridUse_ControlRemoved(object sender, ControlEventArgs e)
+        {
+            // Mono ends an edit by Esc without CellEndEdit, only removing the editing control, so
+            // the minutes the cell was emptied of at edit start are put back here.
+            if (!gridUse.IsCurrentCellInEditMode && string.Empty.Equals(gridUse.CurrentCell.Value))
+                gridUse.CurrentCell.Value = Min;
+        }
         private void tableUse_Click(object sender, EventArgs e)
         {
             tableUse.Focus();
@@ -1467,6 +1474,7 @@ namespace ScreenBlur
             gridUse.TabIndex = 3;
             gridUse.CellBeginEdit += gridUse_CellBeginEdit;
             gridUse.CellEndEdit += gridUse_CellEndEdit;
+            gridUse.ControlRemoved += gridUse_ControlRemoved;
             // 
             // colDay
             // 

@@ -42,6 +42,22 @@ namespace ScreenBlur.Tests
         }
 
         [Fact]
+        public void OnUseEditEndedWithoutCellEndEdit_KeepsTheDaysMinutes()
+        {
+            using (var f = NewFormSet())
+            {
+                // Mono's Esc cancels an edit without CellEndEdit; the cell emptied at edit start must get its minutes back.
+                var grid = Field<DataGridView>(f, "gridUse");
+                grid.Rows[2].Cells[1].Value = 30;
+                grid.CurrentCell = grid.Rows[2].Cells[1];
+                Assert.True(grid.IsCurrentCellInEditMode);
+                grid.CancelEdit();
+                Assert.Equal(30, grid.Rows[2].Cells[1].Value);
+                Assert.True(grid.BeginEdit(false));
+            }
+        }
+
+        [Fact]
         public void SetStartup_AddsAndRemovesTheRunValue()
         {
             // The value is named after the product, so an installed copy's value is put back.
