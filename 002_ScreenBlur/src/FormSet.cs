@@ -320,6 +320,10 @@ namespace ScreenBlur
                 gridUse.Columns[0].HeaderText = Trans.Get("Day");
                 gridUse.Columns[1].HeaderText = Trans.Get("After (minutes)");
             }, panUse, false);
+            // Mono's table layout leaves out a control that spans all its columns, and cut the grid
+            // to the width of the buttons below it; the table gets the grid's width, which Windows'
+            // layout gives it already.
+            tableUse.MinimumSize = new System.Drawing.Size(gridUse.PreferredSize.Width + gridUse.Margin.Horizontal + tableUse.Padding.Horizontal, 0);
 
             // Lock on login only works if the app starts at login. If startup is off, the setting
             // is cleared.
@@ -351,6 +355,10 @@ namespace ScreenBlur
             btnLogs.Visible = Program.Log.Enabled;
             btnEnableLogs.Checked = Program.Log.Enabled;
             UI.ResumeLayout(tableTop, tableOK, tableMain, tableSet, tableLock, tableHotkeys, panUse, tableUse, this);
+            // Mono scales the form for its font only here, when its layout resumes, and so shrank
+            // the hotkey grid that Grid.Add had measured (Windows scales when Forms.Set sets the
+            // font, before Grid.Add); it gets the height of all its rows back.
+            Grid.UpdateHeight(gridHotkeys);
         }
         private int UseSet;
 
@@ -377,6 +385,10 @@ namespace ScreenBlur
                 Program.AutoSizeFormSet = AutoSize = false;
                 Size = size;
             }
+            // Later windows keep the designer's height, which Mono's font scaling leaves below the
+            // hotkey rows (490 px for 554 here); a window that holds them is left as it is.
+            if (tableMain.Bottom > tableOK.Top)
+                Height += tableMain.Bottom - tableOK.Top;
 
             // Subscribed only after the first show, so initial positioning does not hide the panel
             // or stop hotkey capture.
@@ -841,6 +853,13 @@ namespace ScreenBlur
             {
                 EnableStartup();
             }
+        }
+        private void gridUse_ControlRemoved(object sender, ControlEventArgs e)
+        {
+            // Mono ends an edit by Esc without CellEndEdit, only removing the editing control, so
+            // the minutes the cell was emptied of at edit start are put back here.
+            if (!gridUse.IsCurrentCellInEditMode && string.Empty.Equals(gridUse.CurrentCell.Value))
+                gridUse.CurrentCell.Value = Min;
         }
         private void tableUse_Click(object sender, EventArgs e)
         {
@@ -1455,6 +1474,7 @@ namespace ScreenBlur
             gridUse.TabIndex = 3;
             gridUse.CellBeginEdit += gridUse_CellBeginEdit;
             gridUse.CellEndEdit += gridUse_CellEndEdit;
+            gridUse.ControlRemoved += gridUse_ControlRemoved;
             // 
             // colDay
             // 
