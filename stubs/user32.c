@@ -2,15 +2,21 @@
  * Each export prints one line to stderr and returns what Windows returns on success. There are no
  * Windows windows here: window enumeration finds nothing and window texts are empty.
  * GetLastInputInfo does the real work: it reports the X server's idle time ($DISPLAY, MIT-SCREEN-SAVER);
- * so does GetKeyState for the Caps Lock toggle (the X server's locked modifiers).
+ * so does GetKeyState for the Caps Lock toggle (the X server's locked modifiers), and so do the hotkeys:
+ * RegisterHotKey grabs the key on the root window and each press reaches the window that registered it
+ * as WM_HOTKEY (a ClientMessage that Mono's X11 driver posts to that window).
  * Strings: CharSet.Unicode declarations pass UTF-16 (uint16_t*), bound to the ...W exports. */
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
+#include <poll.h>
 #include <pthread.h>
 #include <time.h>
+#include <unistd.h>
 #include <X11/Xlib.h>
 #include <X11/XKBlib.h>
+#include <X11/XF86keysym.h>
+#include <X11/keysym.h>
 #include <X11/extensions/scrnsaver.h>
 
 typedef int BOOL;
@@ -159,10 +165,140 @@ int16_t GetKeyState(int vKey)
     return r;
 }
 
-BOOL RegisterHotKey(HWND hWnd, int id, uint32_t modifiers, uint32_t vk)
+/* Hotkeys. The grabs are made on the listener's own X connection (a grab's presses go to the connection that
+ * made it); the listener thread reads it, and every use of it is under hk_lock. */
+#define MOD_ALT 1
+#define MOD_CONTROL 2
+#define MOD_SHIFT 4
+#define MOD_WIN 8
+#define WM_HOTKEY 0x0312
+#define MODS (ShiftMask | ControlMask | Mod1Mask | Mod4Mask)
+
+typedef struct { HWND hWnd; int id; uint32_t modifiers, vk; KeyCode code; unsigned mods; } HOTKEY;
+static pthread_mutex_t hk_lock = PTHREAD_MUTEX_INITIALIZER;
+static Display *hk_display;
+static HOTKEY hotkeys[64];
+static int hotkey_count, hk_error, hk_wake[2];
+static XErrorHandler x_handler;
+
+/* The Windows virtual-key codes that the code registers, as X keysyms (0: none). */
+static KeySym vk_keysym(uint32_t vk)
 {
-    SAY("RegisterHotKey(%p, %d, 0x%X, 0x%02X)", hWnd, id, modifiers, vk);
-    return 1;
+    static const struct { uint32_t vk; KeySym sym; } map[] = {
+        { 0x09, XK_Tab }, { 0x21, XK_Prior }, { 0x22, XK_Next }, { 0x23, XK_End }, { 0x24, XK_Home },
+        { 0x25, XK_Left }, { 0x26, XK_Up }, { 0x27, XK_Right }, { 0x28, XK_Down }, { 0x29, XK_Select },
+        { 0x2B, XK_Execute }, { 0x2D, XK_Insert }, { 0x2E, XK_Delete }, { 0x5D, XK_Menu },
+        { 0xA6, XF86XK_Back }, { 0xA7, XF86XK_Forward }, { 0xA8, XF86XK_Refresh }, { 0xA9, XF86XK_Stop },
+        { 0xAA, XF86XK_Search }, { 0xAB, XF86XK_Favorites }, { 0xAC, XF86XK_HomePage },
+        { 0xAD, XF86XK_AudioMute }, { 0xAE, XF86XK_AudioLowerVolume }, { 0xAF, XF86XK_AudioRaiseVolume },
+        { 0xB0, XF86XK_AudioNext }, { 0xB1, XF86XK_AudioPrev }, { 0xB2, XF86XK_AudioStop }, { 0xB3, XF86XK_AudioPlay },
+        { 0xB4, XF86XK_Mail }, { 0xB5, XF86XK_AudioMedia }, { 0xB6, XF86XK_MyComputer }, { 0xB7, XF86XK_Calculator },
+    };
+    if (vk >= '0' && vk <= '9') return vk;
+    if (vk >= 'A' && vk <= 'Z') return vk - 'A' + XK_a;
+    if (vk >= 0x70 && vk <= 0x87) return XK_F1 + vk - 0x70;
+    for (size_t i = 0; i < sizeof map / sizeof map[0]; i++) if (map[i].vk == vk) return map[i].sym;
+    return 0;
 }
 
-BOOL UnregisterHotKey(HWND hWnd, int id) { SAY("UnregisterHotKey(%p, %d)", hWnd, id); return 1; }
+/* Errors on the hotkey connection are noted (BadAccess: another client holds the grab); others go on to
+ * the handler that was set before (Mono's). */
+static int on_x_error(Display *d, XErrorEvent *e)
+{
+    if (d != hk_display) return x_handler ? x_handler(d, e) : 0;
+    hk_error = e->error_code;
+    return 0;
+}
+
+/* The key also with Num Lock (Mod2) and Caps Lock on. */
+static void grab(HOTKEY *h, int on)
+{
+    static const unsigned locks[] = { 0, Mod2Mask, LockMask, Mod2Mask | LockMask };
+    Window root = DefaultRootWindow(hk_display);
+    for (int i = 0; i < 4; i++) {
+        if (on) XGrabKey(hk_display, h->code, h->mods | locks[i], root, False, GrabModeAsync, GrabModeAsync);
+        else XUngrabKey(hk_display, h->code, h->mods | locks[i], root);
+    }
+}
+
+/* Posts each grabbed press as WM_HOTKEY to the window that registered it, as a ClientMessage that Mono's
+ * X11 driver turns into a posted window message. */
+static void *hotkey_listener(void *unused)
+{
+    struct pollfd fds[2] = { { ConnectionNumber(hk_display), POLLIN, 0 }, { hk_wake[0], POLLIN, 0 } };
+    char c;
+    (void)unused;
+    for (;;) {
+        pthread_mutex_lock(&hk_lock);
+        while (XPending(hk_display)) {
+            XEvent ev;
+            XNextEvent(hk_display, &ev);
+            for (int i = 0; ev.type == KeyPress && i < hotkey_count; i++) {
+                HOTKEY *h = &hotkeys[i];
+                if (h->code != ev.xkey.keycode || h->mods != (ev.xkey.state & MODS)) continue;
+                XEvent m = { .xclient = { .type = ClientMessage, .window = (Window)h->hWnd, .format = 32,
+                    .message_type = XInternAtom(hk_display, "_SWF_PostMessageAtom", False) } };
+                m.xclient.data.l[0] = (long)h->hWnd;
+                m.xclient.data.l[1] = WM_HOTKEY;
+                m.xclient.data.l[2] = h->id;
+                m.xclient.data.l[3] = h->modifiers | h->vk << 16;
+                XSendEvent(hk_display, (Window)h->hWnd, False, 0, &m);
+                XFlush(hk_display);
+                SAY("WM_HOTKEY(%d) posted to %p", h->id, h->hWnd);
+            }
+        }
+        pthread_mutex_unlock(&hk_lock);
+        poll(fds, 2, -1);
+        if (fds[1].revents) (void)read(hk_wake[0], &c, 1);
+    }
+    return NULL;
+}
+
+/* FALSE where the key has no keycode here, or the combination is registered already or held by another X client. */
+BOOL RegisterHotKey(HWND hWnd, int id, uint32_t modifiers, uint32_t vk)
+{
+    const char *why = NULL;
+    KeySym sym = vk_keysym(vk);
+    pthread_mutex_lock(&hk_lock);
+    if (!hk_display && (hk_display = XOpenDisplay(NULL)) && pipe(hk_wake) == 0) {
+        pthread_t t;
+        x_handler = XSetErrorHandler(on_x_error);
+        pthread_create(&t, NULL, hotkey_listener, NULL);
+    }
+    HOTKEY h = { hWnd, id, modifiers, vk, hk_display && sym ? XKeysymToKeycode(hk_display, sym) : 0,
+        (modifiers & MOD_ALT ? Mod1Mask : 0) | (modifiers & MOD_CONTROL ? ControlMask : 0)
+        | (modifiers & MOD_SHIFT ? ShiftMask : 0) | (modifiers & MOD_WIN ? Mod4Mask : 0) };
+    if (!h.code) why = hk_display ? "no such key here" : "no X display";
+    for (int i = 0; !why && i < hotkey_count; i++)
+        if (hotkeys[i].code == h.code && hotkeys[i].mods == h.mods) why = "already registered";
+    if (!why && hotkey_count == sizeof hotkeys / sizeof hotkeys[0]) why = "too many";
+    if (!why) {
+        hk_error = 0;
+        grab(&h, 1);
+        XSync(hk_display, False);
+        if (hk_error) { grab(&h, 0); XSync(hk_display, False); why = "taken by another X client"; }
+        else hotkeys[hotkey_count++] = h;
+    }
+    pthread_mutex_unlock(&hk_lock);
+    if (hk_display) (void)write(hk_wake[1], "", 1); /* events that XSync read are waiting in the queue */
+    SAY("RegisterHotKey(%p, %d, 0x%X, 0x%02X) = %s%s", hWnd, id, modifiers, vk, why ? "FALSE, " : "TRUE", why ? why : "");
+    return !why;
+}
+
+BOOL UnregisterHotKey(HWND hWnd, int id)
+{
+    BOOL ok = 0;
+    pthread_mutex_lock(&hk_lock);
+    for (int i = 0; i < hotkey_count; i++) {
+        if (hotkeys[i].hWnd != hWnd || hotkeys[i].id != id) continue;
+        grab(&hotkeys[i], 0);
+        XSync(hk_display, False);
+        hotkeys[i] = hotkeys[--hotkey_count];
+        ok = 1;
+        break;
+    }
+    pthread_mutex_unlock(&hk_lock);
+    if (ok) (void)write(hk_wake[1], "", 1);
+    SAY("UnregisterHotKey(%p, %d) = %s", hWnd, id, ok ? "TRUE" : "FALSE (not registered)");
+    return ok;
+}

@@ -89,23 +89,19 @@ namespace ScreenBlur.Tests
         }
 
         [Fact]
-        public void WmHotkey_ReachesTheHandlerOfItsHotkey_NotSoonerThanItsRetrigger()
+        public void HotkeyPresses_ReachTheHandlerOfTheirHotkey_NotSoonerThanItsRetrigger()
         {
             TestEnv.Init();
             var hk = new HotkeyManager(Err.Silent, Names);
             string pressed = "";
             hk.AddEvents(Array.ConvertAll(Names, n => (EventHandler)((s, e) => pressed += n + " ")));
             hk.CanRetriggerAfter(7, 2000);
-            foreach (int i in new[] { 2, 6, 7 }) hk.Register(i, true, false, true, false, Keys.D1 + i);
+            foreach (int i in new[] { 2, 6, 7 }) Assert.True(hk.Register(i, true, false, true, false, Keys.D1 + i));
 
-            var window = Field(typeof(Hotkey), "Window");
-            foreach (int i in new[] { 7, 2, 6, 7 })
-            {
-                var m = Message.Create(((NativeWindow)window).Handle, 0x0312, (IntPtr)(int)Field(typeof(Hotkey), "ID", hk.Hotkeys[i]), IntPtr.Zero);
-                Call(window.GetType(), "WndProc", window, m);
-            }
-            Assert.Equal("Exp Lock Wait ", pressed);
+            Process.Start("xdotool", "key ctrl+alt+8 ctrl+alt+3 ctrl+alt+8 ctrl+alt+7").WaitForExit();
+            for (var sw = Stopwatch.StartNew(); !pressed.EndsWith("Wait ") && sw.ElapsedMilliseconds < 5000; Thread.Sleep(10)) Application.DoEvents();
             hk.UnregisterHotkeys();
+            Assert.Equal("Exp Lock Wait ", pressed);
         }
 
         [Fact]
