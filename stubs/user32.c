@@ -1,10 +1,11 @@
 /* Stands in for the Windows DLL user32.dll on Linux (built into libuser32.so next to ScreenBlur.exe).
- * Each export prints one line to stderr and returns what Windows returns on success. There are no
- * Windows windows here: window enumeration finds nothing and window texts are empty.
+ * Each export prints one line to stderr and returns what Windows returns on success.
  * GetLastInputInfo does the real work: it reports the X server's idle time ($DISPLAY, MIT-SCREEN-SAVER);
  * so does GetKeyState for the Caps Lock toggle (the X server's locked modifiers), and so do the hotkeys:
  * RegisterHotKey grabs the key on the root window and each press reaches the window that registered it
- * as WM_HOTKEY (a ClientMessage that Mono's X11 driver posts to that window).
+ * as WM_HOTKEY (a ClientMessage that Mono's X11 driver posts to that window). The window calls answer
+ * from the X server's windows (enumerate, name, shown, iconic, hide/iconify/show, focus, process id,
+ * size, close, pointer); FindWindow finds none of the Windows shell's windows, which don't exist here.
  * Strings: CharSet.Unicode declarations pass UTF-16 (uint16_t*), bound to the ...W exports. */
 #include <stdint.h>
 #include <stdio.h>
@@ -14,6 +15,7 @@
 #include <time.h>
 #include <unistd.h>
 #include <X11/Xlib.h>
+#include <X11/Xutil.h>
 #include <X11/XKBlib.h>
 #include <X11/XF86keysym.h>
 #include <X11/keysym.h>
@@ -58,14 +60,36 @@ static uint32_t tick_count(void)
 
 static pthread_mutex_t x_lock = PTHREAD_MUTEX_INITIALIZER;
 static Display *x_display;
+static Display *hk_display; /* the hotkey listener's own connection (see RegisterHotKey) */
+static int hk_error;
+static XErrorHandler x_handler;
+static pthread_once_t handler_once = PTHREAD_ONCE_INIT;
+
+/* X errors on the stand-in's connections don't end the program (windows come and go): the hotkey
+ * connection notes them (BadAccess: another client holds the grab), x_display's are ignored; others go on
+ * to the handler that was set before (Mono's). */
+static int on_x_error(Display *d, XErrorEvent *e)
+{
+    if (d == hk_display) hk_error = e->error_code;
+    else if (d != x_display) return x_handler ? x_handler(d, e) : 0;
+    return 0;
+}
+
+static void set_handler(void) { x_handler = XSetErrorHandler(on_x_error); }
+
+/* x_display, opened on first use; call under x_lock. */
+static Display *x_open(void)
+{
+    if (!x_display && (x_display = XOpenDisplay(NULL))) pthread_once(&handler_once, set_handler);
+    return x_display;
+}
 
 BOOL GetLastInputInfo(LASTINPUTINFO *plii)
 {
     BOOL ok = 0;
     unsigned long idle = 0;
     pthread_mutex_lock(&x_lock);
-    if (!x_display) x_display = XOpenDisplay(NULL);
-    if (x_display) {
+    if (x_open()) {
         int ev, er;
         XScreenSaverInfo *info;
         if (XScreenSaverQueryExtension(x_display, &ev, &er) && (info = XScreenSaverAllocInfo())) {
@@ -83,15 +107,111 @@ BOOL HideCaret(HWND hWnd) { SAY("HideCaret(%p)", hWnd); return 1; }
 
 BOOL LockWorkStation(void) { SAY("LockWorkStation()"); return 1; }
 
+/* Windows. A handle is an X window id: a Mono Form.Handle is the only child of the form's top-level X window.
+ * Each call works on the top-level client window that holds the handle: under a window manager the one
+ * with WM_STATE (in the manager's frame), else the root window's child. Call these under x_lock. */
+#define WM_CLOSE 0x0010
+
+/* Property data of w (XFree it; 8-bit data ends in a NUL), or NULL. */
+static unsigned char *prop(Window w, const char *name, unsigned long *n)
+{
+    Atom type;
+    int format;
+    unsigned long after;
+    unsigned char *data = NULL;
+    if (XGetWindowProperty(x_display, w, XInternAtom(x_display, name, False), 0, 1024, False, AnyPropertyType,
+            &type, &format, n, &after, &data) == Success && *n) return data;
+    if (data) XFree(data);
+    return NULL;
+}
+
+/* w's children (XFree them), or NULL; parent gets w's parent (0 where w is gone). */
+static Window *children(Window w, Window *parent, unsigned *n)
+{
+    Window root, *kids = NULL;
+    *n = 0;
+    if (!XQueryTree(x_display, w, &root, parent, &kids, n)) *parent = 0;
+    return kids;
+}
+
+/* The window with WM_STATE in w or in its children, down to depth levels, or 0. */
+static Window with_wm_state(Window w, int depth)
+{
+    unsigned long n;
+    unsigned char *p = prop(w, "WM_STATE", &n);
+    Window found = 0, parent, *kids;
+    unsigned nk;
+    if (p) { XFree(p); return w; }
+    if (depth > 0 && (kids = children(w, &parent, &nk))) {
+        for (unsigned i = 0; !found && i < nk; i++) found = with_wm_state(kids[i], depth - 1);
+        XFree(kids);
+    }
+    return found;
+}
+
+/* The top-level client window that holds w, or 0. */
+static Window top(Window w)
+{
+    Window root = DefaultRootWindow(x_display), parent, *kids, t;
+    unsigned n;
+    for (; w; w = parent) {
+        if ((kids = children(w, &parent, &n))) XFree(kids);
+        if (parent == root) break;
+    }
+    return w && (t = with_wm_state(w, 2)) ? t : w;
+}
+
+/* The handle the program knows a top-level window by: its only child (a Mono form's Handle), else itself. */
+static HWND handle(Window t)
+{
+    Window parent, *kids, h = t;
+    unsigned n;
+    if ((kids = children(t, &parent, &n))) { if (n == 1) h = kids[0]; XFree(kids); }
+    return (HWND)h;
+}
+
+static int viewable(Window t)
+{
+    XWindowAttributes a;
+    return t && XGetWindowAttributes(x_display, t, &a) && a.map_state == IsViewable;
+}
+
+/* WM_CLOSE: WM_DELETE_WINDOW to a window that takes it. */
+static const char *close_window(HWND hWnd, uint32_t msg)
+{
+    Window t;
+    Atom *protocols, del;
+    int n, takes = 0;
+    if (msg != WM_CLOSE) return "";
+    pthread_mutex_lock(&x_lock);
+    if (x_open() && (t = top((Window)hWnd)) && XGetWMProtocols(x_display, t, &protocols, &n)) {
+        del = XInternAtom(x_display, "WM_DELETE_WINDOW", False);
+        for (int i = 0; i < n; i++) takes |= protocols[i] == del;
+        XFree(protocols);
+        if (takes) {
+            XEvent ev = { .xclient = { .type = ClientMessage, .window = t, .format = 32,
+                .message_type = XInternAtom(x_display, "WM_PROTOCOLS", False) } };
+            ev.xclient.data.l[0] = (long)del;
+            ev.xclient.data.l[1] = CurrentTime;
+            XSendEvent(x_display, t, False, 0, &ev);
+            XSync(x_display, False);
+        }
+    }
+    pthread_mutex_unlock(&x_lock);
+    return takes ? ": WM_DELETE_WINDOW sent" : ": the window doesn't take WM_DELETE_WINDOW";
+}
+
 LRESULT SendMessageA(HWND hWnd, uint32_t msg, WPARAM wParam, LPARAM lParam)
 {
-    SAY("SendMessage(%p, 0x%04X, 0x%lX, 0x%lX)", hWnd, msg, (long)wParam, (long)lParam);
+    const char *done = close_window(hWnd, msg);
+    SAY("SendMessage(%p, 0x%04X, 0x%lX, 0x%lX)%s", hWnd, msg, (long)wParam, (long)lParam, done);
     return 0;
 }
 
 BOOL PostMessageA(HWND hWnd, uint32_t msg, WPARAM wParam, LPARAM lParam)
 {
-    SAY("PostMessage(%p, 0x%04X, 0x%lX, 0x%lX)", hWnd, msg, (long)wParam, (long)lParam);
+    const char *done = close_window(hWnd, msg);
+    SAY("PostMessage(%p, 0x%04X, 0x%lX, 0x%lX)%s", hWnd, msg, (long)wParam, (long)lParam, done);
     return 1;
 }
 
@@ -109,46 +229,179 @@ HWND FindWindowExW(HWND parent, HWND childAfter, const uint16_t *className, cons
     return NULL;
 }
 
+/* _NET_WM_PID (the Linux process id; its main thread has the same id). */
 uint32_t GetWindowThreadProcessId(HWND hWnd, uint32_t *processId)
 {
-    SAY("GetWindowThreadProcessId(%p) = 0 (no such window)", hWnd);
-    if (processId) *processId = 0;
-    return 0;
+    uint32_t pid = 0;
+    unsigned long n;
+    unsigned char *p;
+    pthread_mutex_lock(&x_lock);
+    if (x_open() && (p = prop(top((Window)hWnd), "_NET_WM_PID", &n))) { pid = (uint32_t)*(long *)p; XFree(p); }
+    pthread_mutex_unlock(&x_lock);
+    SAY("GetWindowThreadProcessId(%p) = %u%s", hWnd, pid, pid ? "" : " (no _NET_WM_PID)");
+    if (processId) *processId = pid;
+    return pid;
 }
 
 BOOL ReleaseCapture(void) { SAY("ReleaseCapture()"); return 1; }
 
-HWND GetForegroundWindow(void) { SAY("GetForegroundWindow() = NULL"); return NULL; }
+/* The window with the X input focus; where the focus follows the pointer (no window manager), the one under it. */
+HWND GetForegroundWindow(void)
+{
+    Window f = 0, root, t;
+    int revert, x, y;
+    unsigned mask;
+    HWND h = NULL;
+    pthread_mutex_lock(&x_lock);
+    if (x_open()) {
+        XGetInputFocus(x_display, &f, &revert);
+        if (f == PointerRoot || f == None) XQueryPointer(x_display, DefaultRootWindow(x_display), &root, &f, &x, &y, &x, &y, &mask);
+        if (f && f != DefaultRootWindow(x_display) && (t = top(f))) h = handle(t);
+    }
+    pthread_mutex_unlock(&x_lock);
+    SAY("GetForegroundWindow() = %p", h);
+    return h;
+}
 
 HWND GetDesktopWindow(void) { SAY("GetDesktopWindow() = 0x10010"); return (HWND)0x10010; }
 
 HWND GetShellWindow(void) { SAY("GetShellWindow() = NULL"); return NULL; }
 
+/* _NET_WM_NAME (UTF-8), else WM_NAME (Latin-1), as UTF-16. */
 int GetWindowTextW(HWND hWnd, uint16_t *text, int maxCount)
 {
-    SAY("GetWindowText(%p, %d) = \"\"", hWnd, maxCount);
-    if (text && maxCount > 0) text[0] = 0;
-    return 0;
+    unsigned long n;
+    unsigned char *p = NULL, *s;
+    int len = 0, latin1 = 0;
+    pthread_mutex_lock(&x_lock);
+    if (x_open()) {
+        Window t = top((Window)hWnd);
+        if (t && !(p = prop(t, "_NET_WM_NAME", &n))) latin1 = (p = prop(t, "WM_NAME", &n)) != NULL;
+    }
+    pthread_mutex_unlock(&x_lock);
+    for (s = p; s && *s && len < maxCount - 1; len++) {
+        uint32_t c = *s++;
+        if (!latin1 && c >= 0xC0) {
+            int more = c >= 0xF0 ? 3 : c >= 0xE0 ? 2 : 1;
+            for (c &= 0x3F >> more; more-- && (*s & 0xC0) == 0x80; s++) c = c << 6 | (*s & 0x3F);
+        }
+        if (c >= 0x10000 && len < maxCount - 2) { c -= 0x10000; text[len++] = 0xD800 + (c >> 10); c = 0xDC00 + (c & 0x3FF); }
+        text[len] = (uint16_t)c;
+    }
+    if (maxCount > 0) text[len] = 0;
+    SAY("GetWindowText(%p, %d) = \"%s\"", hWnd, maxCount, p ? (char *)p : "");
+    if (p) XFree(p);
+    return len;
 }
 
 BOOL GetClientRect(HWND hWnd, RECT *rect)
 {
-    SAY("GetClientRect(%p) = {0, 0, 0, 0}", hWnd);
-    rect->left = rect->top = rect->right = rect->bottom = 0;
+    XWindowAttributes a = { 0 };
+    pthread_mutex_lock(&x_lock);
+    if (x_open()) XGetWindowAttributes(x_display, top((Window)hWnd), &a);
+    pthread_mutex_unlock(&x_lock);
+    rect->left = rect->top = 0;
+    rect->right = a.width;
+    rect->bottom = a.height;
+    SAY("GetClientRect(%p) = {0, 0, %d, %d}", hWnd, a.width, a.height);
     return 1;
 }
 
-BOOL SetForegroundWindow(HWND hWnd) { SAY("SetForegroundWindow(%p)", hWnd); return 1; }
+/* Raises the window and gives it the focus. */
+BOOL SetForegroundWindow(HWND hWnd)
+{
+    BOOL ok = 0;
+    pthread_mutex_lock(&x_lock);
+    if (x_open()) {
+        Window t = top((Window)hWnd);
+        if ((ok = viewable(t))) {
+            XRaiseWindow(x_display, t);
+            XSetInputFocus(x_display, t, RevertToPointerRoot, CurrentTime);
+            XSync(x_display, False);
+        }
+    }
+    pthread_mutex_unlock(&x_lock);
+    SAY("SetForegroundWindow(%p) = %s", hWnd, ok ? "TRUE" : "FALSE (not shown)");
+    return ok;
+}
 
-BOOL EnumWindows(WNDENUMPROC callback, LPARAM lParam) { (void)callback; SAY("EnumWindows(0x%lX): no windows", (long)lParam); return 1; }
+/* The top-level client windows from the top of the stack down, not override-redirect ones (menus, tooltips, a
+ * window manager's own); the callback runs without x_lock, as it calls back in. */
+BOOL EnumWindows(WNDENUMPROC callback, LPARAM lParam)
+{
+    Window parent, *kids = NULL;
+    HWND *list = NULL;
+    unsigned n = 0, m = 0, i;
+    pthread_mutex_lock(&x_lock);
+    if (x_open() && (kids = children(DefaultRootWindow(x_display), &parent, &n)) && (list = malloc(n * sizeof *list))) {
+        while (n--) {
+            Window t = with_wm_state(kids[n], 2);
+            XWindowAttributes a;
+            if (t || (XGetWindowAttributes(x_display, kids[n], &a) && !a.override_redirect)) list[m++] = handle(t ? t : kids[n]);
+        }
+    }
+    if (kids) XFree(kids);
+    pthread_mutex_unlock(&x_lock);
+    SAY("EnumWindows(0x%lX): %u windows", (long)lParam, m);
+    for (i = 0; i < m && callback(list[i], lParam); i++) {}
+    free(list);
+    return 1;
+}
 
-BOOL IsWindowVisible(HWND hWnd) { SAY("IsWindowVisible(%p) = FALSE", hWnd); return 0; }
+BOOL IsWindowVisible(HWND hWnd)
+{
+    BOOL r;
+    pthread_mutex_lock(&x_lock);
+    r = x_open() && viewable(top((Window)hWnd));
+    pthread_mutex_unlock(&x_lock);
+    SAY("IsWindowVisible(%p) = %s", hWnd, r ? "TRUE" : "FALSE");
+    return r;
+}
 
-BOOL IsIconic(HWND hWnd) { SAY("IsIconic(%p) = FALSE", hWnd); return 0; }
+/* WM_STATE is IconicState (set by a window manager). */
+BOOL IsIconic(HWND hWnd)
+{
+    BOOL r = 0;
+    unsigned long n;
+    unsigned char *p;
+    pthread_mutex_lock(&x_lock);
+    if (x_open() && (p = prop(top((Window)hWnd), "WM_STATE", &n))) { r = *(long *)p == IconicState; XFree(p); }
+    pthread_mutex_unlock(&x_lock);
+    SAY("IsIconic(%p) = %s", hWnd, r ? "TRUE" : "FALSE");
+    return r;
+}
 
-BOOL ShowWindow(HWND hWnd, int cmdShow) { SAY("ShowWindow(%p, %d)", hWnd, cmdShow); return 0; }
+/* SW_HIDE withdraws (unmaps) the window; SW_SHOWMINIMIZED, SW_MINIMIZE and SW_SHOWMINNOACTIVE iconify it (a
+ * window manager does that); SW_SHOWNORMAL, SW_SHOW, SW_SHOWNA and SW_RESTORE map it. TRUE if it was shown. */
+BOOL ShowWindow(HWND hWnd, int cmdShow)
+{
+    BOOL was = 0;
+    pthread_mutex_lock(&x_lock);
+    if (x_open()) {
+        Window t = top((Window)hWnd);
+        int scr = DefaultScreen(x_display);
+        was = viewable(t);
+        if (cmdShow == 0) XWithdrawWindow(x_display, t, scr);
+        else if (cmdShow == 2 || cmdShow == 6 || cmdShow == 7) XIconifyWindow(x_display, t, scr);
+        else if (cmdShow == 1 || cmdShow == 5 || cmdShow == 8 || cmdShow == 9) XMapWindow(x_display, t);
+        XSync(x_display, False);
+    }
+    pthread_mutex_unlock(&x_lock);
+    SAY("ShowWindow(%p, %d) = %s", hWnd, cmdShow, was ? "TRUE" : "FALSE");
+    return was;
+}
 
-BOOL SetCursorPos(int x, int y) { SAY("SetCursorPos(%d, %d)", x, y); return 1; }
+BOOL SetCursorPos(int x, int y)
+{
+    pthread_mutex_lock(&x_lock);
+    if (x_open()) {
+        XWarpPointer(x_display, None, DefaultRootWindow(x_display), 0, 0, 0, 0, x, y);
+        XSync(x_display, False);
+    }
+    pthread_mutex_unlock(&x_lock);
+    SAY("SetCursorPos(%d, %d)", x, y);
+    return 1;
+}
 
 int16_t GetAsyncKeyState(int vKey) { SAY("GetAsyncKeyState(0x%02X) = 0", vKey); return 0; }
 
@@ -158,8 +411,7 @@ int16_t GetKeyState(int vKey)
     XkbStateRec st;
     int16_t r = 0;
     pthread_mutex_lock(&x_lock);
-    if (!x_display) x_display = XOpenDisplay(NULL);
-    if (vKey == 0x14 && x_display && XkbGetState(x_display, XkbUseCoreKbd, &st) == Success && (st.locked_mods & LockMask)) r = 1;
+    if (vKey == 0x14 && x_open() && XkbGetState(x_display, XkbUseCoreKbd, &st) == Success && (st.locked_mods & LockMask)) r = 1;
     pthread_mutex_unlock(&x_lock);
     SAY("GetKeyState(0x%02X) = %d", vKey, r);
     return r;
@@ -176,10 +428,8 @@ int16_t GetKeyState(int vKey)
 
 typedef struct { HWND hWnd; int id; uint32_t modifiers, vk; KeyCode code; unsigned mods; } HOTKEY;
 static pthread_mutex_t hk_lock = PTHREAD_MUTEX_INITIALIZER;
-static Display *hk_display;
 static HOTKEY hotkeys[64];
-static int hotkey_count, hk_error, hk_wake[2];
-static XErrorHandler x_handler;
+static int hotkey_count, hk_wake[2];
 
 /* The Windows virtual-key codes that the code registers, as X keysyms (0: none). */
 static KeySym vk_keysym(uint32_t vk)
@@ -198,15 +448,6 @@ static KeySym vk_keysym(uint32_t vk)
     if (vk >= 'A' && vk <= 'Z') return vk - 'A' + XK_a;
     if (vk >= 0x70 && vk <= 0x87) return XK_F1 + vk - 0x70;
     for (size_t i = 0; i < sizeof map / sizeof map[0]; i++) if (map[i].vk == vk) return map[i].sym;
-    return 0;
-}
-
-/* Errors on the hotkey connection are noted (BadAccess: another client holds the grab); others go on to
- * the handler that was set before (Mono's). */
-static int on_x_error(Display *d, XErrorEvent *e)
-{
-    if (d != hk_display) return x_handler ? x_handler(d, e) : 0;
-    hk_error = e->error_code;
     return 0;
 }
 
@@ -262,7 +503,7 @@ BOOL RegisterHotKey(HWND hWnd, int id, uint32_t modifiers, uint32_t vk)
     pthread_mutex_lock(&hk_lock);
     if (!hk_display && (hk_display = XOpenDisplay(NULL)) && pipe(hk_wake) == 0) {
         pthread_t t;
-        x_handler = XSetErrorHandler(on_x_error);
+        pthread_once(&handler_once, set_handler);
         pthread_create(&t, NULL, hotkey_listener, NULL);
     }
     HOTKEY h = { hWnd, id, modifiers, vk, hk_display && sym ? XKeysymToKeycode(hk_display, sym) : 0,

@@ -1,9 +1,11 @@
 using System;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using PELRIMEX.Graph;
+using PELRIMEX.Interface;
 using PELRIMEX.IO;
 using Xunit;
 
@@ -92,6 +94,41 @@ namespace ScreenBlur.Tests
                 Call(blur, "swipe_MouseUp", blur, new MouseEventArgs(MouseButtons.Left, 1, end.X, end.Y, 0));
             }
             Assert.Equal(unlocks, !File.Exists(Program.LockFile));
+        }
+
+        private static bool Shown(string windowClass)
+        {
+            using (var p = Process.Start("xdotool", "search --onlyvisible --class " + windowClass))
+            {
+                p.WaitForExit();
+                return p.ExitCode == 0;
+            }
+        }
+
+        [Fact]
+        public void HideWindows_HidesTheOtherWindowsWhileLocked_AndShowsThemAfterTheUnlock()
+        {
+            TestEnv.Init();
+            TestEnv.SetAdminPass("pass1");
+            Program.MenuQuick = MenuX.GetSlim(null, new string[0]);
+            Program.Set.WhileLocked = LockAction.hideWindows;
+            using (var clock = Process.Start("xclock"))
+            {
+                for (var sw = Stopwatch.StartNew(); !Shown("xclock") && sw.ElapsedMilliseconds < 10000;) System.Threading.Thread.Sleep(100);
+                bool? shownWhileLocked = null;
+                var closer = new Timer { Interval = 50, Enabled = true };
+                closer.Tick += (s, e) =>
+                {
+                    if (!(Forms.Get(typeof(FormBlur)) is FormBlur blur)) return;
+                    closer.Dispose();
+                    shownWhileLocked = Shown("xclock");
+                    blur.CloseNow();
+                };
+                new Locker().Show(LockReason.demand);
+                Assert.False(shownWhileLocked);
+                Assert.True(Shown("xclock"));
+                clock.Kill();
+            }
         }
 
         [Fact]
