@@ -104,11 +104,12 @@ namespace PELRIMEX.Interface
 			if(updater != null)
 				UpdateSize(grid);
 			// Windows measures an AllCells column again when a value changes; Mono only at layout.
-			grid.CellValueChanged += (sender, e) =>
-			{
-				if(grid.Columns[e.ColumnIndex].AutoSizeMode == DataGridViewAutoSizeColumnMode.AllCells)
-					AutoSizeColumn(grid, grid.Columns[e.ColumnIndex]);
-			};
+			if(Mono)
+				grid.CellValueChanged += (sender, e) =>
+				{
+					if(grid.Columns[e.ColumnIndex].AutoSizeMode == DataGridViewAutoSizeColumnMode.AllCells)
+						AutoSizeColumn(grid, grid.Columns[e.ColumnIndex]);
+				};
 			grid.MouseDown += (sender, e) =>
 			{
 				if(e.Button == MouseButtons.Left)
