@@ -1,9 +1,11 @@
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using PELRIMEX;
 using PELRIMEX.API;
+using PELRIMEX.Interface;
 using Xunit;
 
 namespace ScreenBlur.Tests
@@ -89,6 +91,55 @@ namespace ScreenBlur.Tests
 
             Program.Log.ScreenLocked(LockReason.demand);
             Assert.False(Directory.Exists(Program.LogsPath) && Directory.GetFiles(Program.LogsPath).Length > 0);
+        }
+
+        private class PlainForm : Form { }
+
+        /// <summary>A form with bounds saving whose own closing handler cancels while KeepOpen is set.</summary>
+        private class CancellingForm : Form
+        {
+            internal bool KeepOpen = true;
+            internal CancellingForm() { Forms.Set(this, () => FormClosing += (s, e) => e.Cancel = KeepOpen, "Cancelling", SaveBounds.Size); }
+        }
+
+        [Fact]
+        public void Forms_ShowWithoutDialog_LeavesTheFormOpen()
+        {
+            Assert.False(Forms.Show(typeof(PlainForm), true, false));
+            Assert.True(Forms.IsOpen(typeof(PlainForm), out Form f));
+            f.Dispose();
+        }
+
+        [Fact]
+        public void Forms_ACloseCancelledByTheFormsOwnHandler_KeepsItOpenAndSavesNoBounds()
+        {
+            TestEnv.Init();
+            using (var f = new CancellingForm())
+            {
+                f.Show();
+                f.Close();
+                Assert.True(f.Visible);
+                Assert.False(File.Exists(Sett.FormsFile(f)));
+                f.KeepOpen = false;
+                f.Close();
+                Assert.True(File.Exists(Sett.FormsFile(f)));
+            }
+        }
+
+        [Fact]
+        public void IsMouseOver_ComparesThePointerWithTheControlOnScreen()
+        {
+            using (var f = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(300, 200), Size = new Size(300, 200) })
+            {
+                var b = new Button { Location = new Point(10, 10), Size = new Size(50, 20) };
+                f.Controls.Add(b);
+                f.Show();
+                Cursor.Position = b.PointToScreen(new Point(25, 10));
+                Assert.True(UI.IsMouseOver(b));
+                // The button's place within its form, taken as a screen point.
+                Cursor.Position = new Point(35, 20);
+                Assert.False(UI.IsMouseOver(b));
+            }
         }
     }
 }

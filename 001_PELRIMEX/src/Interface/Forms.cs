@@ -85,10 +85,12 @@ namespace PELRIMEX.Interface
 
         /// <summary>
         /// Saves position and size when the form closes. Close is held off while saving and then
-        /// allowed again.
+        /// allowed again; a close that an earlier handler cancelled stays cancelled and saves
+        /// nothing.
         /// </summary>
         static void FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (e.Cancel) return;
             e.Cancel = true;
             var f = sender as Form;
             // When maximized or minimized, RestoreBounds gives the normal-state size, so that is
@@ -468,13 +470,10 @@ namespace PELRIMEX.Interface
                 return true;
             }
 
-            // Creates the form through a non-public constructor as well. Disposal at the end of
-            // the using block also disposes a modeless form shown with Show, so the false path
-            // closes it almost at once.
-            using (f = (Form)Activator.CreateInstance(t, true))
-            {
-                if (showDialog) f.ShowDialog(); else f.Show();
-            }
+            // Creates the form through a non-public constructor as well. A form shown without a
+            // dialog stays open, so only a dialog is disposed here.
+            f = (Form)Activator.CreateInstance(t, true);
+            if (showDialog) using (f) f.ShowDialog(); else f.Show();
 
             return false;
         }

@@ -118,7 +118,7 @@ namespace PELRIMEX.Interface
             get
             {
                 if (_PrimaryScreenScalingFactor > 0) return _PrimaryScreenScalingFactor;
-                else return _PrimaryScreenScalingFactor = EmptyForm.CreateGraphics().DpiX / 96f;
+                else using (var g = EmptyForm.CreateGraphics()) return _PrimaryScreenScalingFactor = g.DpiX / 96f;
             }
             internal set { _PrimaryScreenScalingFactor = value; }
         }
@@ -505,7 +505,7 @@ namespace PELRIMEX.Interface
                 controls[i].BackColor = c;
         }
 
-        public static bool IsMouseOver(Control c) => c.Bounds.IntersectsWith(new Rectangle(Control.MousePosition, new Size(0, 0)));
+        public static bool IsMouseOver(Control c) => c.RectangleToScreen(c.ClientRectangle).Contains(Control.MousePosition);
 
         public static bool GetClipboardText(out string text, int maxLen)
         {         
