@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using PELRIMEX;
 using PELRIMEX.Hash;
+using PELRIMEX.Interface;
 using PELRIMEX.IO;
 using Xunit;
 
@@ -77,6 +78,45 @@ namespace ScreenBlur.Tests
             Assert.True(PassHasher.IsPass("secret", hash, 3));
             Assert.False(PassHasher.IsPass("Secret", hash, 3));
             Assert.False(PassHasher.IsPass("secret", hash, 4));
+        }
+
+        [Fact]
+        public void CBtn_AButtonDroppedByCleanup_IgnoresLaterClicks()
+        {
+            int clicks = 0;
+            var b = new System.Windows.Forms.Button();
+            CBtn.Add(new[] { b }, () => clicks++);
+            CBtn.Cleanup();
+            using (var panel = new System.Windows.Forms.Panel())
+            {
+                panel.Controls.Add(b);
+                typeof(System.Windows.Forms.Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(b, new object[] { EventArgs.Empty });
+            }
+            Assert.Equal(0, clicks);
+        }
+
+        [Fact]
+        public void MenuX_UpdateTexts_KeepsItemsAddedAfterTheTexts()
+        {
+            var menu = MenuX.Get(null, "One");
+            menu.AddItem("Two", translate: false);
+            MenuX.UpdateTexts();
+            Assert.Equal(new[] { "One", "Two" }, new[] { menu.Items[0].Text, menu.Items[1].Text });
+        }
+
+        [Fact]
+        public void ReadAppSett_ReadsTheBitsInTheOrderWriteAppSettWritesThem()
+        {
+            // The layout WriteAppSett writes (it writes only when licensed): the remote path, then
+            // per user settings, sync and app data settings as bits 0, 1 and 2.
+            TestEnv.Init();
+            using (var bw = Data.BW())
+            {
+                Assert.True(Try.Write(bw, () => { bw.Write(""); bw.Write(Data.ToBytes(2, true, false, true)); }, Sett.AppPath + "AppSett.dat", 0, Err.Silent));
+            }
+
+            Assert.True(Sett.ReadAppSett(out _, out bool perUser, out bool sync, out bool appData, Err.Silent));
+            Assert.Equal((true, false, true), (perUser, sync, appData));
         }
     }
 }

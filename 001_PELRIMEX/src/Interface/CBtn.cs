@@ -132,8 +132,8 @@ namespace PELRIMEX.Interface
 		}
 
 		/// <summary>
-		/// Removes buttons that have lost their parent; stepping i and iEnd back keeps the scan
-		/// from skipping the next entry.
+		/// Removes buttons that have lost their parent, and their click handler with them;
+		/// stepping i and iEnd back keeps the scan from skipping the next entry.
 		/// </summary>
 		internal static void Cleanup()
 		{
@@ -143,6 +143,7 @@ namespace PELRIMEX.Interface
 				{
 					if(Btns[i].Parent == null)
 					{
+						Btns[i].Click -= Btn_Click;
 						BtnsEnabled.RemoveAt(i);
 						BtnsChecked.RemoveAt(i);
 						BtnsWork.RemoveAt(i);

@@ -37,7 +37,7 @@ namespace PELRIMEX.Interface
             ShowCheckMargin = showCheckMargin;
 
             // Compared with false rather than tested directly, so UseThemes may be a nullable bool
-            // where null counts as themed. SetToShow relies on the same distinction.
+            // where null counts as themed.
             if (Sett.UseThemes != false)
             {
                 ForeColor = MenuColors.ForeColor;
@@ -451,14 +451,15 @@ namespace PELRIMEX.Interface
                     else if (Menus[i].ItemsText != null)
                     {
                         var items = Menus[i].Items;
-                        for (int j = 0, j_ = items.Count; j < j_; j++)
+                        // Items added later with AddItem or AddSeparator extend Items beyond
+                        // ItemsText and have no source text, so the scan stops at its end.
+                        for (int j = 0, j_ = Math.Min(items.Count, Menus[i].ItemsText.Length); j < j_; j++)
                         {
                             var x = items[j];
                             if (x is ToolStripMenuItem)
                             {
                                 // Indexing by j relies on ItemsText having one entry per item in
-                                // the same order. Items added later with AddItem or AddSeparator
-                                // extend Items beyond ItemsText, so the lookup goes out of range.
+                                // the same order.
                                 var text = Menus[i].ItemsText[j];
                                 if (Str.NotEmpty(text)) x.Text = Translate.Trans.Get(text);
                             }
@@ -699,14 +700,12 @@ namespace PELRIMEX.Interface
 
         public static void SetToShow(params ContextMenuStrip[] menus)
         {
-            // Themed menus already hook menu_Closing in the constructor. Only unthemed plain
-            // ContextMenuStrips need it added here to join the reopen guard.
-            if (Sett.UseThemes == false)
+            // Every MenuX already hooks menu_Closing in the constructor, themed or not, and a
+            // second hook only enables the same timer again. Plain ContextMenuStrips need it added
+            // here to join the reopen guard, whatever the theme setting.
+            for (int i = 0, l = menus.Length; i < l; i++)
             {
-                for (int i = 0, l = menus.Length; i < l; i++)
-                {
-                    if (menus[i] != null) menus[i].Closing += menu_Closing;
-                }
+                if (menus[i] != null) menus[i].Closing += menu_Closing;
             }
         }
 
