@@ -454,7 +454,7 @@ namespace PELRIMEX
                 SystemEvents.DisplaySettingsChanged += SystemEvents_DisplaySettingsChanged;
 
                 AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
-                Application.ThreadException += delegate (object sender, ThreadExceptionEventArgs e) { ReportCrash(e.Exception); };
+                Application.ThreadException += Application_ThreadException;
                 Application.ThreadExit += Application_Exit;
                 Application.ApplicationExit += Application_Exit;
 
@@ -2043,7 +2043,7 @@ namespace PELRIMEX
             SystemEvents.PowerModeChanged -= SystemEvents_PowerModeChanged;
             SystemEvents.DisplaySettingsChanged -= SystemEvents_DisplaySettingsChanged;
             AppDomain.CurrentDomain.UnhandledException -= CurrentDomain_UnhandledException;
-            Application.ThreadException -= delegate (object sender, ThreadExceptionEventArgs e) { ReportCrash(e.Exception); };
+            Application.ThreadException -= Application_ThreadException;
             Application.ThreadExit -= Application_Exit;
             Application.ApplicationExit -= Application_Exit;
 
@@ -2128,6 +2128,8 @@ namespace PELRIMEX
         {
             OnExit();
         }
+
+        private static void Application_ThreadException(object sender, ThreadExceptionEventArgs e) => ReportCrash(e.Exception);
 
         private static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
         {

@@ -99,8 +99,11 @@ public class AudioMeterInformationChannels {
 			float[] values=new float[Count];
 			// The array is pinned so native code can write the peak values to a fixed address.
 			GCHandle handle=GCHandle.Alloc(values,GCHandleType.Pinned);
-			Marshal.ThrowExceptionForHR(_AudioMeterInformation.GetChannelsPeakValues(values.Length,handle.AddrOfPinnedObject()));
-			handle.Free();
+			try {
+				Marshal.ThrowExceptionForHR(_AudioMeterInformation.GetChannelsPeakValues(values.Length,handle.AddrOfPinnedObject()));
+			} finally {
+				handle.Free();
+			}
 			return values[index];
 		}
 	}

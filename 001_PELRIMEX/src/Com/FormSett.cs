@@ -224,8 +224,8 @@ namespace PELRIMEX.Com
                 RemoteAppPath = Str.Equal(path, Sett.DefaultAppPath, true) ? Str.Empty : path;
 
                 // A custom location turns both per user settings and sync on; Up clears them again
-                // if the rules forbid them.
-                SyncSharedData = PerUserSettings = true; // Default setting for new custom path.
+                // if the rules forbid them. The default folder turns both off, as its button does.
+                SyncSharedData = PerUserSettings = !NoRemote; // Default setting for new custom path.
 
                 Up();
             }

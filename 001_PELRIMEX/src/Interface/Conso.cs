@@ -87,25 +87,25 @@ namespace PELRIMEX.Interface
 
             var key = System.Console.ReadKey();
 
-            // Matches the typed character against the numeric Keys value, so a key counts only
-            // when its character code equals that value. Return, Escape, Back and Space match;
-            // letter keys match only as upper-case characters.
+            // Matches the pressed key against the numeric Keys value; ConsoleKey uses the same
+            // virtual key codes, so letters match in either case and keys without a character
+            // match too.
             bool gotKey()
             {
-                var keyC = key.KeyChar;
+                var keyC = key.Key;
                 for (int i = 0, l = keys.Length; i < l; i++)
                 {
                     var keyCode = (ushort)keys[i];
-                    if (keyC == keyCode) return true;
+                    if ((ushort)keyC == keyCode) return true;
                 }
                 return false;
             }
 
             while (!gotKey()) key = System.Console.ReadKey();
 
-            // The character is cast back to Keys, so the result is one of the allowed keys by
+            // The key code is cast back to Keys, so the result is one of the allowed keys by
             // value.
-            return (Keys)key.KeyChar;
+            return (Keys)key.Key;
         }
 
         /// <summary>Read text input.
