@@ -146,10 +146,10 @@ namespace PELRIMEX
             // Record whether a zero was present before the leading zeros are stripped, so that "0"
             // or "000" can be rebuilt as "0" instead of becoming empty.
             var hasZero = text.IndexOf('0') >= 0;
-            // Leading '-', '0', '.' and ' ' characters are all stripped together. "007" becomes
-            // "7", "--5" parses as -5, and "-0.5" becomes "5" and gives -5. Any '.' left inside
-            // the text, as in "1.5", fails the digit check below.
-            text = text.TrimStart(new[] { '-', '0', '.', ' ' });
+            // Leading '-', '0' and ' ' characters are all stripped together. "007" becomes "7" and
+            // "--5" parses as -5. Any '.' left in the text, as in "1.5" or "-0.5", fails the digit
+            // check below.
+            text = text.TrimStart(new[] { '-', '0', ' ' });
             if (text.Length == 0 && hasZero) text = "0";
 
             for (int i = 0, l = text.Length; i < l; i++)
@@ -180,7 +180,7 @@ namespace PELRIMEX
             bool isNegative = text.StartsWith("-");
             if (expectPositive && isNegative) return false;
             var hasZero = text.IndexOf('0') >= 0;
-            text = text.TrimStart(new[] { '-', '0', '.', ' ' });
+            text = text.TrimStart(new[] { '-', '0', ' ' });
             // An all-zero input such as "00" or "-0" is turned back into "0" here.
             if (text.Length == 0 && hasZero) text = "0";
 

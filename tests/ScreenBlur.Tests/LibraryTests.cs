@@ -1,6 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using PELRIMEX;
 using PELRIMEX.Hash;
 using PELRIMEX.IO;
@@ -77,6 +82,15 @@ namespace ScreenBlur.Tests
             Assert.True(PassHasher.IsPass("secret", hash, 3));
             Assert.False(PassHasher.IsPass("Secret", hash, 3));
             Assert.False(PassHasher.IsPass("secret", hash, 4));
+        }
+
+        [Fact]
+        public void NParse_RefusesADecimalFraction()
+        {
+            Assert.False(N.Parse("0.5", out _));
+            Assert.False(N.Parse("-0.5", out _));
+            Assert.False(N.ParsePositive("0.5", out _));
+            Assert.True(N.Parse("-007", out int n) && n == -7);
         }
     }
 }
