@@ -23,7 +23,7 @@ namespace PELRIMEX
         {
             if (seed != -1 || Instance == null)
             {
-                if (seed != 0)
+                if (seed != 0 && seed != -1)
                     Instance = new Random(seed);
                 else
                     Instance = new Random();
@@ -31,7 +31,7 @@ namespace PELRIMEX
             List<int> pp = new List<int>();
             int nn = 0;
             while (nn < cont)
-                pp.Insert(Instance.Next(nn), nn++);
+                pp.Insert(Instance.Next(nn + 1), nn++);
             return pp;
         }
 
@@ -43,7 +43,7 @@ namespace PELRIMEX
         {
             if (seed != -1 || Instance == null)
             {
-                if (seed != 0)
+                if (seed != 0 && seed != -1)
                     Instance = new Random(seed);
                 else
                     Instance = new Random();
@@ -59,7 +59,7 @@ namespace PELRIMEX
         {
             if (seed != -1 || Instance == null)
             {
-                if (seed != 0)
+                if (seed != 0 && seed != -1)
                     Instance = new Random(seed);
                 else
                     Instance = new Random();

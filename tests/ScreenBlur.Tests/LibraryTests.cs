@@ -92,5 +92,23 @@ namespace ScreenBlur.Tests
             Assert.False(N.ParsePositive("0.5", out _));
             Assert.True(N.Parse("-007", out int n) && n == -7);
         }
+
+        [Fact]
+        public void Rand_ShuffleCanEndWithAnyElement_AndAFirstDefaultSeedIsNotFixed()
+        {
+            // Seeded shuffles are fixed: over these seeds each of the three elements ends last.
+            var last = new HashSet<int>();
+            for (int seed = 1; seed <= 20; seed++)
+            {
+                List<int> order = Rand.ShuffledIndex(3, seed);
+                Assert.Equal(new[] { 0, 1, 2 }, order.OrderBy(i => i));
+                last.Add(order[2]);
+            }
+            Assert.Equal(3, last.Count);
+            // The first call with the default seed must not give the numbers of seed -1, the same on every run.
+            typeof(Rand).GetField("Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            var fixedRun = new Random(-1);
+            Assert.NotEqual(new[] { fixedRun.Next(0, int.MaxValue), fixedRun.Next(0, int.MaxValue) }, new[] { Rand.Int32(0, int.MaxValue), Rand.Int32(0, int.MaxValue) });
+        }
     }
 }
