@@ -158,7 +158,7 @@ namespace PELRIMEX
         {
             int itemCount = items.Length;
             int rowCount = this.Rows.Count;
-            for (int i = 0; i < rowCount; i++)
+            for (int i = 0; i < rowCount && i < itemCount; i++)
                 this.Rows[i].AddItem(items[i] ?? Str.Empty);
             if (itemCount > rowCount)
             {
@@ -183,7 +183,8 @@ namespace PELRIMEX
                     tsv.Append(this.Rows[i].Items[c]);
                     tsv.Append(Str.TAB);
                 }
-                tsv.Append(this.Rows[i].Items[cols]);
+                if (cols >= 0)
+                    tsv.Append(this.Rows[i].Items[cols]);
                 if (i < rowz)
                     tsv.AppendLine();
             }

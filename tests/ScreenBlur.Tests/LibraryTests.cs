@@ -110,5 +110,17 @@ namespace ScreenBlur.Tests
             var fixedRun = new Random(-1);
             Assert.NotEqual(new[] { fixedRun.Next(0, int.MaxValue), fixedRun.Next(0, int.MaxValue) }, new[] { Rand.Int32(0, int.MaxValue), Rand.Int32(0, int.MaxValue) });
         }
+
+        [Fact]
+        public void StrTable_TakesFewerItemsThanRows_AndWritesAnEmptyRow()
+        {
+            var table = new StrTable();
+            table.AddRow("a");
+            table.AddRow("b");
+            table.AddRow("c");
+            table.AddToRows("x", "y");
+            table.AddRow(0);
+            Assert.Equal(string.Join(Environment.NewLine, "a\tx", "b\ty", "c", ""), table.ToTSV());
+        }
     }
 }
