@@ -114,10 +114,9 @@ namespace PELRIMEX
                 // Inline method.
                 bool SetIndex()
                 {
-                    // Outside sequence mode the index is kept at the matched word, not after it.
-                    // Later terms therefore search only from that word onward, and the same word
-                    // can satisfy several terms.
-                    index = MatchSequence ? i + 1 : i;
+                    // Outside sequence mode the index stays at the first word, so every term
+                    // searches all words, in any order, and the same word can satisfy several terms.
+                    index = MatchSequence ? i + 1 : 0;
                     return true;
                 }
             }
@@ -197,7 +196,7 @@ namespace PELRIMEX
                 // https://stackoverflow.com/questions/473782/inline-functions-in-c-sharp/1249578#1249578
                 bool SetIndex()
                 {
-                    index = matchSequence ? c + 1 : c;
+                    index = matchSequence ? c + 1 : 0;
                     return true;
                 }
             }

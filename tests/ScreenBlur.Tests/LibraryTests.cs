@@ -122,5 +122,13 @@ namespace ScreenBlur.Tests
             table.AddRow(0);
             Assert.Equal(string.Join(Environment.NewLine, "a\tx", "b\ty", "c", ""), table.ToTSV());
         }
+
+        [Fact]
+        public void StrSearch_FindsTermsInAnyOrderOutsideSequenceMode()
+        {
+            Assert.True(StrSearch.Find("wick john", "john wick", matchSequence: false));
+            Assert.True(new StrSearch("wick john", true, true, false, StringComparison.Ordinal).Find("john wick"));
+            Assert.False(StrSearch.Find("wick john", "john wick"));
+        }
     }
 }
