@@ -3032,8 +3032,8 @@ Class that contain text processing methods.
 			// unchanged.
 			if (e.Graphics.MeasureString(text, font).Width > size)
 			{
-				while (e.Graphics.MeasureString(text, font).Width > size) text = text.Substring(0, text.Length - 2);
-				return text.Substring(0, text.Length - 2) + "...";
+				while (text.Length > 1 && e.Graphics.MeasureString(text, font).Width > size) text = text.Substring(0, text.Length - 2);
+				return text.Substring(0, Math.Max(text.Length - 2, 0)) + "...";
 			}
 			return text;
 		}

@@ -130,5 +130,18 @@ namespace ScreenBlur.Tests
             Assert.True(new StrSearch("wick john", true, true, false, StringComparison.Ordinal).Find("john wick"));
             Assert.False(StrSearch.Find("wick john", "john wick"));
         }
+
+        [Fact]
+        public void StrSetTextWidth_GivesDotsWhenNoCharacterFits()
+        {
+            using (var bmp = new Bitmap(10, 10))
+            using (var g = Graphics.FromImage(bmp))
+            using (var font = new Font(FontFamily.GenericSansSerif, 12))
+            {
+                var e = new PaintEventArgs(g, Rectangle.Empty);
+                Assert.Equal("...", Str.SetTextWidth("John Wick", font, 1, e));
+                Assert.Equal("...", Str.SetTextWidth("Jo", font, 1, e));
+            }
+        }
     }
 }
