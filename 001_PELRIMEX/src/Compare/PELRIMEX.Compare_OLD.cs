@@ -30,7 +30,7 @@ public int Compare(string x,string y){
 /// a non-null Value, because ToString is called on it.
 /// </summary>
 public sealed class GridRowStringAscendingComparer:System.Collections.IComparer{
-static int ColumnIndex;
+readonly int ColumnIndex;
 public GridRowStringAscendingComparer(int columnIndex){
 	ColumnIndex=columnIndex;
 }
