@@ -2172,8 +2172,8 @@ Class that contain text processing methods.
         */
 		public static string GetFirstLine(string text)
 		{
-			var ind = text.IndexOf(NL);
 			if (IsEmpty(text)) return Empty;
+			var ind = text.IndexOf(NL);
 			// NL is Environment.NewLine, so on Windows only "\r\n" ends the first line. Text with
 			// a lone "\n" is returned whole.
 			if (ind > -1) return text.Substring(0, ind);
