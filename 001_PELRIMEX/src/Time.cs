@@ -177,7 +177,7 @@ namespace PELRIMEX
         /// <para>When 'false': 'yyyy.MM.dd-HH:mm'</para>
         /// </summary>
         /// <param name="fileName">Whether the result will be used in a file name.</param>
-        public static string ToStr(bool fileName = false) { return ToStr(DateTime.Now, fileName); }
+        public static string ToStr(bool fileName = false) { return ToStr(Now, fileName); }
         /// <summary>
         /// Converts a time in string format.
         /// <para>When 'true': 'yyyy-MM-dd_HH-mm_ss'</para>
