@@ -42,8 +42,9 @@ namespace PELRIMEX.Translate
             // error message.
             if (File.Exists(SourceFile) && File.Exists(TranslationFile))
             {
-                // A new list on each load drops texts from any earlier Init call.
+                // A new list and count on each load drop texts from any earlier Init call.
                 Texts = new List<Text>();
+                TextsCount = 0;
                 using (BinaryReader br = IO.Try.BR(SourceFile, out int err, 0, showErr))
                 {
                     // An empty source file fails the whole Init, while any other read error skips
