@@ -1,6 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Text;
+using System.Windows.Forms;
 using PELRIMEX;
 using PELRIMEX.Hash;
 using PELRIMEX.Interface;
@@ -117,6 +122,66 @@ namespace ScreenBlur.Tests
 
             Assert.True(Sett.ReadAppSett(out _, out bool perUser, out bool sync, out bool appData, Err.Silent));
             Assert.Equal((true, false, true), (perUser, sync, appData));
+        }
+
+        [Fact]
+        public void NParse_RefusesADecimalFraction()
+        {
+            Assert.False(N.Parse("0.5", out _));
+            Assert.False(N.Parse("-0.5", out _));
+            Assert.False(N.ParsePositive("0.5", out _));
+            Assert.True(N.Parse("-007", out int n) && n == -7);
+        }
+
+        [Fact]
+        public void Rand_ShuffleCanEndWithAnyElement_AndAFirstDefaultSeedIsNotFixed()
+        {
+            // Seeded shuffles are fixed: over these seeds each of the three elements ends last.
+            var last = new HashSet<int>();
+            for (int seed = 1; seed <= 20; seed++)
+            {
+                List<int> order = Rand.ShuffledIndex(3, seed);
+                Assert.Equal(new[] { 0, 1, 2 }, order.OrderBy(i => i));
+                last.Add(order[2]);
+            }
+            Assert.Equal(3, last.Count);
+            // The first call with the default seed must not give the numbers of seed -1, the same on every run.
+            typeof(Rand).GetField("Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            var fixedRun = new Random(-1);
+            Assert.NotEqual(new[] { fixedRun.Next(0, int.MaxValue), fixedRun.Next(0, int.MaxValue) }, new[] { Rand.Int32(0, int.MaxValue), Rand.Int32(0, int.MaxValue) });
+        }
+
+        [Fact]
+        public void StrTable_TakesFewerItemsThanRows_AndWritesAnEmptyRow()
+        {
+            var table = new StrTable();
+            table.AddRow("a");
+            table.AddRow("b");
+            table.AddRow("c");
+            table.AddToRows("x", "y");
+            table.AddRow(0);
+            Assert.Equal(string.Join(Environment.NewLine, "a\tx", "b\ty", "c", ""), table.ToTSV());
+        }
+
+        [Fact]
+        public void StrSearch_FindsTermsInAnyOrderOutsideSequenceMode()
+        {
+            Assert.True(StrSearch.Find("wick john", "john wick", matchSequence: false));
+            Assert.True(new StrSearch("wick john", true, true, false, StringComparison.Ordinal).Find("john wick"));
+            Assert.False(StrSearch.Find("wick john", "john wick"));
+        }
+
+        [Fact]
+        public void StrSetTextWidth_GivesDotsWhenNoCharacterFits()
+        {
+            using (var bmp = new Bitmap(10, 10))
+            using (var g = Graphics.FromImage(bmp))
+            using (var font = new Font(FontFamily.GenericSansSerif, 12))
+            {
+                var e = new PaintEventArgs(g, Rectangle.Empty);
+                Assert.Equal("...", Str.SetTextWidth("John Wick", font, 1, e));
+                Assert.Equal("...", Str.SetTextWidth("Jo", font, 1, e));
+            }
         }
     }
 }
