@@ -3,6 +3,7 @@ using System.Collections;
 using System.Drawing;
 using System.IO;
 using System.Runtime.InteropServices;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 
@@ -562,12 +563,27 @@ namespace PELRIMEX
             return ms.ToArray();
         }
 
+        /// <summary>
+        /// Rebuilds only plain values: strings, numbers, chars, bools, decimals, dates, time spans,
+        /// Guids and arrays of them. Any other type named in the bytes throws, so data from a file or
+        /// stream cannot make the formatter build objects that run code.
+        /// </summary>
         public static object BytesToObject(byte[] arr)
         {
             MemoryStream ms = new MemoryStream(arr);
-            BinaryFormatter bf = new BinaryFormatter();
+            BinaryFormatter bf = new BinaryFormatter() { Binder = new ValueBinder() };
             ms.Position = 0L;
             return bf.Deserialize(ms);
+        }
+
+        sealed class ValueBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type t = typeof(int).Assembly.GetType(typeName, false);
+                if (t != null && (t.IsPrimitive || t == typeof(decimal) || t == typeof(DateTime) || t == typeof(TimeSpan) || t == typeof(Guid))) return t;
+                throw new SerializationException("Type not allowed: " + typeName);
+            }
         }
 
         /// <summary>

@@ -78,5 +78,16 @@ namespace ScreenBlur.Tests
             Assert.False(PassHasher.IsPass("Secret", hash, 3));
             Assert.False(PassHasher.IsPass("secret", hash, 4));
         }
+
+        // Library finds of issues 19 and 21 (files, paths, IPC, Ev, timers, threads, BytesToObject).
+
+        [Fact]
+        public void BytesToObject_RebuildsPlainValuesOnly()
+        {
+            Assert.Equal(42, Data.BytesToObject(Data.ObjectToBytes(42)));
+            Assert.Equal("text", Data.BytesToObject(Data.ObjectToBytes("text")));
+            Assert.Equal(new[] { 1L, 2L }, Data.BytesToObject(Data.ObjectToBytes(new[] { 1L, 2L })));
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(() => Data.BytesToObject(Data.ObjectToBytes(new Version(1, 2))));
+        }
     }
 }
