@@ -89,5 +89,21 @@ namespace ScreenBlur.Tests
             Assert.Equal(new[] { 1L, 2L }, Data.BytesToObject(Data.ObjectToBytes(new[] { 1L, 2L })));
             Assert.Throws<System.Runtime.Serialization.SerializationException>(() => Data.BytesToObject(Data.ObjectToBytes(new Version(1, 2))));
         }
+
+        [Fact]
+        public void FilesWrite_EmptyDataEmptiesTheFile_AndAMissingFileIsNotLocked()
+        {
+            string file = TempFile("old.txt");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "old");
+            Assert.True(Files.Write(file, new byte[0], Err.Silent));
+            Assert.Equal(0, new FileInfo(file).Length);
+            File.WriteAllText(file, "old");
+            Assert.True(Files.Write(file, new MemoryStream(), Err.Silent));
+            Assert.Equal(0, new FileInfo(file).Length);
+
+            Assert.False(Files.IsFileLocked(file + ".missing", Err.Silent));
+            using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) Assert.True(Files.IsFileLocked(file, Err.Silent));
+        }
     }
 }

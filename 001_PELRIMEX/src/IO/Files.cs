@@ -308,7 +308,7 @@ namespace PELRIMEX.IO
         fs = new FileInfo(file).Open(FileMode.Open, FileAccess.ReadWrite, FileShare.None);
         return false;
       }
-      catch (IOException) { return true; }
+      catch (IOException ex) when (!(ex is FileNotFoundException || ex is DirectoryNotFoundException)) { return true; }
       catch (Exception ex) { UI.Say(ex, showErr); }
       finally { fs?.Close(); }
       return false;
@@ -613,7 +613,7 @@ namespace PELRIMEX.IO
       try
       {
         int iLen = (int)ms.Length;
-        if (iLen > 0) using (FileStream fs = new FileStream(Get(file), FileMode.Create)) fs.Write(ms.ToArray(), 0, iLen);
+        using (FileStream fs = new FileStream(Get(file), FileMode.Create)) fs.Write(ms.ToArray(), 0, iLen);
         return true;
       }
       catch (Exception ex) { UI.Say(ex, showErr); }
@@ -626,7 +626,7 @@ namespace PELRIMEX.IO
       try
       {
         int iLen = data.Length;
-        if (iLen > 0) using (FileStream fs = new FileStream(Get(file), FileMode.Create)) fs.Write(data, 0, iLen);
+        using (FileStream fs = new FileStream(Get(file), FileMode.Create)) fs.Write(data, 0, iLen);
         return true;
       }
       catch (Exception ex) { UI.Say(ex, showErr); }
