@@ -168,13 +168,17 @@ namespace PELRIMEX.IO
             }
             catch (UnauthorizedAccessException)
             {
-                File.SetAttributes(folder, FileAttributes.Normal);
-                string[] files = Directory.GetFiles(folder);
-                foreach (string file in files)
+                try
                 {
-                    File.SetAttributes(file, FileAttributes.Normal);
+                    File.SetAttributes(folder, FileAttributes.Normal);
+                    string[] files = Directory.GetFiles(folder, "*", SearchOption.AllDirectories);
+                    foreach (string file in files)
+                    {
+                        File.SetAttributes(file, FileAttributes.Normal);
+                    }
+                    Directory.Delete(folder, true);
                 }
-                Directory.Delete(folder);
+                catch (Exception e) { UI.Say(e, showErr); return false; }
             }
             catch (Exception e) { UI.Say(e, showErr); return false; }
             return true;
@@ -199,13 +203,17 @@ namespace PELRIMEX.IO
             }
             catch (UnauthorizedAccessException)
             {
-                File.SetAttributes(folder, FileAttributes.Normal);
-                string[] files = Directory.GetFiles(folder);
-                foreach (string file in files)
+                try
                 {
-                    File.SetAttributes(file, FileAttributes.Normal);
+                    File.SetAttributes(folder, FileAttributes.Normal);
+                    string[] files = Directory.GetFiles(folder);
+                    foreach (string file in files)
+                    {
+                        File.SetAttributes(file, FileAttributes.Normal);
+                    }
+                    Microsoft.VisualBasic.FileIO.FileSystem.DeleteDirectory(folder, Microsoft.VisualBasic.FileIO.UIOption.OnlyErrorDialogs, Microsoft.VisualBasic.FileIO.RecycleOption.SendToRecycleBin, Microsoft.VisualBasic.FileIO.UICancelOption.DoNothing);
                 }
-                Microsoft.VisualBasic.FileIO.FileSystem.DeleteDirectory(folder, Microsoft.VisualBasic.FileIO.UIOption.OnlyErrorDialogs, Microsoft.VisualBasic.FileIO.RecycleOption.SendToRecycleBin, Microsoft.VisualBasic.FileIO.UICancelOption.DoNothing);
+                catch (Exception e) { UI.Say(e, showErr); return false; }
             }
             catch (Exception e) { UI.Say(e, showErr); return false; }
             return true;
