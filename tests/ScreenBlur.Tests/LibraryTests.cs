@@ -105,5 +105,12 @@ namespace ScreenBlur.Tests
             Assert.False(Files.IsFileLocked(file + ".missing", Err.Silent));
             using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) Assert.True(Files.IsFileLocked(file, Err.Silent));
         }
+
+        [Fact]
+        public void SysPath_ANetworkPathSkipsItsTwoSeparators()
+        {
+            Assert.True(SysPath.PathStartsWithDot(Str.DSS + ".hidden"));
+            Assert.Equal(SysPathType.KnownSystem, SysPath.GetPathType(Str.DSS + "Windows"));
+        }
     }
 }

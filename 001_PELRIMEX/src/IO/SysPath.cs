@@ -45,9 +45,9 @@ namespace PELRIMEX.IO
             // The emptiness check is not synchronized; two threads arriving together could both
             // run Init and add each prefix twice.
             if (StartWith.Count == 0) Init();
-            // This tests Str itself, not path, so the skip length does not depend on the path
-            // given. Skip 3 assumes a root of the form "C:\".
-            int skip = Str.StartsWith(Str.DSS) ? 2 : 3;
+            // A network path such as "\\server" skips its two separators; any other path skips 3,
+            // which assumes a root of the form "C:\".
+            int skip = Str.StartsWith(path, Str.DSS) ? 2 : 3;
             // Paths no longer than the root, such as "C:\", are always classed as None.
             if (path.Length > skip) //path minus StartWith won't cause exception
             {
@@ -96,7 +96,7 @@ namespace PELRIMEX.IO
         public static bool IsSystemPath(string path, Err showErr = Err.Silent)
         {
             if (StartWith.Count == 0) Init(Err.Silent);
-            int skip = Str.StartsWith(Str.DSS) ? 2 : 3;
+            int skip = Str.StartsWith(path, Str.DSS) ? 2 : 3;
             if (path.Length > skip) // path minus StartWith won't cause exception
             {
                 if (path[skip] == Ch.DOT)
@@ -130,7 +130,7 @@ namespace PELRIMEX.IO
         public static bool IsHiddenPath(string path, Err showErr = Err.Silent)
         {
             if (StartWith.Count == 0) Init(Err.Silent);
-            int skip = Str.StartsWith(Str.DSS) ? 2 : 3;
+            int skip = Str.StartsWith(path, Str.DSS) ? 2 : 3;
             if (path.Length > skip) // path minus StartWith won't cause exception
             {
                 if (path[skip] == Ch.DOT)
@@ -152,7 +152,7 @@ namespace PELRIMEX.IO
         public static bool IsSystemPathOrHidden(string path, Err showErr = Err.Silent)
         {
             if (StartWith.Count == 0) Init(Err.Silent);
-            int skip = Str.StartsWith(Str.DSS) ? 2 : 3;
+            int skip = Str.StartsWith(path, Str.DSS) ? 2 : 3;
             if (path.Length > skip) //path minus StartWith won't cause exception
             {
                 if (path[skip] == Ch.DOT)
@@ -250,7 +250,7 @@ namespace PELRIMEX.IO
         /// </summary>
         public static bool PathStartsWithDot(string path)
         {
-            int skip = Str.StartsWith(Str.DSS) ? 2 : 3;
+            int skip = Str.StartsWith(path, Str.DSS) ? 2 : 3;
             return path.Length > skip && path[skip] == Ch.DOT;
         }
     }
