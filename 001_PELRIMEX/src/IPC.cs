@@ -31,10 +31,11 @@ namespace PELRIMEX
         static List<string> ActivePelriMex;
 
         /// <summary>
-        /// A Windows Forms timer, so Tick is raised on the UI thread that owns the message loop,
-        /// not on the watcher's thread.
+        /// A thread pool timer, so it ticks whichever thread starts it, even a watcher callback's
+        /// thread that has no message loop. Tick runs on a pool thread and clears the list under
+        /// Obj.
         /// </summary>
-        static Timer TimerIPC;
+        static System.Timers.Timer TimerIPC;
 
         /// <summary>
         /// Must run before any other member, because CanFire and TimerIPC_Tick use TimerIPC and
@@ -46,8 +47,8 @@ namespace PELRIMEX
             ActivePelriMex = new List<string>();
             // The list of handled names lives for 500 ms after the last event that reached
             // CanFire.
-            TimerIPC = new Timer() { Interval = 500 };
-            TimerIPC.Tick += TimerIPC_Tick;
+            TimerIPC = new System.Timers.Timer() { Interval = 500 };
+            TimerIPC.Elapsed += TimerIPC_Tick;
 
             return Enabled = true;
         }
@@ -59,7 +60,7 @@ namespace PELRIMEX
         static bool CanFire()
         {
             if (!Enabled) { return false; }
-            // Setting Enabled to false and then true is how a Windows Forms timer restarts its
+            // Setting Enabled to false and then true is how the timer restarts its
             // interval. Setting it to true alone would not reset a timer that is already running.
             if (TimerIPC.Enabled)
             {
@@ -672,8 +673,7 @@ namespace PELRIMEX
         /// </summary>
         static void TimerIPC_Tick(object sender, EventArgs e)
         {
-            TimerIPC.Enabled = false;
-            lock (Obj) { ActivePelriMex.Clear(); }
+            lock (Obj) { TimerIPC.Enabled = false; ActivePelriMex.Clear(); }
         }
     }
 }

@@ -112,5 +112,20 @@ namespace ScreenBlur.Tests
             Assert.True(SysPath.PathStartsWithDot(Str.DSS + ".hidden"));
             Assert.Equal(SysPathType.KnownSystem, SysPath.GetPathType(Str.DSS + "Windows"));
         }
+
+        [Fact]
+        public void IPC_ASignalFromAPoolThreadIsAcceptedAgainAfterTheWindow()
+        {
+            Assert.True(IPC.Init());
+            try
+            {
+                var e = new FileSystemEventArgs(WatcherChangeTypes.Created, Path.GetTempPath(), "IPC" + Str.DS + "Ping.dat");
+                Assert.True(System.Threading.Tasks.Task.Run(() => IPC.Is(e, "Ping", true)).Result);
+                Assert.False(System.Threading.Tasks.Task.Run(() => IPC.Is(e, "Ping", true)).Result);
+                System.Threading.Thread.Sleep(1000);
+                Assert.True(System.Threading.Tasks.Task.Run(() => IPC.Is(e, "Ping", true)).Result);
+            }
+            finally { IPC.Pause(); }
+        }
     }
 }
