@@ -127,5 +127,20 @@ namespace ScreenBlur.Tests
             }
             finally { IPC.Pause(); }
         }
+
+        [Fact]
+        public void Ev_AWaitForANameSeesItsRelease()
+        {
+            const string name = "sbtest-ev";
+            foreach (bool get in new[] { true, false })
+            {
+                Assert.False(PELRIMEX.Interface.Ev.Get(name));
+                var t = new System.Threading.Thread(() => { System.Threading.Thread.Sleep(100); PELRIMEX.Interface.Ev.Release(name); });
+                t.Start();
+                Assert.False(get ? PELRIMEX.Interface.Ev.Get(name, 1000) : PELRIMEX.Interface.Ev.Is(name, 1000));
+                t.Join();
+                PELRIMEX.Interface.Ev.Release(name);
+            }
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 
 using PELRIMEX.Threads;
 
@@ -35,10 +36,9 @@ namespace PELRIMEX.Interface
             {
                 if (EVs.Contains(name))
                 {
-                    // The wait happens while holding the lock, so Release from another thread
-                    // cannot run during it. The second check then sees the same state unless
-                    // Th.Wait gives up the lock.
-                    Th.Wait(ms);
+                    // Monitor.Wait gives up the lock for the wait, so Release from another
+                    // thread can run during it and the second check sees it.
+                    Monitor.Wait(EVs, ms);
                     if (EVs.Contains(name))
                     {
                         return true;
@@ -62,7 +62,7 @@ namespace PELRIMEX.Interface
             {
                 if (EVs.Contains(name))
                 {
-                    Th.Wait(ms);
+                    Monitor.Wait(EVs, ms);
                     return EVs.Contains(name);
                 }
                 return false;
