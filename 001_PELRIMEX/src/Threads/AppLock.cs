@@ -47,12 +47,12 @@ namespace PELRIMEX.Threads
         }
 
         /// <summary>
-        /// Checks if an app is open already, by searching Mutex.
+        /// Checks if the lock is open (free), by searching Mutex, as the Open property does.
         /// </summary>
         /// <param name="id">Some ID to search for.</param>
         /// <param name="silent">Don't show message on exceptions.</param>
         /// <param name="global">Check for lock in whole OS.</param>
-        /// <returns>True = app is open, False = app is NOT open.</returns>
+        /// <returns>True = no app holds the lock, False = an app holds it (app is open).</returns>
         public static bool IsOpen(string id, bool silent = false, bool global = false)
         {
             try
@@ -71,17 +71,18 @@ namespace PELRIMEX.Threads
                     Interface.UI.Say(ex);
                 }
             }
-            // After an exception the app is reported as not open.
+            // After an exception the lock is reported as not open (held).
             return false;
         }
 
         /// <summary>
-        /// Checks if an app is closed already, by searching Mutex.
+        /// Checks if the lock is closed (held by an app), by searching Mutex, as the Closed
+        /// property does. Sett's update waits while this is true.
         /// </summary>
         /// <param name="id">Some ID to search for.</param>
         /// <param name="silent">Don't show message on exceptions.</param>
         /// <param name="global">Check for lock in whole OS.</param>
-        /// <returns>True = app is NOT open, False = app is open.</returns>
+        /// <returns>True = an app holds the lock (app is open), False = no app holds it.</returns>
         public static bool IsClosed(string id, bool silent = false, bool global = false)
         {
             try
