@@ -102,8 +102,9 @@ namespace PELRIMEX
             t.Tick += (sender, e) =>
             {
                 // A run-once timer is stopped before the callback, so the callback can re-enable
-                // it without being undone here.
-                if (runOnce)
+                // it without being undone here. For a hidden form it keeps running until it can
+                // call back.
+                if (runOnce && (form == null || form.Visible))
                     t.Enabled = false;
 
                 if (form != null)
@@ -150,7 +151,7 @@ namespace PELRIMEX
             };
             t.Tick += (sender, e) =>
             {
-                if (runOnce)
+                if (runOnce && (form == null || form.Visible))
                     t.Enabled = false;
 
                 if (form != null)

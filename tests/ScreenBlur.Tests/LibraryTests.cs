@@ -81,6 +81,12 @@ namespace ScreenBlur.Tests
 
         // Library finds of issues 19 and 21 (files, paths, IPC, Ev, timers, threads, BytesToObject).
 
+        private static void Pump(Func<bool> until, int ms)
+        {
+            var sw = System.Diagnostics.Stopwatch.StartNew();
+            while (!until() && sw.ElapsedMilliseconds < ms) { System.Windows.Forms.Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+        }
+
         [Fact]
         public void BytesToObject_RebuildsPlainValuesOnly()
         {
@@ -140,6 +146,22 @@ namespace ScreenBlur.Tests
                 Assert.False(get ? PELRIMEX.Interface.Ev.Get(name, 1000) : PELRIMEX.Interface.Ev.Is(name, 1000));
                 t.Join();
                 PELRIMEX.Interface.Ev.Release(name);
+            }
+        }
+
+        [Fact]
+        public void Timers_RunOnceForAHiddenForm_RunsOnceWhenItIsShown()
+        {
+            using (var form = new System.Windows.Forms.Form())
+            {
+                int runs = 0;
+                Timers.RunOnce(form, 0.05, () => runs++);
+                Pump(() => false, 300);
+                Assert.Equal(0, runs);
+                form.Show();
+                Pump(() => runs > 0, 3000);
+                Pump(() => false, 300);
+                Assert.Equal(1, runs);
             }
         }
     }
