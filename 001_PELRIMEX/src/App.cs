@@ -49,13 +49,14 @@ namespace PELRIMEX
         public static bool RunsOnOtherUserAccounts()
         {
             Process Me = Process.GetCurrentProcess();
-            string MyPath = Assembly.GetEntryAssembly().Location;
             Process[] PL = Process.GetProcesses();
             foreach (Process P in PL)
             {
                 try
                 {
-                    if (P.Id != Me.Id && P.MainModule.FileName == MyPath)
+                    // Another user's main module cannot be read, so the process name is compared,
+                    // and an instance in another session is taken as another user's.
+                    if (P.Id != Me.Id && P.SessionId != Me.SessionId && P.ProcessName == Me.ProcessName)
                         return true;
                 }
                 catch
