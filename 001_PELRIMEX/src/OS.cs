@@ -11,8 +11,8 @@ namespace PELRIMEX
 
         // https://docs.microsoft.com/en-us/windows/desktop/SysInfo/operating-system-version
         //Operating system            version number
-        //Windows 11                  10.0       *
-        //Windows 10                  10.0*
+        //Windows 11                  10.0*      build 22000 and later
+        //Windows 10                  10.0*      builds before 22000
         //Windows 8.1                 6.3*       Windows Server 2012 R2
         //Windows 8                   6.2        Windows Server 2012
         //Windows 7                   6.1        Windows Server 2008 R2
@@ -30,7 +30,7 @@ namespace PELRIMEX
 
         /// <summary>
         /// Get the major version of the OS. Resolution to: 5.1 and 5.2 XP, 6.0 Vista, 6.1 7, 6.2 8, 6.3 8.1,
-        /// 10 10, 11 11. Any other version is Unknown.
+        /// 10.0 10, 10.0 from build 22000 11. Any other version is Unknown.
         /// </summary>
         public static Version OSVersion
         {
@@ -48,7 +48,7 @@ namespace PELRIMEX
                     }
                 }
                 if (m == 10)
-                    return Version.Ten;
+                    return Environment.OSVersion.Version.Build >= 22000 ? Version.Eleven : Version.Ten;
                 if (m == 11)
                     return Version.Eleven;
                 if (m == 5)
