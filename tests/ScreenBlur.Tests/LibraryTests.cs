@@ -164,5 +164,32 @@ namespace ScreenBlur.Tests
                 Assert.Equal(1, runs);
             }
         }
+
+        private class Duo : PELRIMEX.Threads.DuoThread
+        {
+            internal bool CancelOne;
+            internal volatile bool TwoEnded;
+            protected override void JobOne(object sender) { if (CancelOne) Work.Cancelled = true; }
+            protected override void JobTwo(object sender) { System.Threading.Thread.Sleep(300); TwoEnded = true; }
+        }
+
+        [Fact]
+        public void DuoThread_IsDoneWhenBothJobsEnd_AndANewRunIsNotCancelled()
+        {
+            var duo = new Duo { TimerInterval = 20, CancelOne = true };
+            bool? cancelled = null;
+            bool twoEnded = false;
+            duo.ThreadWorkDone += (s, e) => { cancelled = e.Cancelled; twoEnded = duo.TwoEnded; };
+            duo.DoWork(true);
+            Pump(() => cancelled != null, 5000);
+            Assert.True(twoEnded);
+            Assert.True(cancelled);
+
+            duo.CancelOne = false;
+            cancelled = null;
+            duo.DoWork(true);
+            Pump(() => cancelled != null, 5000);
+            Assert.False(cancelled);
+        }
     }
 }

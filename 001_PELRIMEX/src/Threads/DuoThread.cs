@@ -71,9 +71,8 @@ namespace PELRIMEX.Threads
 
         private void _Timer_Tick(object sender, EventArgs e)
         {
-            // The run counts as done as soon as either thread ends; the other one may still be
-            // running when ThreadWorkDone fires.
-            if ((_ThreadOne != null && !_ThreadOne.IsAlive) ||
+            // The run counts as done only when both threads have ended.
+            if ((_ThreadOne != null && !_ThreadOne.IsAlive) &&
                 (_ThreadTwo != null && !_ThreadTwo.IsAlive))
             {
                 _Timer.Enabled = false;
@@ -93,6 +92,8 @@ namespace PELRIMEX.Threads
             if (!Working)
             {
                 Working = true;
+                // A new run starts with no status, progress or cancel left from the last one.
+                Work.Reset();
 
                 _ThreadOne = new Thread(JobOne);
                 _ThreadTwo = new Thread(JobTwo);
