@@ -720,7 +720,7 @@ public static class Try
       else try { int len = data.Length; if (File.Exists(file) && new FileInfo(file).Length == len && File.ReadAllBytes(file).IsEqual(data, len)) return true; } catch {; }
       return false;
     }
-    if (IsSameData()) return true; //don't write the same data again
+    if (!lockFile && IsSameData()) return true; //don't write the same data again; a file to lock is still opened and kept
     int n = 9; //n is ordered by programmar to retry
     while (true)
     {
