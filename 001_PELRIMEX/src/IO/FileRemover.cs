@@ -166,7 +166,7 @@ namespace PELRIMEX.IO {
 						break;
 					}
 					// Unlike the other loops, a cancel here breaks out of the switch instead of
-					// returning, and the folder file count is not decremented.
+					// returning.
 					for (int i = 0; i < FilesCount; ++i) {
 						if (Cancelled)
 							break;
@@ -185,6 +185,7 @@ namespace PELRIMEX.IO {
 							}else {
 								File.Move(F[i].File.Path, WhereToMove + Ds + F[i].File.Name);
 							}
+							--F[i].File.DirFileCount;
 							++FilesProcessed;
 						} catch (Exception ex) {
 							Err.Add(ex.Message);
