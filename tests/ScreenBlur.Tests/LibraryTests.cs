@@ -191,5 +191,20 @@ namespace ScreenBlur.Tests
             Pump(() => cancelled != null, 5000);
             Assert.False(cancelled);
         }
+
+        [Fact]
+        public void TryWriteLocked_AShorterRewriteReadsBack()
+        {
+            string file = TempFile("locked.dat");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            foreach (string text in new[] { "a longer text", "short" })
+                using (var bw = Data.BW()) Assert.True(Try.WriteLocked(bw, () => bw.Write(text), file, 0, Err.Silent));
+            Files.Unlock(file);
+            using (var br = Try.BR(file, out int version, 0, Err.Silent))
+            {
+                Assert.Equal(0, version);
+                Assert.Equal("short", br.ReadString());
+            }
+        }
     }
 }

@@ -748,6 +748,7 @@ public static class Try
           else
             lock (Files.LockedStreams) bwLockedFile = Data.BW(Files.LockedStreams[idx], 0);
           bwLockedFile.Write(data);
+          bwLockedFile.BaseStream.SetLength(data.Length); // a shorter rewrite leaves no tail of the last one
           bwLockedFile.Flush(); // on disk now, not at the next write
         }
         else
