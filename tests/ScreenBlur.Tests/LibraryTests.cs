@@ -183,5 +183,131 @@ namespace ScreenBlur.Tests
                 Assert.Equal("...", Str.SetTextWidth("Jo", font, 1, e));
             }
         }
+
+        private static void Pump(Func<bool> until, int ms)
+        {
+            var sw = System.Diagnostics.Stopwatch.StartNew();
+            while (!until() && sw.ElapsedMilliseconds < ms) { System.Windows.Forms.Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+        }
+
+        [Fact]
+        public void BytesToObject_RebuildsPlainValuesOnly()
+        {
+            Assert.Equal(42, Data.BytesToObject(Data.ObjectToBytes(42)));
+            Assert.Equal("text", Data.BytesToObject(Data.ObjectToBytes("text")));
+            Assert.Equal(new[] { 1L, 2L }, Data.BytesToObject(Data.ObjectToBytes(new[] { 1L, 2L })));
+            Assert.Throws<System.Runtime.Serialization.SerializationException>(() => Data.BytesToObject(Data.ObjectToBytes(new Version(1, 2))));
+        }
+
+        [Fact]
+        public void FilesWrite_EmptyDataEmptiesTheFile_AndAMissingFileIsNotLocked()
+        {
+            string file = TempFile("old.txt");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "old");
+            Assert.True(Files.Write(file, new byte[0], Err.Silent));
+            Assert.Equal(0, new FileInfo(file).Length);
+            File.WriteAllText(file, "old");
+            Assert.True(Files.Write(file, new MemoryStream(), Err.Silent));
+            Assert.Equal(0, new FileInfo(file).Length);
+
+            Assert.False(Files.IsFileLocked(file + ".missing", Err.Silent));
+            using (new FileStream(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) Assert.True(Files.IsFileLocked(file, Err.Silent));
+        }
+
+        [Fact]
+        public void SysPath_ANetworkPathSkipsItsTwoSeparators()
+        {
+            Assert.True(SysPath.PathStartsWithDot(Str.DSS + ".hidden"));
+            Assert.Equal(SysPathType.KnownSystem, SysPath.GetPathType(Str.DSS + "Windows"));
+        }
+
+        [Fact]
+        public void IPC_ASignalFromAPoolThreadIsAcceptedAgainAfterTheWindow()
+        {
+            Assert.True(IPC.Init());
+            try
+            {
+                var e = new FileSystemEventArgs(WatcherChangeTypes.Created, Path.GetTempPath(), "IPC" + Str.DS + "Ping.dat");
+                Assert.True(System.Threading.Tasks.Task.Run(() => IPC.Is(e, "Ping", true)).Result);
+                Assert.False(System.Threading.Tasks.Task.Run(() => IPC.Is(e, "Ping", true)).Result);
+                System.Threading.Thread.Sleep(1000);
+                Assert.True(System.Threading.Tasks.Task.Run(() => IPC.Is(e, "Ping", true)).Result);
+            }
+            finally { IPC.Pause(); }
+        }
+
+        [Fact]
+        public void Ev_AWaitForANameSeesItsRelease()
+        {
+            const string name = "sbtest-ev";
+            foreach (bool get in new[] { true, false })
+            {
+                Assert.False(PELRIMEX.Interface.Ev.Get(name));
+                var t = new System.Threading.Thread(() => { System.Threading.Thread.Sleep(100); PELRIMEX.Interface.Ev.Release(name); });
+                t.Start();
+                Assert.False(get ? PELRIMEX.Interface.Ev.Get(name, 1000) : PELRIMEX.Interface.Ev.Is(name, 1000));
+                t.Join();
+                PELRIMEX.Interface.Ev.Release(name);
+            }
+        }
+
+        [Fact]
+        public void Timers_RunOnceForAHiddenForm_RunsOnceWhenItIsShown()
+        {
+            using (var form = new System.Windows.Forms.Form())
+            {
+                int runs = 0;
+                Timers.RunOnce(form, 0.05, () => runs++);
+                Pump(() => false, 300);
+                Assert.Equal(0, runs);
+                form.Show();
+                Pump(() => runs > 0, 3000);
+                Pump(() => false, 300);
+                Assert.Equal(1, runs);
+            }
+        }
+
+        private class Duo : PELRIMEX.Threads.DuoThread
+        {
+            internal bool CancelOne;
+            internal volatile bool TwoEnded;
+            protected override void JobOne(object sender) { if (CancelOne) Work.Cancelled = true; }
+            protected override void JobTwo(object sender) { System.Threading.Thread.Sleep(300); TwoEnded = true; }
+        }
+
+        [Fact]
+        public void DuoThread_IsDoneWhenBothJobsEnd_AndANewRunIsNotCancelled()
+        {
+            var duo = new Duo { TimerInterval = 20, CancelOne = true };
+            bool? cancelled = null;
+            bool twoEnded = false;
+            duo.ThreadWorkDone += (s, e) => { cancelled = e.Cancelled; twoEnded = duo.TwoEnded; };
+            duo.DoWork(true);
+            Pump(() => cancelled != null, 5000);
+            Assert.True(twoEnded);
+            Assert.True(cancelled);
+
+            duo.CancelOne = false;
+            cancelled = null;
+            duo.DoWork(true);
+            Pump(() => cancelled != null, 5000);
+            Assert.False(cancelled);
+        }
+
+        [Fact]
+        public void TryWriteLocked_AShorterRewriteReadsBack()
+        {
+            string file = TempFile("locked.dat");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            foreach (string text in new[] { "a longer text", "short" })
+                using (var bw = Data.BW()) Assert.True(Try.WriteLocked(bw, () => bw.Write(text), file, 0, Err.Silent));
+            Files.Unlock(file);
+            using (var br = Try.BR(file, out int version, 0, Err.Silent))
+            {
+                Assert.Equal(0, version);
+                Assert.Equal("short", br.ReadString());
+            }
+        }
     }
 }
