@@ -71,8 +71,8 @@ namespace ScreenBlur{
 			string path=$"{Program.LogsPath}{utcNow.Year-2000}{utcNow.Month.ToString("00")}{utcNow.Day.ToString("00")}.dat";
 			bool flag=Str.NotEmpty(text);
 			using(BinaryWriter binaryWriter=Data.BW()){
-				double totalMinutes=utcNow.TimeOfDay.TotalMinutes;
-				// The sign of the minute of day marks a text payload: 90.5 minutes becomes -90
+				double totalMinutes=Math.Floor(utcNow.TimeOfDay.TotalMinutes);
+				// The sign of the whole minute of day marks a text payload: 90.5 minutes becomes -90
 				// with text, and minute 0 with text is stored as -1 since -0 cannot be told apart.
 				binaryWriter.Write(Convert.ToInt16(flag?((totalMinutes==0.0)?(-1.0):(totalMinutes=-totalMinutes)):totalMinutes));
 				binaryWriter.Write(Convert.ToByte(id));

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -89,6 +90,25 @@ namespace ScreenBlur.Tests
 
             Program.Log.ScreenLocked(LockReason.demand);
             Assert.False(Directory.Exists(Program.LogsPath) && Directory.GetFiles(Program.LogsPath).Length > 0);
+        }
+
+        [Fact]
+        public void LogEntryWithText_JustAfterUtcMidnight_KeepsItsTextMarker()
+        {
+            // Time.UtcNow is StartTime plus the stopwatch: this makes it 10 s after today's UTC midnight.
+            TestEnv.Init();
+            DateTime kept = Time.StartTime;
+            try
+            {
+                Time.StartTime = (DateTime.UtcNow.Date.AddSeconds(10) - Time.Elapsed).ToLocalTime();
+                typeof(Logger).GetMethod("Add", Private).Invoke(Program.Log, new object[] { 11, "pass" });
+            }
+            finally { Time.StartTime = kept; }
+            using (var br = new BinaryReader(File.OpenRead(Directory.GetFiles(Program.LogsPath)[0])))
+            {
+                Assert.True(br.ReadInt16() < 0);
+                Assert.Equal((11, 4, 4), (br.ReadByte(), br.ReadByte(), (int)(br.BaseStream.Length - br.BaseStream.Position)));
+            }
         }
     }
 }
