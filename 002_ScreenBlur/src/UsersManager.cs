@@ -216,6 +216,8 @@ namespace ScreenBlur
 			int usersPassChanged = 0;
 			int usersRenamed = 0;
 			int usersRemoved = 0;
+			// Old name to new name of each renamed user, so its disable-time file is renamed with it.
+			Dictionary<string, string> renamedUsers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
 			/* Users group ************************************************************************/
 
@@ -228,6 +230,7 @@ namespace ScreenBlur
 				{
 					if (user.Name != newName)
 					{
+						renamedUsers[user.Name] = newName;
 						user.Name = newName;
 						usersRenamed++;
 					}
@@ -289,7 +292,7 @@ namespace ScreenBlur
 					{
 						string path = txtFiles[i_users];
 						string nameF = Paths.GetNameWithoutExt(path);
-						if (FindUser(nameF, out string nameMatch, out _))
+						if (FindUser(renamedUsers.TryGetValue(nameF, out string renamedTo) ? renamedTo : nameF, out string nameMatch, out _))
 						{
 							if (nameF != nameMatch)
 							{

@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.IO;
+using System.Windows.Forms;
 using PELRIMEX;
 using Xunit;
 
@@ -70,6 +71,27 @@ namespace ScreenBlur.Tests
             Assert.Equal(new[] { "taskmgr.exe", "Create New Task" }, Program.Set.WindowsToClose[0]);
             Assert.Equal(new[] { "regedit.exe" }, Program.Set.WindowsToClose[1]);
             Assert.Equal(new[] { "notepad.exe", "A", "B" }, Program.Set.WindowsToClose[2]);
+        }
+
+        [Fact]
+        public void RenamingAUser_KeepsItsDisableTimeFile()
+        {
+            TestEnv.Init();
+            var users = TestEnv.SetAdminPass("pass1");
+            users.Users.Add(new User { Name = "bob", Hash = new byte[36], PassLen = 4, FirstChar = "p" });
+            Program.Set.TemporaryPasswords = true;
+            Directory.CreateDirectory(Program.UsersPath);
+            File.WriteAllText(Program.UsersPath + "bob.txt", "Year=2030\nMonth=1\nDay=2\nHour=3\nMin=4");
+            // The update ends with a message window saying what changed; this closes it.
+            var closer = new Timer { Interval = 50, Enabled = true };
+            closer.Tick += (s, e) => { foreach (Form f in Application.OpenForms) if (f.Modal) { f.Close(); break; } };
+            using (var rtUsers = new RichTextBox { Text = "#ID-001 alice" })
+            using (var rtGuests = new RichTextBox())
+            {
+                Assert.True(users.Update(rtUsers, rtGuests));
+            }
+            closer.Dispose();
+            Assert.Equal("Year=2030\nMonth=1\nDay=2\nHour=3\nMin=4", File.ReadAllText(Program.UsersPath + "alice.txt"));
         }
     }
 }
