@@ -274,6 +274,7 @@ namespace ScreenBlur
 						{
 							users.Insert(ilf + 1, user);
 						}
+						ilf++; // The next new user goes after this one, keeping the list order.
 						usersAdded_res.Add(user);
 						usersAdded++;
 					}
