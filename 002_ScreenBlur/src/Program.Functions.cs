@@ -505,6 +505,7 @@ namespace ScreenBlur
                                         ScreenBmp = backim;
                                         return true;
                                     }
+                                    backim.Dispose();
                                 }
                             }
                         }
