@@ -737,6 +737,8 @@ namespace ScreenBlur
 
             if (!Sett.Licensed || UI.NIcon.Visible) UI.SetNIcon(Sett.AppIcon); // SetNIcon would show a hidden icon
         }
+        // The quick menu font made for a screen scaled unlike the primary one, disposed when the next is made.
+        private static Font QuickMenuFont;
         internal static void OpenQuickMenu(bool iconClicked)
         {
             // set focus on the menu invoker
@@ -756,8 +758,10 @@ namespace ScreenBlur
                     }
                     else
                     {
-                        MenuQuick.Font = new Font(Sett.Font.FontFamily, Sett.Font.SizeInPoints
+                        Font made = QuickMenuFont;
+                        MenuQuick.Font = QuickMenuFont = new Font(Sett.Font.FontFamily, Sett.Font.SizeInPoints
                             / UI.PrimaryScreenScalingFactor * w, Sett.Font.Style);
+                        made?.Dispose();
                     }
                 }
 
