@@ -1226,8 +1226,8 @@ namespace ScreenBlur
             tableLock.ColumnStyles.Add(new ColumnStyle());
             tableLock.ColumnStyles.Add(new ColumnStyle());
             tableLock.ColumnStyles.Add(new ColumnStyle());
-            tableLock.Controls.Add(btnHide, 2, 1);
-            tableLock.Controls.Add(btnMute, 1, 1);
+            tableLock.Controls.Add(btnHide, 3, 1);
+            tableLock.Controls.Add(btnMute, 2, 1);
             tableLock.Controls.Add(labLock, 0, 0);
             tableLock.Controls.Add(btnSleep, 1, 1);
             tableLock.Controls.Add(btnMonitor, 0, 1);
