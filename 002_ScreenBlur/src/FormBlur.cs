@@ -152,8 +152,11 @@ namespace ScreenBlur
                 tbOpacity.Value = Program.Set.Opacity;
             }
 
-            // Show product name
-            btnUser.Text = Sett.Product;
+            // Show product name, except over the preview hint set above
+            if (!Preview)
+            {
+                btnUser.Text = Sett.Product;
+            }
 
             UpdateLocations();
 
