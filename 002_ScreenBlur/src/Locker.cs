@@ -149,6 +149,9 @@ namespace ScreenBlur{
 					((Control)Program.MenuQuick).Enabled=true;
 				}
 				// Runs for previews too, but only undoes a mute this object made itself.
+				lock(this){
+					ThreadLockSound=null;
+				}
 				UnmuteSound();
 				if(File.Exists(Program.UnlockSoundFile)){
 					if(ThreadUnlockSound==null||!ThreadUnlockSound.IsAlive){
@@ -209,9 +212,13 @@ namespace ScreenBlur{
 					soundPlayer.PlaySync();
 				}
 			}catch{}
-			// Runs after playback ends even if it failed; MuteSound checks Locked, so an unlock in
-			// the meantime skips the mute.
-			MuteSound();
+			// Runs after playback ends even if it failed. The unlock path clears ThreadLockSound
+			// under the same lock before it unmutes, so an unlock in the meantime skips the mute.
+			lock(this){
+				if(ThreadLockSound==Thread.CurrentThread){
+					MuteSound();
+				}
+			}
 		}
 
 		private void PlayUnlockSound(){
