@@ -481,7 +481,7 @@ namespace ScreenBlur
 			{
 				if (line.SplitTrim(out List<string> split, "=") && int.TryParse(split[1], out int value))
 				{
-					if (split[0].Equal("Year", true) && value > 2000 && value < 3000)
+					if (split[0].Equal("Year", true) && value > 2000 && value < 10000)
 					{
 						year = value;
 						return true;

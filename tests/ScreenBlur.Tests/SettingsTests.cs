@@ -1,5 +1,7 @@
+using System;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using PELRIMEX;
 using Xunit;
@@ -92,6 +94,17 @@ namespace ScreenBlur.Tests
             }
             closer.Dispose();
             Assert.Equal("Year=2030\nMonth=1\nDay=2\nHour=3\nMin=4", File.ReadAllText(Program.UsersPath + "alice.txt"));
+        }
+
+        [Fact]
+        public void DisableTimeFileOfAUserWithNoExpiry_ReadsBackAsNoExpiry()
+        {
+            // The file as WriteUsersDisableAt writes it for a user with no expiry.
+            TestEnv.Init();
+            var users = Program.Set.Users;
+            Directory.CreateDirectory(Program.UsersPath);
+            File.WriteAllText(Program.UsersPath + "bob.txt", (string)typeof(UsersManager).GetMethod("GetTimeStr", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(users, new object[] { DateTime.MaxValue }));
+            Assert.Equal(new DateTime(9999, 12, 31, 23, 59, 0), users.ReadDisableAt(Program.UsersPath + "bob.txt"));
         }
     }
 }
