@@ -216,6 +216,8 @@ namespace ScreenBlur
 			int usersPassChanged = 0;
 			int usersRenamed = 0;
 			int usersRemoved = 0;
+			// Old name to new name of each renamed user, so its disable-time file is renamed with it.
+			Dictionary<string, string> renamedUsers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 
 			/* Users group ************************************************************************/
 
@@ -228,6 +230,7 @@ namespace ScreenBlur
 				{
 					if (user.Name != newName)
 					{
+						renamedUsers[user.Name] = newName;
 						user.Name = newName;
 						usersRenamed++;
 					}
@@ -271,6 +274,7 @@ namespace ScreenBlur
 						{
 							users.Insert(ilf + 1, user);
 						}
+						ilf++; // The next new user goes after this one, keeping the list order.
 						usersAdded_res.Add(user);
 						usersAdded++;
 					}
@@ -289,7 +293,7 @@ namespace ScreenBlur
 					{
 						string path = txtFiles[i_users];
 						string nameF = Paths.GetNameWithoutExt(path);
-						if (FindUser(nameF, out string nameMatch, out _))
+						if (FindUser(renamedUsers.TryGetValue(nameF, out string renamedTo) ? renamedTo : nameF, out string nameMatch, out _))
 						{
 							if (nameF != nameMatch)
 							{
@@ -477,7 +481,7 @@ namespace ScreenBlur
 			{
 				if (line.SplitTrim(out List<string> split, "=") && int.TryParse(split[1], out int value))
 				{
-					if (split[0].Equal("Year", true) && value > 2000 && value < 3000)
+					if (split[0].Equal("Year", true) && value > 2000 && value < 10000)
 					{
 						year = value;
 						return true;
@@ -559,7 +563,7 @@ namespace ScreenBlur
 					}
 				}
 			}
-			catch (IndexOutOfRangeException ex) // Could easily happen in some way (concurrency or someone else).
+			catch (ArgumentOutOfRangeException ex) // Could easily happen in some way (concurrency or someone else).
 			{
 			}
 		}
@@ -582,7 +586,7 @@ namespace ScreenBlur
 					}
 				}
 			}
-			catch (IndexOutOfRangeException ex) // Could easily happen in some way (concurrency or someone else).
+			catch (ArgumentOutOfRangeException ex) // Could easily happen in some way (concurrency or someone else).
 			{
 			}
 		}
@@ -691,7 +695,7 @@ namespace ScreenBlur
 					}
 				}
 			}
-			catch (IndexOutOfRangeException ex) // Could easily happen in some way (concurrency or someone else).
+			catch (ArgumentOutOfRangeException ex) // Could easily happen in some way (concurrency or someone else).
 			{
 			}
 		}
