@@ -77,9 +77,10 @@ namespace PELRIMEX
         /// </summary>
         public static void Pause() { Enabled = false; }
         /// <summary>
-        /// Reume this class, after a pause was called.
+        /// Reume this class, after a pause was called. A class that Init never set up (data not on
+        /// NTFS) stays disabled.
         /// </summary>
-        public static void Resume() { Enabled = true; }
+        public static void Resume() { Enabled = TimerIPC != null; }
         #endregion
 
         #region Static paths

@@ -223,8 +223,15 @@ namespace ScreenBlur.Tests
         }
 
         [Fact]
-        public void IPC_ASignalFromAPoolThreadIsAcceptedAgainAfterTheWindow()
+        public void IPC_ResumeWithoutInitStaysOff_AndAPoolThreadSignalIsAcceptedAgainAfterTheWindow()
         {
+            // Not set up (data not on NTFS): a pause and resume around a write leaves later writes working.
+            typeof(IPC).GetField("TimerIPC", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            IPC.Enabled = false;
+            IPC.Pause();
+            IPC.Resume();
+            IPC.SkipFile(Sett.SettPathGlobal + "Users.dat");
+
             Assert.True(IPC.Init());
             try
             {
