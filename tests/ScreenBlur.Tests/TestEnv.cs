@@ -73,7 +73,7 @@ namespace ScreenBlur.Tests
         [ModuleInitializer]
         internal static void CopyStandIns()
         {
-            string from = AppDomain.CurrentDomain.BaseDirectory.Replace(Path.Combine("tests", "ScreenBlur.Tests"), "002_ScreenBlur");
+            string from = AppDomain.CurrentDomain.BaseDirectory.Replace(Path.Combine("tests", "ScreenBlur.Tests"), "ScreenBlur");
             string to = Path.GetDirectoryName(typeof(Hotkey).Assembly.Location) + Str.DS;
             if (Directory.Exists(from)) foreach (string so in Directory.GetFiles(from, "lib*.so")) File.Copy(so, to + Path.GetFileName(so), true);
         }
