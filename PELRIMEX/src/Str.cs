@@ -2569,12 +2569,12 @@ Class that contain text processing methods.
          <see cref="byte"/>[] decoded from this <b>Base64</b> <see cref="string"/> <paramref name="text"/>.<br/>
          @param text Base64 string to convert to bytes.
         */
-		public static byte[] ToBase64(string text) => Convert.FromBase64String(text);
+		public static byte[] FromBase64(string text) => Convert.FromBase64String(text);
 		/**
         <see cref="string"/> representation of <see cref="byte"/>[], which then represents a <b>Base64</b> value.<br/>
-        @param base64 Base64 bytes to convert to text.
+        @param data Bytes to convert to Base64 text.
         */
-		public static string FromBase64(byte[] base64) => Convert.ToBase64String(base64);
+		public static string ToBase64(byte[] data) => Convert.ToBase64String(data);
 
 
 
