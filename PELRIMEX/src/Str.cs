@@ -1825,10 +1825,10 @@ Class that contain text processing methods.
 				StringBuilder sb = new StringBuilder();
 				// Each element is passed through Trans.Get on its own before appending, so pieces
 				// are translated separately, not as one phrase.
-				for (int i = 0; i < l; i++) sb.Append(PELRIMEX.Translate.Trans.Get(toJoin[i]));
+				for (int i = 0; i < l; i++) sb.Append(Trans.Get(toJoin[i]));
 				return sb.ToString();
 			}
-			if (l == 1) return PELRIMEX.Translate.Trans.Get(toJoin[0]);
+			if (l == 1) return Trans.Get(toJoin[0]);
 			return Empty;
 		}
 		public static string JoinDS(params string[] toJoin)
