@@ -296,7 +296,7 @@ Class that contain text processing methods.
 				return split;
 			}
 
-			string[] arr = text.Split((sep == null || sep.Length == 0) ? SepSP : sep, remEmpty ? RemEmpty : RemNone);
+			string[] arr = text.Split(sep, remEmpty ? RemEmpty : RemNone);
 
 			// Entries that trim to nothing are always dropped, whatever remEmpty says. remEmpty
 			// only changes the raw split before trimming. Example: "  a,, b" with "," gives "a"
