@@ -3073,8 +3073,7 @@ Class that contain text processing methods.
 			if (size < 1000000)
 			{
 				// Integer division truncates. Example: 12218 gives "12 KB", not 12.2.
-				var s = size / 1000;
-				return s + " KB";
+				return size / 1000 + " KB";
 			}
 			if (size < 1000000000)
 			{
@@ -3083,23 +3082,20 @@ Class that contain text processing methods.
 				// Example: 123456789 gives "123 MB".
 				if (size >= 100000000)
 				{
-					var m = size / 1000000;
-					s = m.ToString();
+					s = (size / 1000000).ToString();
 				}
 				else
 				{
 					// decimal keeps the division exact before formatting. Below 10 MB two decimals
 					// show, e.g. 2223344 gives "2.22 MB". From 10 MB one decimal shows, e.g.
 					// 12345678 gives "12.3 MB".
-					var m = (decimal)size / 1000000;
-					s = m.ToString(size < 10000000 ? "0.##" : "0.#");
+					s = ((decimal)size / 1000000).ToString(size < 10000000 ? "0.##" : "0.#");
 				}
 				return s + " MB";
 			}
-			var g = (decimal)size / 1000000000;
 			// Below 10 GB two decimals show, from 10 GB one. Example: 30552030550 gives "30.6 GB".
 			// The "#" digits drop trailing zeros, so 2000000000 gives "2 GB".
-			return g.ToString(size < 10000000000 ? "0.##" : "0.#") + " GB";
+			return ((decimal)size / 1000000000).ToString(size < 10000000000 ? "0.##" : "0.#") + " GB";
 		}
 		/**
         Puts a string representation of the given <see langword="long"/> <paramref name="size"/> into an existing <see cref="StringBuilder"/> <paramref name="sb"/>.<br/>
@@ -3200,27 +3196,23 @@ Class that contain text processing methods.
 			if (size < 1000) return size + " B";
 			if (size < 1000000)
 			{
-				var s = size / 1000;
-				return s + " KB";
+				return size / 1000 + " KB";
 			}
 			if (size < 1000000000)
 			{
 				string s;
 				if (size >= 100000000)
 				{
-					var m = size / 1000000;
-					s = m.ToString();
+					s = (size / 1000000).ToString();
 				}
 				else
 				{
-					var m = (decimal)size / 1000000;
-					s = m.ToString(size < 10000000 ? "0.##" : "0.#");
+					s = ((decimal)size / 1000000).ToString(size < 10000000 ? "0.##" : "0.#");
 				}
 				return s + " MB";
 			}
 			// Sizes near ulong.MaxValue still fit in decimal before the division.
-			var g = (decimal)size / 1000000000;
-			return g.ToString(size < 10000000000 ? "0.##" : "0.#") + " GB";
+			return ((decimal)size / 1000000000).ToString(size < 10000000000 ? "0.##" : "0.#") + " GB";
 		}
 
 
