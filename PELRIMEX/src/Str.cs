@@ -1252,27 +1252,27 @@ Class that contain text processing methods.
 		*/
 		public static StrCase GetCase(string text)
 		{
-			// Leading digits are skipped while firstD stays true. After the first non-digit, only
+			// Leading digits are skipped while onlyDigits stays true. After the first non-digit, only
 			// letters count, and later digits are ignored. Example: "123abc" gives Lower, and
 			// "Joh__n" gives Mixed.
-			bool d, firstD = true, u = false, lo = false;
+			bool isDigit, onlyDigits = true, hasUpper = false, hasLower = false;
 			for (int i = 0, len = text.Length; i < len; i++)
 			{
-				d = char.IsDigit(text[i]);
-				if (firstD)
+				isDigit = char.IsDigit(text[i]);
+				if (onlyDigits)
 				{
-					if (d) continue;
-					firstD = false;
+					if (isDigit) continue;
+					onlyDigits = false;
 				}
-				if (!d && char.IsLetter(text[i])) { if (char.IsUpper(text[i])) u = true; else lo = true; }
+				if (!isDigit && char.IsLetter(text[i])) { if (char.IsUpper(text[i])) hasUpper = true; else hasLower = true; }
 			}
-			// firstD is still true only when every char is a digit, which also covers the empty
+			// onlyDigits is still true only when every char is a digit, which also covers the empty
 			// string, so "" reports Number.
-			if (firstD) return StrCase.Number;
-			if (u || lo)
+			if (onlyDigits) return StrCase.Number;
+			if (hasUpper || hasLower)
 			{
-				if (u && lo) return StrCase.Mixed;
-				else if (!u) return StrCase.Lower;
+				if (hasUpper && hasLower) return StrCase.Mixed;
+				else if (!hasUpper) return StrCase.Lower;
 				else return StrCase.Upper;
 			}
 			// Text with non-digit chars but no letters, such as "__-_", reports NoLetters.
