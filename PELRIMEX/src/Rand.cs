@@ -18,8 +18,8 @@ namespace PELRIMEX
         }
         #endregion Singleton
 
-        /// <returns>A shuffled random list of numbers (not repeated) from 0 to cont-1.</returns>
-        public static List<int> ShuffledIndex(int cont, int seed = -1)
+        /// <returns>A shuffled random list of numbers (not repeated) from 0 to count-1.</returns>
+        public static List<int> ShuffledIndex(int count, int seed = -1)
         {
             if (seed != -1 || Instance == null)
             {
@@ -28,11 +28,11 @@ namespace PELRIMEX
                 else
                     Instance = new Random();
             }
-            List<int> pp = new List<int>();
-            int nn = 0;
-            while (nn < cont)
-                pp.Insert(Instance.Next(nn + 1), nn++);
-            return pp;
+            List<int> indexes = new List<int>();
+            int i = 0;
+            while (i < count)
+                indexes.Insert(Instance.Next(i + 1), i++);
+            return indexes;
         }
 
         /// <param name="seed">If seed is -1 repeat the last sequence of this Random number generator.
