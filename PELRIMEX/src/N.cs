@@ -12,7 +12,7 @@ namespace PELRIMEX
         public static int Split(double n) => Convert.ToInt32(n * .5);
 
         /// <summary>Get by.</summary>
-        public static int Split(int n, int by) => Convert.ToInt32(n / by);
+        public static int Split(int n, int by) => n / by;
 
         /// <summary>Get by.</summary>
         public static int Split(double n, double by) => Convert.ToInt32(n / by);
@@ -38,7 +38,7 @@ namespace PELRIMEX
         public static int AddSplit(int n, int by) => n + (n / by);
 
         /// <summary>Get difference.</summary>
-        public static int Dif(int a, int b) => Convert.ToInt32((a > b) ? a - b : b - a);
+        public static int Dif(int a, int b) => (a > b) ? a - b : b - a;
 
         public static int Positive(int n)
         {
