@@ -121,15 +121,15 @@ namespace PELRIMEX
         /// <summary>Add uint.MaxValue to n for each whole uint.MaxValue that fits in to.</summary>
         public static ulong Scale(uint n, ulong to)
         {
-            ulong num = n;
+            ulong scaled = n;
 
             while (to > uint.MaxValue)
             {
                 to -= uint.MaxValue;
-                num += uint.MaxValue;
+                scaled += uint.MaxValue;
             }
 
-            return num;
+            return scaled;
         }
 
         /// <summary>Parse string to int32.</summary>

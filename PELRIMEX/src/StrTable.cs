@@ -174,7 +174,7 @@ namespace PELRIMEX
         {
             StringBuilder tsv = new StringBuilder();
             int rows = this.Rows.Count;
-            int rowz = rows - 1;
+            int lastRow = rows - 1;
             for (int i = 0; i < rows; i++)
             {
                 int cols = this.Rows[i].Items.Count - 1;
@@ -185,7 +185,7 @@ namespace PELRIMEX
                 }
                 if (cols >= 0)
                     tsv.Append(this.Rows[i].Items[cols]);
-                if (i < rowz)
+                if (i < lastRow)
                     tsv.AppendLine();
             }
             return tsv.ToString();
