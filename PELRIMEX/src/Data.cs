@@ -223,16 +223,16 @@ namespace PELRIMEX
 
         public static byte[] ToBytes(BitArray bits)
         {
-            byte[] array = new byte[(int)Math.Ceiling((decimal)bits.Length / 8)];
-            bits.CopyTo(array, 0);
-            return array;
+            byte[] bytes = new byte[(int)Math.Ceiling((decimal)bits.Length / 8)];
+            bits.CopyTo(bytes, 0);
+            return bytes;
         }
 
         public static byte[] ToBytes(params bool[] bits)
         {
-            byte[] array = new byte[(int)Math.Ceiling((decimal)bits.Length / 8)];
-            new BitArray(bits).CopyTo(array, 0);
-            return array;
+            byte[] bytes = new byte[(int)Math.Ceiling((decimal)bits.Length / 8)];
+            new BitArray(bits).CopyTo(bytes, 0);
+            return bytes;
         }
 
         /// <summary>
@@ -242,9 +242,9 @@ namespace PELRIMEX
         /// <param name="bits">The value of the bits.</param>
         public static byte[] ToBytes(int len, params bool[] bits)
         {
-            byte[] array = new byte[len > 0 ? len : (int)Math.Ceiling((decimal)bits.Length / 8)];
-            new BitArray(bits).CopyTo(array, 0);
-            return array;
+            byte[] bytes = new byte[len > 0 ? len : (int)Math.Ceiling((decimal)bits.Length / 8)];
+            new BitArray(bits).CopyTo(bytes, 0);
+            return bytes;
         }
 
         public static void ReadBits(BinaryReader br, out BitArray ba, int bytesCount)
