@@ -428,9 +428,9 @@ namespace PELRIMEX
             if (Str.NotEmpty(t))
             {
                 byte[] bytes = Str.ToBytes(t, out int len);
-                if (len <= 255)
+                if (len <= byte.MaxValue)
                     bw.Write(Convert.ToByte(len));
-                else if (len <= 65535)
+                else if (len <= ushort.MaxValue)
                 {
                     sizeType = N.Type.UInt16;
                     bw.Write(Convert.ToUInt16(len));
