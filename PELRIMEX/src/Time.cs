@@ -187,33 +187,32 @@ namespace PELRIMEX
         public static string ToStr(DateTime t, bool fileName = false)
         {
             #region DateTime
-            var T = t;
             StringBuilder s = new StringBuilder();
             if (fileName)
             {
-                s.Append(T.Year.ToString());
+                s.Append(t.Year.ToString());
                 s.Append(Str.DASH);
-                s.Append(T.Month.ToString("00"));
+                s.Append(t.Month.ToString("00"));
                 s.Append(Str.DASH);
-                s.Append(T.Day.ToString("00"));
+                s.Append(t.Day.ToString("00"));
                 s.Append(Str.US);
-                s.Append(T.Hour.ToString("00"));
+                s.Append(t.Hour.ToString("00"));
                 s.Append(Str.DASH);
-                s.Append(T.Minute.ToString("00"));
+                s.Append(t.Minute.ToString("00"));
                 s.Append(Str.US);
-                s.Append(T.Second.ToString("00"));
+                s.Append(t.Second.ToString("00"));
             }
             else
             {
-                s.Append(T.Year.ToString());
+                s.Append(t.Year.ToString());
                 s.Append(Str.DOT);
-                s.Append(T.Month.ToString("00"));
+                s.Append(t.Month.ToString("00"));
                 s.Append(Str.DOT);
-                s.Append(T.Day.ToString("00"));
+                s.Append(t.Day.ToString("00"));
                 s.Append(Str.DASH);
-                s.Append(T.Hour.ToString("00"));
+                s.Append(t.Hour.ToString("00"));
                 s.Append(":");
-                s.Append(T.Minute.ToString("00"));
+                s.Append(t.Minute.ToString("00"));
             }
 
             return s.ToString();
