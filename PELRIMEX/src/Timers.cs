@@ -302,12 +302,12 @@ namespace PELRIMEX
         public static bool Reset(Timer t)
         {
             if (t == null) return false;
-            bool r = t.Enabled;
+            bool wasEnabled = t.Enabled;
             // Turning the timer off and on again restarts its countdown. The result is true if the
             // timer was running before.
-            if (r) t.Enabled = false;
+            if (wasEnabled) t.Enabled = false;
             t.Enabled = true;
-            return r;
+            return wasEnabled;
         }
     }
 }
