@@ -337,7 +337,7 @@ namespace PELRIMEX
 
     #region Startup
 
-        public static void Run(ResourceManager resMan, MethodInvoker run = null, MethodInvoker no = null, MethodInvoker beforeUpdate = null, MethodInvoker onLicenseExpired = null, string moduleAppLockID = null, bool? useThemes = true, string appID = null)
+        public static void Run(ResourceManager resMan, MethodInvoker run = null, MethodInvoker alreadyRunning = null, MethodInvoker beforeUpdate = null, MethodInvoker onLicenseExpired = null, string moduleAppLockID = null, bool? useThemes = true, string appID = null)
         {
             void update()
             {
@@ -546,7 +546,7 @@ namespace PELRIMEX
                 }
                 else
                 {
-                    no?.Invoke();
+                    alreadyRunning?.Invoke();
                 }
 
                 //On exit
