@@ -14,7 +14,7 @@ namespace PELRIMEX
     public static class IPC
     {
         /// <summary>
-        /// Guards ActivePelriMex and the timer restart in CanFire, so FileSystemWatcher callbacks
+        /// Guards ActiveNames and the timer restart in CanFire, so FileSystemWatcher callbacks
         /// on different threads do not check and add names at the same time.
         /// </summary>
         static readonly object Obj = new object();
@@ -28,7 +28,7 @@ namespace PELRIMEX
         /// here and later events with the same name are refused, until TimerIPC_Tick clears the
         /// list.
         /// </summary>
-        static List<string> ActivePelriMex;
+        static List<string> ActiveNames;
 
         /// <summary>
         /// A thread pool timer, so it ticks whichever thread starts it, even a watcher callback's
@@ -39,12 +39,12 @@ namespace PELRIMEX
 
         /// <summary>
         /// Must run before any other member, because CanFire and TimerIPC_Tick use TimerIPC and
-        /// ActivePelriMex, which are only created here. Setting Enabled to true is the last step,
+        /// ActiveNames, which are only created here. Setting Enabled to true is the last step,
         /// so the class switches on only after both objects exist.
         /// </summary>
         internal static bool Init()
         {
-            ActivePelriMex = new List<string>();
+            ActiveNames = new List<string>();
             // The list of handled names lives for 500 ms after the last event that reached
             // CanFire.
             TimerIPC = new System.Timers.Timer() { Interval = 500 };
@@ -324,9 +324,9 @@ namespace PELRIMEX
 
                         // The handled list is keyed by the full relative name, including the
                         // folder. The same file name in two folders counts as two signals.
-                        if (!ActivePelriMex.Contains(e.Name))
+                        if (!ActiveNames.Contains(e.Name))
                         {
-                            ActivePelriMex.Add(e.Name);
+                            ActiveNames.Add(e.Name);
                             // The watcher can raise several events for one file creation. This
                             // records the name so that only the first one within the 500 ms window
                             // returns true.
@@ -372,9 +372,9 @@ namespace PELRIMEX
                         // returned. The result is empty on every path that returns false.
                         name = name.Substring(0, index);
 
-                        if (!ActivePelriMex.Contains(e.Name))
+                        if (!ActiveNames.Contains(e.Name))
                         {
-                            ActivePelriMex.Add(e.Name);
+                            ActiveNames.Add(e.Name);
                             return name;
                         }
                     }
@@ -412,7 +412,7 @@ namespace PELRIMEX
                     // This stores the path relative to the settings folder, the same form e.Name
                     // has. Because the window restarts here, the skip lasts about 500 ms after the
                     // last event.
-                    ActivePelriMex.Add(path.Remove(Sett.SettPathGlobal, true));
+                    ActiveNames.Add(path.Remove(Sett.SettPathGlobal, true));
                 }
                 #endregion
             }
@@ -433,9 +433,9 @@ namespace PELRIMEX
                 // The order matters: CanFire runs first so every event restarts the window. The
                 // name is compared with e.Name ignoring case, and the built name is only recorded
                 // after it matched.
-                if (CanFire() && GetName(id, extWithoutDot, out name, global) && e.Name.Equal(name, true) && !ActivePelriMex.Contains(name))
+                if (CanFire() && GetName(id, extWithoutDot, out name, global) && e.Name.Equal(name, true) && !ActiveNames.Contains(name))
                 {
-                    ActivePelriMex.Add(name);
+                    ActiveNames.Add(name);
                     return true;
                 }
                 #endregion
@@ -455,9 +455,9 @@ namespace PELRIMEX
             {
                 #region CanFire
                 string name;
-                if (CanFire() && GetName(id, out name, global) && e.Name.Equal(name, true) && !ActivePelriMex.Contains(name))
+                if (CanFire() && GetName(id, out name, global) && e.Name.Equal(name, true) && !ActiveNames.Contains(name))
                 {
-                    ActivePelriMex.Add(name);
+                    ActiveNames.Add(name);
                     return true;
                 }
                 #endregion
@@ -479,9 +479,9 @@ namespace PELRIMEX
                 string name;
                 // The name is recorded before reading, so a failed read still consumes the signal.
                 // Repeat events in the same window will not try the read again.
-                if (CanFire() && GetName(id, extWithoutDot, out name, global) && e.Name.Equal(name, true) && !ActivePelriMex.Contains(name))
+                if (CanFire() && GetName(id, extWithoutDot, out name, global) && e.Name.Equal(name, true) && !ActiveNames.Contains(name))
                 {
-                    ActivePelriMex.Add(name);
+                    ActiveNames.Add(name);
                     // true here means the file matched. success shows separately whether its text
                     // could be read.
                     success = Files.ReadText(e.FullPath, out text, showErr);
@@ -518,9 +518,9 @@ namespace PELRIMEX
             {
                 #region CanFire
                 string name;
-                if (CanFire() && GetName(id, out name, global) && e.Name.Equal(name, true) && !ActivePelriMex.Contains(name))
+                if (CanFire() && GetName(id, out name, global) && e.Name.Equal(name, true) && !ActiveNames.Contains(name))
                 {
-                    ActivePelriMex.Add(name);
+                    ActiveNames.Add(name);
                     success = Files.ReadText(e.FullPath, out text, showErr);
                     return true;
                 }
@@ -617,9 +617,9 @@ namespace PELRIMEX
                 #region CanFire
                 // The folder is matched as a prefix of e.Name and the extension as a suffix,
                 // ignoring case. A file in a subfolder of dir also matches.
-                if (CanFire() && !ActivePelriMex.Contains(e.Name) && e.Name.StartsAndEndsWith(dir + Str.DS, "." + extWithoutDot, true))
+                if (CanFire() && !ActiveNames.Contains(e.Name) && e.Name.StartsAndEndsWith(dir + Str.DS, "." + extWithoutDot, true))
                 {
-                    ActivePelriMex.Add(e.Name);
+                    ActiveNames.Add(e.Name);
                     fileNameWithoutExt = Paths.GetNameWithoutExt(e.Name);
                     return true;
                 }
@@ -643,9 +643,9 @@ namespace PELRIMEX
             lock (Obj)
             {
                 #region CanFire
-                if (CanFire() && !ActivePelriMex.Contains(e.Name) && e.Name.StartsAndEndsWith(dir + Str.DS, ".txt", true))
+                if (CanFire() && !ActiveNames.Contains(e.Name) && e.Name.StartsAndEndsWith(dir + Str.DS, ".txt", true))
                 {
-                    ActivePelriMex.Add(e.Name);
+                    ActiveNames.Add(e.Name);
                     fileNameWithoutExt = Paths.GetNameWithoutExt(e.Name);
                     // Unlike the other Any overload, this returns the read result. A matched file
                     // whose text cannot be read returns false, yet its name stays recorded.
@@ -674,7 +674,7 @@ namespace PELRIMEX
         /// </summary>
         static void TimerIPC_Tick(object sender, EventArgs e)
         {
-            lock (Obj) { TimerIPC.Enabled = false; ActivePelriMex.Clear(); }
+            lock (Obj) { TimerIPC.Enabled = false; ActiveNames.Clear(); }
         }
     }
 }
