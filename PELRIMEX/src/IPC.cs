@@ -545,13 +545,13 @@ namespace PELRIMEX
         /// <summary>
         /// Checks whether the file created was any of the specified IPC files.
         /// </summary>
-        public static bool Are(FileSystemEventArgs e, params string[] ipcPelriMex)
+        public static bool Are(FileSystemEventArgs e, params string[] ipcIds)
         {
-            // Pelrimex are tried in order, and the first match stops the loop. Each Is call
+            // Ids are tried in order, and the first match stops the loop. Each Is call
             // restarts the window even when it does not match.
-            for (int a = 0, b = ipcPelriMex.Length; a < b; a++)
+            for (int a = 0, b = ipcIds.Length; a < b; a++)
             {
-                if (Is(e, ipcPelriMex[a])) { return true; }
+                if (Is(e, ipcIds[a])) { return true; }
             }
 
             return false;
@@ -559,20 +559,20 @@ namespace PELRIMEX
         /// <summary>
         /// Checks whether the file created was any of the specified IPC files.
         /// </summary>
-        public static bool Are(FileSystemEventArgs e, out string text, Err showErr, params string[] ipcPelriMex)
+        public static bool Are(FileSystemEventArgs e, out string text, Err showErr, params string[] ipcIds)
         {
             bool success;
-            return Are(e, out text, out success, showErr, ipcPelriMex);
+            return Are(e, out text, out success, showErr, ipcIds);
         }
         /// <summary>
         /// Checks whether the file created was any of the specified IPC files.
         /// </summary>
-        public static bool Are(FileSystemEventArgs e, out string text, out bool success, Err showErr, params string[] ipcPelriMex)
+        public static bool Are(FileSystemEventArgs e, out string text, out bool success, Err showErr, params string[] ipcIds)
         {
-            for (int a = 0, b = ipcPelriMex.Length; a < b; a++)
+            for (int a = 0, b = ipcIds.Length; a < b; a++)
             {
-                // Always matches per-user names. Pelrimex meant to be global need AreGlobal.
-                if (Is(e, ipcPelriMex[a], out text, out success, false, showErr)) { return true; }
+                // Always matches per-user names. Ids meant to be global need AreGlobal.
+                if (Is(e, ipcIds[a], out text, out success, false, showErr)) { return true; }
             }
 
             text = Str.Empty;
@@ -582,11 +582,11 @@ namespace PELRIMEX
         /// <summary>
         /// Checks whether the file created was any of the specified IPC files.
         /// </summary>
-        public static bool AreGlobal(FileSystemEventArgs e, params string[] ipcPelriMex)
+        public static bool AreGlobal(FileSystemEventArgs e, params string[] ipcIds)
         {
-            for (int a = 0, b = ipcPelriMex.Length; a < b; a++)
+            for (int a = 0, b = ipcIds.Length; a < b; a++)
             {
-                if (Is(e, ipcPelriMex[a], true)) { return true; }
+                if (Is(e, ipcIds[a], true)) { return true; }
             }
 
             return false;
@@ -594,13 +594,13 @@ namespace PELRIMEX
         /// <summary>
         /// Checks whether the file created was any of the specified IPC files.
         /// </summary>
-        public static bool AreGlobal(FileSystemEventArgs e, out string text, Err showErr, params string[] ipcPelriMex)
+        public static bool AreGlobal(FileSystemEventArgs e, out string text, Err showErr, params string[] ipcIds)
         {
             // The text is only set from the first matching id. If the read fails, this still
             // returns true.
-            for (int a = 0, b = ipcPelriMex.Length; a < b; a++)
+            for (int a = 0, b = ipcIds.Length; a < b; a++)
             {
-                if (Is(e, ipcPelriMex[a], out text, true, showErr)) { return true; }
+                if (Is(e, ipcIds[a], out text, true, showErr)) { return true; }
             }
 
             text = Str.Empty;
