@@ -327,9 +327,9 @@ namespace PELRIMEX
             // unset rather than keeping stale keys.
             ResetHotkeys();
 
-            using (BinaryReader br = Try.BR(Sett.File("Hotkeys.dat"), out int ex, showErr: showErr))
+            using (BinaryReader br = Try.BR(Sett.File("Hotkeys.dat"), out int failed, showErr: showErr))
             {
-                if (ex == 0)
+                if (failed == 0)
                 {
                     int setHotkeys = br.ReadByte();
                     // (n*4 + 7) / 8 rounds up to whole bytes. For example, n = 3 gives (12 + 7) /
@@ -359,7 +359,7 @@ namespace PELRIMEX
                 }
                 // With a missing or empty file the reader is not used, and the result comes only
                 // from the error code.
-                return Try.FileHasData(ex);
+                return Try.FileHasData(failed);
             }
         }
 
