@@ -763,7 +763,7 @@ namespace PELRIMEX
                 {
                     using (BinaryWriter bw = Data.BW())
                     {
-                        bool ok = Try.Write(bw,
+                        return Try.Write(bw,
 
                             delegate
                             {
@@ -779,8 +779,6 @@ namespace PELRIMEX
                             },
 
                             path, 0, Err.Dialog);
-
-                        return ok;
                     }
                 }
             }
