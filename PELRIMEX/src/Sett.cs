@@ -835,16 +835,16 @@ namespace PELRIMEX
 
                 if (failed == 0)
                 {
-                    string remoteAppPath2 = br.ReadString();
-                    if (Str.NotEmpty(remoteAppPath2))
+                    string savedPath = br.ReadString();
+                    if (Str.NotEmpty(savedPath))
                     {
-                        if (Paths.Is(remoteAppPath2))
+                        if (Paths.Is(savedPath))
                         {
-                            remoteAppPath = remoteAppPath2;
+                            remoteAppPath = savedPath;
                         }
                         else
                         {
-                            UI.SayDirMissing(remoteAppPath2, Err.Dialog);
+                            UI.SayDirMissing(savedPath, Err.Dialog);
                         }
                     }
 
