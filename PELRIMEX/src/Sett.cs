@@ -793,9 +793,9 @@ namespace PELRIMEX
 
             string dir = IsStoreApp ? Paths.AppData : AppPath;
             string path = dir + "AppSett.dat";
-            uint defaultExists = 0;
+            uint maxVersion = 0;
 
-            BinaryReader br = Try.BR(path, out int failed, defaultExists, errShow);
+            BinaryReader br = Try.BR(path, out int failed, maxVersion, errShow);
             using (br)
             {
                 string oldPerUser = dir + "PerUserSettings.txt";
@@ -830,7 +830,7 @@ namespace PELRIMEX
 
                 if (Try.FileExists(failed))
                 {
-                    if (Try.FileIsEmpty(failed) || failed > defaultExists) return false;
+                    if (Try.FileIsEmpty(failed) || failed > maxVersion) return false;
                 }
 
                 if (failed == 0)
