@@ -387,7 +387,7 @@ namespace PELRIMEX
                         //Update startup setting if needed
                         if (txt[1] != Paths.GetName(pathNew) || nameNew != Product)
                         {
-                            if (Env.IsStartupEnabled(pathOld, out bool ok2, true, false) & ok2)
+                            if (Env.IsStartupEnabled(pathOld, out bool ok, true, false) & ok)
                             {
                                 //Remove old startup registry entry
                                 if (Env.DisableStartup(pathOld, true, false))
