@@ -49,8 +49,8 @@ namespace PELRIMEX
         public static bool RunsOnOtherUserAccounts()
         {
             Process Me = Process.GetCurrentProcess();
-            Process[] PL = Process.GetProcesses();
-            foreach (Process P in PL)
+            Process[] processes = Process.GetProcesses();
+            foreach (Process P in processes)
             {
                 try
                 {
