@@ -1391,9 +1391,9 @@ namespace PELRIMEX
                         }
                         else
                         {
-                            string s1 = OS.OSVersion < OS.Version.Ten ? Str.NL + Trans.Get("Automatic updates require Windows 10 or newer.") : Str.Empty;
+                            string osNote = OS.OSVersion < OS.Version.Ten ? Str.NL + Trans.Get("Automatic updates require Windows 10 or newer.") : Str.Empty;
 
-                            if (CheckPause() && UI.Ask(Trans.Get("New version available. Visit website?") + s1, false, false)) PELRIMEX.Run.Web(null, Err.Dialog);
+                            if (CheckPause() && UI.Ask(Trans.Get("New version available. Visit website?") + osNote, false, false)) PELRIMEX.Run.Web(null, Err.Dialog);
 
                             doneUpdate();
                             return;
