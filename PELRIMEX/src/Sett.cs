@@ -337,7 +337,7 @@ namespace PELRIMEX
 
     #region Startup
 
-        public static void Run(ResourceManager resMan, MethodInvoker run = null, MethodInvoker no = null, MethodInvoker beforeUpdate = null, MethodInvoker onLicenseExpired = null, string moduleAppLockID = null, bool? useThemes = true, string appID = null)
+        public static void Run(ResourceManager resMan, MethodInvoker run = null, MethodInvoker alreadyRunning = null, MethodInvoker beforeUpdate = null, MethodInvoker onLicenseExpired = null, string moduleAppLockID = null, bool? useThemes = true, string appID = null)
         {
             void update()
             {
@@ -387,7 +387,7 @@ namespace PELRIMEX
                         //Update startup setting if needed
                         if (txt[1] != Paths.GetName(pathNew) || nameNew != Product)
                         {
-                            if (Env.IsStartupEnabled(pathOld, out bool ok2, true, false) & ok2)
+                            if (Env.IsStartupEnabled(pathOld, out bool ok, true, false) & ok)
                             {
                                 //Remove old startup registry entry
                                 if (Env.DisableStartup(pathOld, true, false))
@@ -546,7 +546,7 @@ namespace PELRIMEX
                 }
                 else
                 {
-                    no?.Invoke();
+                    alreadyRunning?.Invoke();
                 }
 
                 //On exit
@@ -763,7 +763,7 @@ namespace PELRIMEX
                 {
                     using (BinaryWriter bw = Data.BW())
                     {
-                        bool ok = Try.Write(bw,
+                        return Try.Write(bw,
 
                             delegate
                             {
@@ -779,8 +779,6 @@ namespace PELRIMEX
                             },
 
                             path, 0, Err.Dialog);
-
-                        return ok;
                     }
                 }
             }
@@ -795,9 +793,9 @@ namespace PELRIMEX
 
             string dir = IsStoreApp ? Paths.AppData : AppPath;
             string path = dir + "AppSett.dat";
-            uint defaultExists = 0;
+            uint maxVersion = 0;
 
-            BinaryReader br = Try.BR(path, out int failed, defaultExists, errShow);
+            BinaryReader br = Try.BR(path, out int failed, maxVersion, errShow);
             using (br)
             {
                 string oldPerUser = dir + "PerUserSettings.txt";
@@ -832,21 +830,21 @@ namespace PELRIMEX
 
                 if (Try.FileExists(failed))
                 {
-                    if (Try.FileIsEmpty(failed) || failed > defaultExists) return false;
+                    if (Try.FileIsEmpty(failed) || failed > maxVersion) return false;
                 }
 
                 if (failed == 0)
                 {
-                    string remoteAppPath2 = br.ReadString();
-                    if (Str.NotEmpty(remoteAppPath2))
+                    string savedPath = br.ReadString();
+                    if (Str.NotEmpty(savedPath))
                     {
-                        if (Paths.Is(remoteAppPath2))
+                        if (Paths.Is(savedPath))
                         {
-                            remoteAppPath = remoteAppPath2;
+                            remoteAppPath = savedPath;
                         }
                         else
                         {
-                            UI.SayDirMissing(remoteAppPath2, Err.Dialog);
+                            UI.SayDirMissing(savedPath, Err.Dialog);
                         }
                     }
 
@@ -1393,9 +1391,9 @@ namespace PELRIMEX
                         }
                         else
                         {
-                            string s1 = OS.OSVersion < OS.Version.Ten ? Str.NL + Trans.Get("Automatic updates require Windows 10 or newer.") : Str.Empty;
+                            string osNote = OS.OSVersion < OS.Version.Ten ? Str.NL + Trans.Get("Automatic updates require Windows 10 or newer.") : Str.Empty;
 
-                            if (CheckPause() && UI.Ask(Trans.Get("New version available. Visit website?") + s1, false, false)) PELRIMEX.Run.Web(null, Err.Dialog);
+                            if (CheckPause() && UI.Ask(Trans.Get("New version available. Visit website?") + osNote, false, false)) PELRIMEX.Run.Web(null, Err.Dialog);
 
                             doneUpdate();
                             return;
