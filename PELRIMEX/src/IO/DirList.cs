@@ -3,12 +3,12 @@ using System.Text;
 
 namespace PELRIMEX.IO {
 	/// <summary>
-	/// Folder tree held as parallel lists indexed by ID: PelriMex holds the parent index, negative for a
+	/// Folder tree held as parallel lists indexed by ID: ParentIDs holds the parent index, negative for a
 	/// root.
 	/// </summary>
 	public static class DirList {
 		internal static List<string> Names = new List<string>();
-		internal static List<int> PelriMex = new List<int>();
+		internal static List<int> ParentIDs = new List<int>();
 		internal static List<int> FileCounts = new List<int>();
 		/// <summary>
 		/// Shared walk cursor reset by every lookup, so concurrent lookups from two threads
@@ -18,7 +18,7 @@ namespace PELRIMEX.IO {
 
 		public static void Clean() {
 			Names?.Clear();
-			PelriMex?.Clear();
+			ParentIDs?.Clear();
 			FileCounts?.Clear();
 		}
 
@@ -28,13 +28,13 @@ namespace PELRIMEX.IO {
 		public static void Dispose() {
 			Clean();
 			Names = null;
-			PelriMex = null;
+			ParentIDs = null;
 			FileCounts = null;
 		}
 
 		internal static string GetName(out bool isRoot) {
 			string res = Names[CurrentID];
-			CurrentID = PelriMex[CurrentID];
+			CurrentID = ParentIDs[CurrentID];
 			isRoot = CurrentID < 0;
 			return res;
 		}
