@@ -900,10 +900,10 @@ public static class Try
   /// <remarks>
   /// - WriteCondition will be updated at return.
   /// </remarks>
-  public static bool CreateIpcFilesCon(params string[] ipcPelriMex)
+  public static bool CreateIpcFilesCon(params string[] ipcIDs)
   {
     if (WriteCondition)
-      foreach (string id in ipcPelriMex)
+      foreach (string id in ipcIDs)
       {
         if (!WriteCondition)
           break;
@@ -916,10 +916,10 @@ public static class Try
   /// <remarks>
   /// - WriteCondition will be updated at return.
   /// </remarks>
-  public static bool CreateIpcFilesGlobalCon(params string[] ipcPelriMex)
+  public static bool CreateIpcFilesGlobalCon(params string[] ipcIDs)
   {
     if (WriteCondition)
-      foreach (string id in ipcPelriMex)
+      foreach (string id in ipcIDs)
       {
         if (!WriteCondition)
           break;
