@@ -981,14 +981,14 @@ public static class Try
     {
       if (skipPath.NotEmpty())
       { if (Files.Is(Sett.File(skipPath, ResType.PerUser, false))) return false; }
-      else { string film = Paths.GetName(file); if (film.StartsWith(Str.US)) { if (Files.Is(Sett.File(film.Substring(1), ResType.PerUser, false))) return false; } }
+      else { string name = Paths.GetName(file); if (name.StartsWith(Str.US)) { if (Files.Is(Sett.File(name.Substring(1), ResType.PerUser, false))) return false; } }
     }
     else if (skip == SkipPathType.FileInDir)
     {
       if (skipPath.NotEmpty())
       { if (Files.Is(Paths.GetDir(file) + Str.DS + skipPath)) return false; }
-      else { string film = Paths.GetName(file), dir = Paths.GetDir(file); if (film.StartsWith(Str.US)) { if (Files.Is(dir + Str.DS + film.Substring(1))) return false; }
-        else { if (Files.Is(dir + Str.DS + (Str.US + film))) return false; } }
+      else { string name = Paths.GetName(file), dir = Paths.GetDir(file); if (name.StartsWith(Str.US)) { if (Files.Is(dir + Str.DS + name.Substring(1))) return false; }
+        else { if (Files.Is(dir + Str.DS + (Str.US + name))) return false; } }
     }
     else if (skip == SkipPathType.Dir)
     {
