@@ -959,8 +959,7 @@ public static class Try
   /// <inheritdoc cref="CreateFile(string, SkipPathType, string, Err)"/>
   public static bool CreateFiles(SkipPathType skip, string skipPath, Err showErr = Err.Dialog, params string[] files)
   {
-    int num = files.Length;
-    for (int i = 0; i < num; ++i)
+    for (int i = 0; i < files.Length; ++i)
       if (!CreateFile(files[i], skip, skipPath, showErr))
         return false;
     return true;
