@@ -443,10 +443,9 @@ namespace PELRIMEX.IO
             for (int i = 0, len = invalidPathChars.Length; i < len; i++)
             {
                 var c = invalidPathChars[i];
-                var c2 = path;
-                for (int k = 0, len2 = c2.Length; k < len2; k++)
+                for (int k = 0, len2 = path.Length; k < len2; k++)
                 {
-                    if (c2[k] == c)
+                    if (path[k] == c)
                     {
                         if (!silent)
                         {
@@ -478,10 +477,9 @@ namespace PELRIMEX.IO
             for (int i = 0, len = invalidFileNameChars.Length; i < len; i++)
             {
                 var c = invalidFileNameChars[i];
-                var c2 = fileName;
-                for (int k = 0, len2 = c2.Length; k < len2; k++)
+                for (int k = 0, len2 = fileName.Length; k < len2; k++)
                 {
-                    if (c2[k] == c)
+                    if (fileName[k] == c)
                     {
                         if (!silent)
                         {
@@ -515,10 +513,9 @@ namespace PELRIMEX.IO
             for (int i = 0, len = invalidPathChars.Length; i < len; i++)
             {
                 var c = invalidPathChars[i];
-                var c2 = dir;
-                for (int k = 0, len2 = c2.Length; k < len2; k++)
+                for (int k = 0, len2 = dir.Length; k < len2; k++)
                 {
-                    if (c2[k] == c)
+                    if (dir[k] == c)
                     {
                         if (!silent)
                         {
@@ -533,10 +530,9 @@ namespace PELRIMEX.IO
             for (int i = 0, len = invalidFileNameChars.Length; i < len; i++)
             {
                 var c = invalidFileNameChars[i];
-                var c2 = name;
-                for (int k = 0, len2 = c2.Length; k < len2; k++)
+                for (int k = 0, len2 = name.Length; k < len2; k++)
                 {
-                    if (c2[k] == c)
+                    if (name[k] == c)
                     {
                         if (!silent)
                         {
