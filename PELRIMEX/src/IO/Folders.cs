@@ -246,7 +246,7 @@ namespace PELRIMEX.IO
                 // Loops until a free name is found; if names keep existing, count keeps growing.
                 while (Directory.Exists(d))
                 {
-                    dl();
+                    NextName();
                 }
             }
             firstFolderPathToTryNotEndingWithDS = d;
@@ -254,7 +254,7 @@ namespace PELRIMEX.IO
 
             // In timed mode each retry reads the clock again, so the time part can change between
             // attempts.
-            void dl()
+            void NextName()
             {
                 if (appendTime)
                 {
@@ -293,11 +293,11 @@ namespace PELRIMEX.IO
             {
                 if (Folders.Is(dir))
                 {
-                    string[] diri = Directory.GetDirectories(dir, filter, searchSubfolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
-                    count = diri.Length;
+                    string[] paths = Directory.GetDirectories(dir, filter, searchSubfolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
+                    count = paths.Length;
                     for (int i = 0; i < count; i++)
                     {
-                        dirs.Add(new DirectoryInfo(diri[i]));
+                        dirs.Add(new DirectoryInfo(paths[i]));
                     }
                 }
                 return true;
@@ -335,18 +335,18 @@ namespace PELRIMEX.IO
             {
                 if (Folders.Is(dir))
                 {
-                    string[] diri = Directory.GetFiles(dir, "*", searchSubfolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
+                    string[] paths = Directory.GetFiles(dir, "*", searchSubfolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
                     if (Str.IsEmpty(extWithDot))
                     {
-                        files.AddRange(diri);
+                        files.AddRange(paths);
                     }
                     else
                     {
-                        for (int i = 0, n = diri.Length; i < n; i++)
+                        for (int i = 0, n = paths.Length; i < n; i++)
                         {
-                            if (diri[i].EndsWith(extWithDot, Str.Case))
+                            if (paths[i].EndsWith(extWithDot, Str.Case))
                             {
-                                files.Add(diri[i]);
+                                files.Add(paths[i]);
                             }
                         }
                     }
@@ -365,21 +365,21 @@ namespace PELRIMEX.IO
             {
                 if (Folders.Is(dir))
                 {
-                    string[] diri = Directory.GetFiles(dir, "*", searchSubfolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
+                    string[] paths = Directory.GetFiles(dir, "*", searchSubfolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
                     if (Str.IsEmpty(extWithDot))
                     {
-                        for (int i = 0, n = diri.Length; i < n; i++)
+                        for (int i = 0, n = paths.Length; i < n; i++)
                         {
-                            files.Add(new FileInfo(diri[i]));
+                            files.Add(new FileInfo(paths[i]));
                         }
                     }
                     else
                     {
-                        for (int i = 0, n = diri.Length; i < n; i++)
+                        for (int i = 0, n = paths.Length; i < n; i++)
                         {
-                            if (diri[i].EndsWith(extWithDot, Str.Case))
+                            if (paths[i].EndsWith(extWithDot, Str.Case))
                             {
-                                files.Add(new FileInfo(diri[i]));
+                                files.Add(new FileInfo(paths[i]));
                             }
                         }
                     }
@@ -398,24 +398,24 @@ namespace PELRIMEX.IO
             {
                 if (Folders.Is(dir))
                 {
-                    string[] diri = Directory.GetFiles(dir, "*", searchSubfolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
+                    string[] paths = Directory.GetFiles(dir, "*", searchSubfolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
                     // A null array returns every file, but an empty array returns none.
                     if (extsWithDot == null)
                     {
-                        files.AddRange(diri);
+                        files.AddRange(paths);
                     }
                     else
                     {
                         // A file matching more than one entry is added once per match, so
                         // overlapping extensions such as ".gz" and ".tar.gz" give duplicates and
                         // raise count.
-                        for (int i = 0, n = diri.Length, k = extsWithDot.Length; i < n; i++)
+                        for (int i = 0, n = paths.Length, k = extsWithDot.Length; i < n; i++)
                         {
                             for (int j = 0; j < k; j++)
                             {
-                                if (diri[i].EndsWith(extsWithDot[j], Str.Case))
+                                if (paths[i].EndsWith(extsWithDot[j], Str.Case))
                                 {
-                                    files.Add(diri[i]);
+                                    files.Add(paths[i]);
                                 }
                             }
                         }
@@ -435,23 +435,23 @@ namespace PELRIMEX.IO
             {
                 if (Folders.Is(dir))
                 {
-                    string[] diri = Directory.GetFiles(dir, "*", searchSubfolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
+                    string[] paths = Directory.GetFiles(dir, "*", searchSubfolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
                     if (extsWithDot == null)
                     {
-                        for (int i = 0, n = diri.Length; i < n; i++)
+                        for (int i = 0, n = paths.Length; i < n; i++)
                         {
-                            files.Add(new FileInfo(diri[i]));
+                            files.Add(new FileInfo(paths[i]));
                         }
                     }
                     else
                     {
-                        for (int i = 0, n = diri.Length, k = extsWithDot.Length; i < n; i++)
+                        for (int i = 0, n = paths.Length, k = extsWithDot.Length; i < n; i++)
                         {
                             for (int j = 0; j < k; j++)
                             {
-                                if (diri[i].EndsWith(extsWithDot[j], Str.Case))
+                                if (paths[i].EndsWith(extsWithDot[j], Str.Case))
                                 {
-                                    files.Add(new FileInfo(diri[i]));
+                                    files.Add(new FileInfo(paths[i]));
                                 }
                             }
                         }
