@@ -6,21 +6,21 @@ namespace PELRIMEX.Compare { using System;using System.Collections.Generic;using
 public sealed class FilePathAscendingComparer:IComparer<string>{
 internal static char[]Sep=new char[]{Ch.DS};
 public int Compare(string x,string y){
-	string[]strs1=x.Split(Sep,Str.RemEmpty);
-	string[]strs2=y.Split(Sep,Str.RemEmpty);
-	int i,c,len1=strs1.Length,len2=strs2.Length;
+	string[]xSegments=x.Split(Sep,Str.RemEmpty);
+	string[]ySegments=y.Split(Sep,Str.RemEmpty);
+	int i,c,len1=xSegments.Length,len2=ySegments.Length;
 	// With equal segment counts, the first segment that differs decides the order. If no segment
 	// differs, the paths are equal.
 	if(len1==len2){
-		for(i=0,c=strs1.Length;i<c;i++) if(strs1[i]!=strs2[i])return API.Compare.StrCmpLogicalW(strs1[i],strs2[i]);
+		for(i=0,c=xSegments.Length;i<c;i++) if(xSegments[i]!=ySegments[i])return API.Compare.StrCmpLogicalW(xSegments[i],ySegments[i]);
 		return 0;
 	}
 	else if(len1<len2){
-		for(i=0,c=strs1.Length-1;i<c;i++) if(strs1[i]!=strs2[i])return API.Compare.StrCmpLogicalW(strs1[i],strs2[i]);
+		for(i=0,c=xSegments.Length-1;i<c;i++) if(xSegments[i]!=ySegments[i])return API.Compare.StrCmpLogicalW(xSegments[i],ySegments[i]);
 		return -1;
 	}
 	else{
-		for(i=0,c=strs2.Length-1;i<c;i++) if(strs1[i]!=strs2[i])return API.Compare.StrCmpLogicalW(strs1[i],strs2[i]);
+		for(i=0,c=ySegments.Length-1;i<c;i++) if(xSegments[i]!=ySegments[i])return API.Compare.StrCmpLogicalW(xSegments[i],ySegments[i]);
 		return 1;
 	}
 }}
@@ -59,19 +59,19 @@ public int Compare(string x,string y){
 public sealed class FileInfoPathAscendingComparer:IComparer<FileInfo>{
 internal static char[]Sep=new char[]{Ch.DS};
 public int Compare(FileInfo x,FileInfo y){
-	string[]strs1=x.FullName.Split(Sep,Str.RemEmpty);
-	string[]strs2=y.FullName.Split(Sep,Str.RemEmpty);
-	int i,c,len1=strs1.Length,len2=strs2.Length;
+	string[]xSegments=x.FullName.Split(Sep,Str.RemEmpty);
+	string[]ySegments=y.FullName.Split(Sep,Str.RemEmpty);
+	int i,c,len1=xSegments.Length,len2=ySegments.Length;
 	if(len1==len2){
-		for(i=0,c=strs1.Length;i<c;i++) if(strs1[i]!=strs2[i])return API.Compare.StrCmpLogicalW(strs1[i],strs2[i]);
+		for(i=0,c=xSegments.Length;i<c;i++) if(xSegments[i]!=ySegments[i])return API.Compare.StrCmpLogicalW(xSegments[i],ySegments[i]);
 		return 0;
 	}
 	else if(len1<len2){
-		for(i=0,c=strs1.Length;i<c;i++) if(strs1[i]!=strs2[i])return API.Compare.StrCmpLogicalW(strs1[i],strs2[i]);
+		for(i=0,c=xSegments.Length;i<c;i++) if(xSegments[i]!=ySegments[i])return API.Compare.StrCmpLogicalW(xSegments[i],ySegments[i]);
 		return -1;
 	}
 	else{
-		for(i=0,c=strs2.Length;i<c;i++) if(strs1[i]!=strs2[i])return API.Compare.StrCmpLogicalW(strs1[i],strs2[i]);
+		for(i=0,c=ySegments.Length;i<c;i++) if(xSegments[i]!=ySegments[i])return API.Compare.StrCmpLogicalW(xSegments[i],ySegments[i]);
 		return 1;
 	}
 }}
@@ -82,19 +82,19 @@ public int Compare(FileInfo x,FileInfo y){
 public sealed class DirPathAscendingComparer:IComparer<string>{
 internal static char[]Sep=new char[]{Ch.DS};
 public int Compare(string x,string y){
-	string[]strs1=x.Split(Sep,Str.RemEmpty);
-	string[]strs2=y.Split(Sep,Str.RemEmpty);
-	int i,c,len1=strs1.Length,len2=strs2.Length;
+	string[]xSegments=x.Split(Sep,Str.RemEmpty);
+	string[]ySegments=y.Split(Sep,Str.RemEmpty);
+	int i,c,len1=xSegments.Length,len2=ySegments.Length;
 	if(len1==len2){
-		for(i=0,c=strs1.Length;i<c;i++) if(strs1[i]!=strs2[i])return API.Compare.StrCmpLogicalW(strs1[i],strs2[i]);
+		for(i=0,c=xSegments.Length;i<c;i++) if(xSegments[i]!=ySegments[i])return API.Compare.StrCmpLogicalW(xSegments[i],ySegments[i]);
 		return 0;
 	}
 	else if(len1<len2){
-		for(i=0,c=strs1.Length;i<c;i++) if(strs1[i]!=strs2[i])return API.Compare.StrCmpLogicalW(strs1[i],strs2[i]);
+		for(i=0,c=xSegments.Length;i<c;i++) if(xSegments[i]!=ySegments[i])return API.Compare.StrCmpLogicalW(xSegments[i],ySegments[i]);
 		return -1;
 	}
 	else{
-		for(i=0,c=strs2.Length;i<c;i++) if(strs1[i]!=strs2[i])return API.Compare.StrCmpLogicalW(strs1[i],strs2[i]);
+		for(i=0,c=ySegments.Length;i<c;i++) if(xSegments[i]!=ySegments[i])return API.Compare.StrCmpLogicalW(xSegments[i],ySegments[i]);
 		return 1;
 	}
 }}
