@@ -109,19 +109,19 @@ namespace PELRIMEX.IO {
 								if (!Directory.Exists(path)) {
 									Directory.CreateDirectory(path);
 								}
-								var path1 = path + Ds + F[i].File.Name;
-								if (File.Exists(path1)) {
-									string path2 = path + Ds + Paths.GetNameWithoutExt(F[i].File.Name);
+								var target = path + Ds + F[i].File.Name;
+								if (File.Exists(target)) {
+									string targetNoExt = path + Ds + Paths.GetNameWithoutExt(F[i].File.Name);
 									int j = 2;
 									// Collision naming starts at 2 and probes upward, e.g. "a.txt"
 									// taken gives "a (2).txt", then "a (3).txt"; FreedSpace is not
 									// changed when moving.
-									while (File.Exists(path2 + LB + j + RB + ext)) {
+									while (File.Exists(targetNoExt + LB + j + RB + ext)) {
 										++j;
 									}
-									File.Move(F[i].File.Path, path2 + LB + j + RB + ext);
+									File.Move(F[i].File.Path, targetNoExt + LB + j + RB + ext);
 								} else {
-									File.Move(F[i].File.Path, path1);
+									File.Move(F[i].File.Path, target);
 								}
 								--F[i].File.DirFileCount;
 								++FilesProcessed;
@@ -145,16 +145,16 @@ namespace PELRIMEX.IO {
 								// "C:\Docs" becomes "C\Docs" under the target.
 								path = WhereToMove + Ds + F[i].File.DirPath.Replace(DD, string.Empty);
 								Directory.CreateDirectory(path);
-								var path1 = path + Ds + F[i].File.Name;
-								if (File.Exists(path1)) {
-									string path2 = path + Ds + Paths.GetNameWithoutExt(F[i].File.Name);
+								var target = path + Ds + F[i].File.Name;
+								if (File.Exists(target)) {
+									string targetNoExt = path + Ds + Paths.GetNameWithoutExt(F[i].File.Name);
 									int j = 2;
-									while (File.Exists(path2 + LB + j + RB + ext)) {
+									while (File.Exists(targetNoExt + LB + j + RB + ext)) {
 										++j;
 									}
-									File.Move(F[i].File.Path, path2 + LB + j + RB + ext);
+									File.Move(F[i].File.Path, targetNoExt + LB + j + RB + ext);
 								}else {
-									File.Move(F[i].File.Path, path1);
+									File.Move(F[i].File.Path, target);
 								}
 								--F[i].File.DirFileCount;
 								++FilesProcessed;
@@ -176,12 +176,12 @@ namespace PELRIMEX.IO {
 								ext = DOT + ext;
 							}
 							if (File.Exists(WhereToMove + Ds + F[i].File.Name)) {
-								string path2 = WhereToMove + Ds + Paths.GetNameWithoutExt(F[i].File.Name);
+								string targetNoExt = WhereToMove + Ds + Paths.GetNameWithoutExt(F[i].File.Name);
 								int j = 2;
-								while (File.Exists(path2 + LB + j + RB + ext)) {
+								while (File.Exists(targetNoExt + LB + j + RB + ext)) {
 									++j;
 								}
-								File.Move(F[i].File.Path, path2 + LB + j + RB + ext);
+								File.Move(F[i].File.Path, targetNoExt + LB + j + RB + ext);
 							}else {
 								File.Move(F[i].File.Path, WhereToMove + Ds + F[i].File.Name);
 							}
