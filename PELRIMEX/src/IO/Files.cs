@@ -808,8 +808,7 @@ namespace PELRIMEX.IO
             if (streamPosition > 0) reader.BaseStream.Position = streamPosition;
             text = reader.ReadToEnd();
           }
-          r = true;
-          return r;
+          return true;
         }
         catch (Exception ex) { UI.Say(ex, showErr); }
       }
