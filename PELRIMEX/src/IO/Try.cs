@@ -900,10 +900,10 @@ public static class Try
   /// <remarks>
   /// - WriteCondition will be updated at return.
   /// </remarks>
-  public static bool CreateIpcFilesCon(params string[] ipcPelriMex)
+  public static bool CreateIpcFilesCon(params string[] ipcIDs)
   {
     if (WriteCondition)
-      foreach (string id in ipcPelriMex)
+      foreach (string id in ipcIDs)
       {
         if (!WriteCondition)
           break;
@@ -916,10 +916,10 @@ public static class Try
   /// <remarks>
   /// - WriteCondition will be updated at return.
   /// </remarks>
-  public static bool CreateIpcFilesGlobalCon(params string[] ipcPelriMex)
+  public static bool CreateIpcFilesGlobalCon(params string[] ipcIDs)
   {
     if (WriteCondition)
-      foreach (string id in ipcPelriMex)
+      foreach (string id in ipcIDs)
       {
         if (!WriteCondition)
           break;
@@ -959,8 +959,7 @@ public static class Try
   /// <inheritdoc cref="CreateFile(string, SkipPathType, string, Err)"/>
   public static bool CreateFiles(SkipPathType skip, string skipPath, Err showErr = Err.Dialog, params string[] files)
   {
-    int num = files.Length;
-    for (int i = 0; i < num; ++i)
+    for (int i = 0; i < files.Length; ++i)
       if (!CreateFile(files[i], skip, skipPath, showErr))
         return false;
     return true;
@@ -981,14 +980,14 @@ public static class Try
     {
       if (skipPath.NotEmpty())
       { if (Files.Is(Sett.File(skipPath, ResType.PerUser, false))) return false; }
-      else { string film = Paths.GetName(file); if (film.StartsWith(Str.US)) { if (Files.Is(Sett.File(film.Substring(1), ResType.PerUser, false))) return false; } }
+      else { string name = Paths.GetName(file); if (name.StartsWith(Str.US)) { if (Files.Is(Sett.File(name.Substring(1), ResType.PerUser, false))) return false; } }
     }
     else if (skip == SkipPathType.FileInDir)
     {
       if (skipPath.NotEmpty())
       { if (Files.Is(Paths.GetDir(file) + Str.DS + skipPath)) return false; }
-      else { string film = Paths.GetName(file), dir = Paths.GetDir(file); if (film.StartsWith(Str.US)) { if (Files.Is(dir + Str.DS + film.Substring(1))) return false; }
-        else { if (Files.Is(dir + Str.DS + (Str.US + film))) return false; } }
+      else { string name = Paths.GetName(file), dir = Paths.GetDir(file); if (name.StartsWith(Str.US)) { if (Files.Is(dir + Str.DS + name.Substring(1))) return false; }
+        else { if (Files.Is(dir + Str.DS + (Str.US + name))) return false; } }
     }
     else if (skip == SkipPathType.Dir)
     {
