@@ -83,16 +83,16 @@ namespace PELRIMEX.Interface
 			lock(UI.Lock)
 			{
 				int iEnd = onClick.Length;
-				int i = 0, B = Btns.Count - iEnd;
+				int i = 0, j = Btns.Count - iEnd;
 				while(i < iEnd)
 				{
 					if(onClick[i] != null)
 					{
-						BtnsWork[B] = onClick[i];
-						Btns[B].Click += Btn_Click;
+						BtnsWork[j] = onClick[i];
+						Btns[j].Click += Btn_Click;
 					}
 					i++;
-					B++;
+					j++;
 				}
 			}
 		}
@@ -202,16 +202,16 @@ namespace PELRIMEX.Interface
 		public static void UpdateTexts(params Button[] btns)
 		{
 			lock(UI.Lock)
-				for(int i = 0, binEnd = btns.Length; i < binEnd; i++)
+				for(int i = 0, iEnd = btns.Length; i < iEnd; i++)
 				{
-					int iEnd = Btns.IndexOf(btns[i]);
-					if(iEnd > -1)
+					int index = Btns.IndexOf(btns[i]);
+					if(index > -1)
 					{
-						MethodInvoker updater = BtnsUpdater[iEnd];
+						MethodInvoker updater = BtnsUpdater[index];
 						if(updater == null)
 						{
-							if(Str.NotEmpty(BtnsText[iEnd]))
-								Btns[iEnd].Text = Translate.Trans.Get(BtnsText[iEnd]);
+							if(Str.NotEmpty(BtnsText[index]))
+								Btns[index].Text = Translate.Trans.Get(BtnsText[index]);
 						}
 						else updater.Invoke();
 					}
@@ -315,11 +315,11 @@ namespace PELRIMEX.Interface
 					Button btn = btns[i];
 					if(btn != null)
 					{
-						int B = Btns.IndexOf(btn);
-						if(B < 0)
+						int index = Btns.IndexOf(btn);
+						if(index < 0)
 							Set(btn);
 						else
-							BtnsEnabled[B] = true;
+							BtnsEnabled[index] = true;
 						btn.ForeColor = CBtnColors.ForeColorEnabled;
 						btn.FlatAppearance.MouseOverBackColor = CBtnColors.MouseOverBackColorEnabled;
 						btn.FlatAppearance.BorderColor = Checked(btn) ? CBtnColors.BorderColorCheckedEnabled : CBtnColors.BorderColorEnabled;
@@ -335,11 +335,11 @@ namespace PELRIMEX.Interface
 					Button btn = btns[i];
 					if(btn != null)
 					{
-						int B = Btns.IndexOf(btn);
-						if(B < 0)
+						int index = Btns.IndexOf(btn);
+						if(index < 0)
 							Set(btn);
 						else
-							BtnsEnabled[B] = false;
+							BtnsEnabled[index] = false;
 						btn.ForeColor = CBtnColors.ForeColorDisabled;
 						btn.FlatAppearance.MouseOverBackColor = CBtnColors.MouseOverBackColorDisabled;
 						btn.FlatAppearance.BorderColor = Checked(btn) ? CBtnColors.BorderColorCheckedDisabled : CBtnColors.BorderColorDisabled;
@@ -373,13 +373,13 @@ namespace PELRIMEX.Interface
 					Button btn = btns[i];
 					if(btn != null)
 					{
-						int b = Btns.IndexOf(btn);
-						if(b < 0)
+						int index = Btns.IndexOf(btn);
+						if(index < 0)
 							btn.FlatAppearance.BorderColor = CBtnColors.BorderColorCheckedEnabled;
-						else if(!BtnsChecked[b])
+						else if(!BtnsChecked[index])
 						{
-							BtnsChecked[b] = true;
-							btn.FlatAppearance.BorderColor = BtnsEnabled[b] ? CBtnColors.BorderColorCheckedEnabled : CBtnColors.BorderColorCheckedDisabled;
+							BtnsChecked[index] = true;
+							btn.FlatAppearance.BorderColor = BtnsEnabled[index] ? CBtnColors.BorderColorCheckedEnabled : CBtnColors.BorderColorCheckedDisabled;
 						}
 					}
 				}
@@ -393,13 +393,13 @@ namespace PELRIMEX.Interface
 					Button btn = btns[i];
 					if(btn != null)
 					{
-						int b = Btns.IndexOf(btn);
-						if(b < 0)
+						int index = Btns.IndexOf(btn);
+						if(index < 0)
 							btn.FlatAppearance.BorderColor = CBtnColors.BorderColorEnabled;
-						else if(BtnsChecked[b])
+						else if(BtnsChecked[index])
 						{
-							BtnsChecked[b] = false;
-							btn.FlatAppearance.BorderColor = BtnsEnabled[b] ? CBtnColors.BorderColorEnabled : CBtnColors.BorderColorDisabled;
+							BtnsChecked[index] = false;
+							btn.FlatAppearance.BorderColor = BtnsEnabled[index] ? CBtnColors.BorderColorEnabled : CBtnColors.BorderColorDisabled;
 						}
 					}
 				}
