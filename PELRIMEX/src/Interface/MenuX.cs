@@ -398,7 +398,7 @@ namespace PELRIMEX.Interface
                     var x = list[i];
                     if (x is ToolStripMenuItem || x is ToolStripSeparator)
                     {
-                        ((ToolStripItem)x).Padding = Pad;
+                        x.Padding = Pad;
                     }
                 }
 
