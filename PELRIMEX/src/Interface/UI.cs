@@ -88,8 +88,8 @@ namespace PELRIMEX.Interface
         internal static Form LastScaledForm;
 
         /// <summary>
-        /// Shared lock for the text box registries. Add, Cleanup and the registry recolouring all
-        /// hold it.
+        /// Shared lock for the control registries (buttons, labels, grids, menus and text boxes).
+        /// Add, Cleanup and the registry updates all hold it.
         /// </summary>
         internal static readonly object Lock = new object();
         public static readonly NotifyIcon NIcon = new NotifyIcon();
