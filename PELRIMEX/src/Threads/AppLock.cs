@@ -59,9 +59,9 @@ namespace PELRIMEX.Threads
             {
                 // The out value is true only when no mutex of this name existed yet. A newly
                 // created mutex is disposed right away, so the check never keeps a lock.
-                using (Mutex Locker = new Mutex(true, GetName(id, global), out bool Error))
+                using (Mutex Locker = new Mutex(true, GetName(id, global), out bool createdNew))
                 {
-                    return Error;
+                    return createdNew;
                 }
             }
             catch (Exception ex)
@@ -87,9 +87,9 @@ namespace PELRIMEX.Threads
         {
             try
             {
-                using (Mutex Locker = new Mutex(true, GetName(id, global), out bool Error))
+                using (Mutex Locker = new Mutex(true, GetName(id, global), out bool createdNew))
                 {
-                    return !Error;
+                    return !createdNew;
                 }
             }
             catch (Exception ex)
@@ -114,13 +114,13 @@ namespace PELRIMEX.Threads
             {
                 // Waits ms only when the mutex was newly created, and returns that createdNew
                 // flag.
-                using (Mutex Locker = new Mutex(true, GetName(id, global), out bool Error))
+                using (Mutex Locker = new Mutex(true, GetName(id, global), out bool createdNew))
                 {
-                    if (Error)
+                    if (createdNew)
                     {
                         Th.Wait(ms);
                     }
-                    return Error;
+                    return createdNew;
                 }
             }
             catch
