@@ -348,7 +348,7 @@ namespace PELRIMEX.Com {
 			this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
 			this.Text = "Theme editor";
-			this.Shown += new System.EventHandler(this.FormLang_Shown);
+			this.Shown += new System.EventHandler(this.FormThemes_Shown);
 			this.tableTheme.ResumeLayout(false);
 			this.tableTheme.PerformLayout();
 			this.tableMid.ResumeLayout(false);

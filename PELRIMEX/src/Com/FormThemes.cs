@@ -94,7 +94,7 @@ namespace PELRIMEX.Com {
 		}
 		//-------------------------------------------------------------------
 		//-------------------------------------------------------------------
-		private void FormLang_Shown(object sender, EventArgs e) {
+		private void FormThemes_Shown(object sender, EventArgs e) {
 			tableTheme.Focus();
 			// Called on Shown rather than in the constructor so it acts on the laid-out form.
 			UI.SetMoveForm(this, tableTheme, tableMid);
