@@ -130,16 +130,16 @@ namespace PELRIMEX.API
         {
             EventDispatchingNativeWindow.Instance.EventHandler -= NW_EventHandler;
         }
-        internal static string eo(int mask)
+        internal static string DriveLetterFromMask(int mask)
         {
             const string driveletter = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
             int cnt = 0;
             // Counts the position of the highest set bit: mask 4 (bit 2) gives cnt 2 and "C"; a
             // mask of 0 or 1 gives "A".
-            int pom = mask / 2;
-            while (pom != 0)
+            int bits = mask / 2;
+            while (bits != 0)
             {
-                pom = pom / 2;
+                bits = bits / 2;
                 cnt++;
             }
 
