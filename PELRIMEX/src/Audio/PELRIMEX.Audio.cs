@@ -12,11 +12,11 @@ public int OnNotify(IntPtr NotifyData){
 	// ChannelVolume is a variable-length array at the end of the native struct. PtrToStructure
 	// copies only the fixed part, so nChannels floats are read one by one from that field's
 	// offset.
-	IntPtr offsetAddress=Marshal.OffsetOf(typeof(AUDIO_VOLUME_NOTIFICATION_DATA),"ChannelVolume");
-	IntPtr newIntPtr=(IntPtr)(NotifyData.ToInt64()+offsetAddress.ToInt64());
+	IntPtr channelVolumeOffset=Marshal.OffsetOf(typeof(AUDIO_VOLUME_NOTIFICATION_DATA),"ChannelVolume");
+	IntPtr channelVolumeAddress=(IntPtr)(NotifyData.ToInt64()+channelVolumeOffset.ToInt64());
 	float[] ChannelVolume=new float[pNotficiation.nChannels];
 	for(int i=0;i<pNotficiation.nChannels;i++) {
-		ChannelVolume[i]=(float)Marshal.PtrToStructure((IntPtr)(newIntPtr.ToInt64()+i*sizeof(float)),typeof(float));
+		ChannelVolume[i]=(float)Marshal.PtrToStructure((IntPtr)(channelVolumeAddress.ToInt64()+i*sizeof(float)),typeof(float));
 	}
 	AudioVolumeNotificationData NotificationData=new AudioVolumeNotificationData(pNotficiation.guidEventContext,pNotficiation.bMuted,pNotficiation.fMasterVolume,ChannelVolume);
 	_Parent.FireNotification(NotificationData);
