@@ -15,7 +15,7 @@ namespace PELRIMEX.Translate
         /// </summary>
         public string From = string.Empty;
         /// <summary>
-        /// The native (translated) string of From. This is shown when Trans(From) is called. If english is the selected language, it's the same as From.
+        /// The native (translated) string of From. This is shown when Trans.Get(From) is called. If english is the selected language, it's the same as From.
         /// </summary>
         public string To = string.Empty;
     }
