@@ -167,9 +167,9 @@ namespace ScreenBlur
         private static void Main(string[] args)
         {
             Args = args;
-            Sett.Run(Properties.Resources.ResourceManager, Main2, Main3, Main4, Main5);
+            Sett.Run(Properties.Resources.ResourceManager, RunFirstInstance, SendArgsToRunningInstance, BeforeUpdate, OnLicenseExpired);
         }
-        private static void Main2()
+        private static void RunFirstInstance()
         {
             Sett.SysEvents(w_PowerModeChanged, w_SessionEnding, w_SessionSwitch, w_DisplaySettingsChanged);
 
@@ -217,8 +217,8 @@ namespace ScreenBlur
                 Set.Opacity = 84;
             }
 
-            TimerOnLogin = Timers.New(5, Main6, true, true);
-            TimerOnStart = Timers.New(Main7, true);
+            TimerOnLogin = Timers.New(5, UpdateTrayIconAndStart, true, true);
+            TimerOnStart = Timers.New(TimerOnStart_Tick, true);
             TimerSleepOnIdle = Timers.New(12, TimerSleepOnIdle_Tick);
             TimerLockOnIdle = Timers.New(6, TimerLockOnIdle_Tick);
             TimerLockOnUse = Timers.New(15, TimerLockOnUse_Tick);
@@ -263,7 +263,7 @@ namespace ScreenBlur
             }
             else
             {
-                Main6();
+                UpdateTrayIconAndStart();
             }
 
             // fast prev/next page swaping for arrows
@@ -283,7 +283,7 @@ namespace ScreenBlur
 
             Application.Run();
         }
-        private static void Main3()
+        private static void SendArgsToRunningInstance()
         {
             if (Args != null && Args.Length > 0)
             {
@@ -327,22 +327,22 @@ namespace ScreenBlur
                 IPC.SendAppRuns();
             }
         }
-        private static void Main4()
+        private static void BeforeUpdate()
         {
             Log.ApplicationExit();
             Set.Dispose();
         }
-        private static void Main5()
+        private static void OnLicenseExpired()
         {
             Set.ProtectSet = false;
             UpTrayIcon();
         }
-        private static void Main6()
+        private static void UpdateTrayIconAndStart()
         {
             UpTrayIcon();
             Timers.Enable(TimerOnStart, TimerStartOnResume);
         }
-        private static void Main7()
+        private static void TimerOnStart_Tick()
         {
             bool startedOnLogin = OnLogin;
 

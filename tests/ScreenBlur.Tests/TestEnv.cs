@@ -19,7 +19,7 @@ namespace ScreenBlur.Tests
 {
     /// <summary>
     /// Points the library's data folders and the program's files at a new temporary folder, as Sett.Run
-    /// and Program.Main2 do at start.
+    /// and Program.RunFirstInstance do at start.
     /// </summary>
     internal static class TestEnv
     {
