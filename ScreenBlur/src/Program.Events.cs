@@ -130,8 +130,8 @@ namespace ScreenBlur
         {
             if (Set.SleepOnResume > 0)
             {
-                int i = Set.SleepOnResume == 1 ? ushort.MaxValue : 901234;
-                if (IdleTime > i)
+                int idleLimit = Set.SleepOnResume == 1 ? ushort.MaxValue : 901234;
+                if (IdleTime > idleLimit)
                 {
                     SleepSystem(true, false);
                 }
@@ -241,7 +241,7 @@ namespace ScreenBlur
                 {
                     if (IPC.Is(e, Str.DS + Sett.AppID, false))
                     {
-                        if (SaveSettings(out bool found))
+                        if (CloseSettingsWithoutSaving(out bool found))
                         {
                             Set.Read();
                             if (found)
@@ -253,7 +253,7 @@ namespace ScreenBlur
                     }
                     if (IPC.Is(e, "\\Hotkeys", false))
                     {
-                        if (SaveSettings(out bool found))
+                        if (CloseSettingsWithoutSaving(out bool found))
                         {
                             HK.Read(Err.Show);
                             if (found)
@@ -280,7 +280,7 @@ namespace ScreenBlur
         }
         private static void w_FileChanged()
         {
-            if (SaveSettings(out bool found))
+            if (CloseSettingsWithoutSaving(out bool found))
             {
                 Set.Users.Read();
                 Set.Users.ReadGuests();
@@ -297,7 +297,7 @@ namespace ScreenBlur
                 }
             }
         }
-        private static bool SaveSettings(out bool found)
+        private static bool CloseSettingsWithoutSaving(out bool found)
         {
             CanSaveSettings = false;
             found = Forms.Close(typeof(FormSet));
