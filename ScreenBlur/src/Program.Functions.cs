@@ -486,7 +486,7 @@ namespace ScreenBlur
         {
             try
             {
-                if ((IntPtr)FormWork.DesktopWindow != FormWork.ForeWindow)
+                if (FormWork.DesktopWindow != FormWork.ForeWindow)
                 {
                     var handle = FormWork.ForeWindow;
                     if (handle != IntPtr.Zero)
@@ -551,7 +551,7 @@ namespace ScreenBlur
         internal static void ShowSettings()
         {
             if (Lock.Locked || FileExplorerClosed || PassDialogsShowing
-                || Forms.Activate(typeof(FormSet), out Form Set) || Set != null) return;
+                || Forms.Activate(typeof(FormSet), out Form openSet) || openSet != null) return;
 
             if (Program.Set.ProtectSet || ProtectLockOnUse)
             {
@@ -777,8 +777,8 @@ namespace ScreenBlur
         }
         internal static void Quit(bool askPass)
         {
-            bool g = TimerOnLogin.Enabled;
-            if (g || PassDialogsShowing || !askPass ||
+            bool startPending = TimerOnLogin.Enabled;
+            if (startPending || PassDialogsShowing || !askPass ||
                     (!(Set.AskPassToQuit || ProtectLockOnUse) ||
                         Set.Users.AskAdminPass(Trans.Get("To quit ScreenBlur, your password is required"))))
             {
@@ -793,7 +793,7 @@ namespace ScreenBlur
                 }
 
                 Log.ApplicationExit();
-                if (g)
+                if (startPending)
                 {
                     Files.Create(NoAutoLockFile, Err.Silent);
                     Files.Delete(LockFile, Err.Silent);
