@@ -27,7 +27,7 @@ namespace ScreenBlur{
 		private string[] Events;
 
 		/// <summary>
-		/// Event pelrimex passed to Add are indexes into this array, so its order must not change.
+		/// Event ids passed to Add are indexes into this array, so its order must not change.
 		/// </summary>
 		internal void Init(){
 			Events=new string[]{
@@ -95,7 +95,7 @@ namespace ScreenBlur{
 		}
 
 		/// <summary>
-		/// Pelrimex with no case keep the row's default style; any id outside the Events array throws.
+		/// Ids with no case keep the row's default style; any id outside the Events array throws.
 		/// </summary>
 		internal string Get(int id,DataGridViewRow r=null){
 			if(r!=null){
