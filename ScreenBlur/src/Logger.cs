@@ -69,16 +69,16 @@ namespace ScreenBlur{
 			}
 			// One file per UTC day named yymmdd.dat, e.g. 2025-03-07 gives 250307.dat.
 			string path=$"{Program.LogsPath}{utcNow.Year-2000}{utcNow.Month.ToString("00")}{utcNow.Day.ToString("00")}.dat";
-			bool flag=Str.NotEmpty(text);
+			bool hasText=Str.NotEmpty(text);
 			using(BinaryWriter binaryWriter=Data.BW()){
 				double totalMinutes=Math.Floor(utcNow.TimeOfDay.TotalMinutes);
 				// The sign of the whole minute of day marks a text payload: 90.5 minutes becomes -90
 				// with text, and minute 0 with text is stored as -1 since -0 cannot be told apart.
-				binaryWriter.Write(Convert.ToInt16(flag?((totalMinutes==0.0)?(-1.0):(totalMinutes=-totalMinutes)):totalMinutes));
+				binaryWriter.Write(Convert.ToInt16(hasText?((totalMinutes==0.0)?(-1.0):(totalMinutes=-totalMinutes)):totalMinutes));
 				binaryWriter.Write(Convert.ToByte(id));
-				if(flag){
+				if(hasText){
 					int len;
-					byte[] array=Str.ToBytes(text,out len);
+					byte[] bytes=Str.ToBytes(text,out len);
 					// A zero length byte flags a following 16-bit length for texts over 255 bytes.
 					if(len>255){
 						binaryWriter.Write(Convert.ToByte(0));
@@ -86,7 +86,7 @@ namespace ScreenBlur{
 					}else{
 						binaryWriter.Write(Convert.ToByte(len));
 					}
-					binaryWriter.Write(Data.Encrypt(array));
+					binaryWriter.Write(Data.Encrypt(bytes));
 				}
 				// Write errors are shown while locked and ignored otherwise, each with a retry
 				// option.
@@ -155,26 +155,26 @@ namespace ScreenBlur{
 
 		internal void Clean(params string[] paths){
 			// Keeps 31 files by default; a value read from the file is limited to 10 through 100.
-			int num=31;
+			int daysToKeep=31;
 			using(StreamReader streamReader=Try.StreamReader(Program.DaysToKeepLogsFile,Err.Show)){
 				int days;
 				if(Data.HasData(streamReader)&&int.TryParse(streamReader.ReadLine().Trim(),out days)){
-					num=days;
-					if(num<10){
-						num=10;
-					}else if(num>100){
-						num=100;
+					daysToKeep=days;
+					if(daysToKeep<10){
+						daysToKeep=10;
+					}else if(daysToKeep>100){
+						daysToKeep=100;
 					}
 				}
 			}
 			foreach(string path in paths){
 				List<string> names=null;
 				int length=0;
-				if(Folders.GetFiles(path,".dat",out names,out length,false,Err.Show)&&length>num){
+				if(Folders.GetFiles(path,".dat",out names,out length,false,Err.Show)&&length>daysToKeep){
 					// Ascending name order is oldest first for yymmdd names, so the oldest surplus
 					// files are deleted.
 					names.Sort(new FileNameAscendingComparer());
-					length-=num;
+					length-=daysToKeep;
 					for(int i=0;i<length;i++){
 						Files.Delete(names[i],Err.Dialog);
 					}
