@@ -16,7 +16,7 @@ namespace ScreenBlur{
 		internal bool Locked;
 
 		private bool SoundVolumeMuted;
-		private uint SoundVolume = Convert.ToUInt32(0);
+		private uint SoundVolume = 0;
 		private Thread ThreadLockSound;
 		private Thread ThreadUnlockSound;
 
@@ -36,7 +36,7 @@ namespace ScreenBlur{
 			// shown instead.
 			if(!Program.Set.Users.GotAdminPass){
 				UI.Say(Trans.Get("The password was not set"),false,Err.Show,false);
-				Timers.JustRunOnce(new MethodInvoker(Program.ShowSettings));
+				Timers.JustRunOnce(Program.ShowSettings);
 				return;
 			}
 			// StopUpdate stays set until the blur form closes and is cleared together with Locked
@@ -47,9 +47,8 @@ namespace ScreenBlur{
 			// sound stays audible.
 			if(File.Exists(Program.LockSoundFile)){
 				if(ThreadLockSound==null||!ThreadLockSound.IsAlive){
-					Thread thread;
-					ThreadLockSound=thread=new Thread(PlayLockSound);
-					thread.Start();
+					ThreadLockSound=new Thread(PlayLockSound);
+					ThreadLockSound.Start();
 				}
 			}else if(r!=LockReason.preview){
 				MuteSound();
@@ -106,7 +105,7 @@ namespace ScreenBlur{
 			}
 			using(FormBlur formBlur=new FormBlur(r)){
 				if(r!=LockReason.preview){
-					((Control)Program.MenuQuick).Enabled=false;
+					Program.MenuQuick.Enabled=false;
 					if(unlockSpan>TimeSpan.Zero){
 						formBlur.SetUnlockSpan(unlockSpan);
 					}
@@ -146,7 +145,7 @@ namespace ScreenBlur{
 						break;
 					}
 					Program.StartFileExplorer();
-					((Control)Program.MenuQuick).Enabled=true;
+					Program.MenuQuick.Enabled=true;
 				}
 				// Runs for previews too, but only undoes a mute this object made itself.
 				lock(this){
@@ -155,9 +154,8 @@ namespace ScreenBlur{
 				UnmuteSound();
 				if(File.Exists(Program.UnlockSoundFile)){
 					if(ThreadUnlockSound==null||!ThreadUnlockSound.IsAlive){
-						Thread thread2;
-						ThreadUnlockSound=thread2=new Thread(PlayUnlockSound);
-						thread2.Start();
+						ThreadUnlockSound=new Thread(PlayUnlockSound);
+						ThreadUnlockSound.Start();
 					}
 				}
 			}
@@ -238,7 +236,7 @@ namespace ScreenBlur{
 						// On XP the old level is saved, and a level of zero is neither changed nor
 						// flagged.
 						if(SoundVolumeMuted=(SoundVolume=Sound.GetVolumeXp())!=0){
-							Sound.SetVolumeXp(Convert.ToUInt32(0));
+							Sound.SetVolumeXp(0);
 						}
 					}else{
 						MMDevice defaultAudioEndpoint=new MMDeviceEnumerator().GetDefaultAudioEndpoint(EDataFlow.eRender,ERole.eMultimedia);
