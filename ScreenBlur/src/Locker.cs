@@ -161,8 +161,8 @@ namespace ScreenBlur{
 			}
 			Sett.StopUpdate=false;
 			Locked=false;
-			foreach(Hotkey item2 in list){
-				item2.Unregister();
+			foreach(Hotkey item in list){
+				item.Unregister();
 			}
 			Program.ResetWait(r==LockReason.use);
 			if(quit){
