@@ -19,49 +19,49 @@ namespace ScreenBlur
 		/// <summary>
 		/// Array of users loaded from RTBox. The values may look like "#ID-001 John Doe".
 		/// </summary>
-		private List<string> GetUsers(string[] ln, out int count)
+		private List<string> GetUsers(string[] lines, out int count)
 		{
-			List<string> ee = new List<string>();
-			string et;
-			for (int i = 0; i < ln.Length; i++)
+			List<string> users = new List<string>();
+			string line;
+			for (int i = 0; i < lines.Length; i++)
 			{
-				if ((et = ln[i].Trim()).NotEmpty())
+				if ((line = lines[i].Trim()).NotEmpty())
 				{
-					ee.Add(et);
+					users.Add(line);
 				}
 			}
-			count = ee.Count;
-			return ee;
+			count = users.Count;
+			return users;
 		}
 
 		/// <summary>
 		/// Array of guests loaded from RTBox.
 		/// </summary>
-		private List<Guest> GetGuests(string[] ln, out int count)
+		private List<Guest> GetGuests(string[] lines, out int count)
 		{
-			List<Guest> ee = new List<Guest>();
-			string et;
-			for (int i = 0, ln_len = ln.Length; i < ln_len; i++)
+			List<Guest> guests = new List<Guest>();
+			string line;
+			for (int i = 0, len = lines.Length; i < len; i++)
 			{
-				if ((et = ln[i].Trim()).NotEmpty())
+				if ((line = lines[i].Trim()).NotEmpty())
 				{
-					string[] eet = Str.Split(et);
-					switch (eet.Length)
+					string[] parts = Str.Split(line);
+					switch (parts.Length)
 					{
 						case 1:
-							ee.Add(new Guest() { Name = eet[0] });
+							guests.Add(new Guest() { Name = parts[0] });
 							break;
 						case 2:
-							ee.Add(new Guest() { Name = eet[0], Pass = eet[1] });
+							guests.Add(new Guest() { Name = parts[0], Pass = parts[1] });
 							break;
 						default:
-							ee.Add(new Guest() { Name = eet[0], Pass = ln[i].Substring(ln[i].IndexOf(Str.SP) + 1) });
+							guests.Add(new Guest() { Name = parts[0], Pass = lines[i].Substring(lines[i].IndexOf(Str.SP) + 1) });
 							break;
 					}
 				}
 			}
-			count = ee.Count;
-			return ee;
+			count = guests.Count;
+			return guests;
 		}
 
 		public bool Update(RichTextBox rtboxUsers, RichTextBox rtboxGuests)
@@ -253,28 +253,28 @@ namespace ScreenBlur
 			}
 			List<User> usersAdded_res = new List<User>();
 			int ib = 0;
-			int ilf = -1;
+			int lastFound = -1;
 			for (; ib < newUsersLen; ib++) // Add new users:
 			{
 				string newName = GetUserName(newUsers[ib]);
 				if (FindUser(newName, out string found, out int index))
 				{
-					ilf = index;
+					lastFound = index;
 				}
 				else
 				{
 					User user = new User() { Name = newName };
 					if (SetUserPass(user))
 					{
-						if (ilf > users.Count - 2)
+						if (lastFound > users.Count - 2)
 						{
 							users.Add(user);
 						}
 						else
 						{
-							users.Insert(ilf + 1, user);
+							users.Insert(lastFound + 1, user);
 						}
-						ilf++; // The next new user goes after this one, keeping the list order.
+						lastFound++; // The next new user goes after this one, keeping the list order.
 						usersAdded_res.Add(user);
 						usersAdded++;
 					}
@@ -509,7 +509,7 @@ namespace ScreenBlur
 				}
 				return false;
 			}
-			if (Files.ReadLines(textFilePath, out bool exists, out string[] lines_, out int ln))
+			if (Files.ReadLines(textFilePath, out bool exists, out string[] lines, out int ln))
 			{
 				if (ln == 0)
 				{
@@ -517,7 +517,7 @@ namespace ScreenBlur
 				}
 				for (int i = 0; i < ln; i++)
 				{
-					if (!Sp(lines_[i]))
+					if (!Sp(lines[i]))
 					{
 						return dtnow;
 					}
@@ -758,15 +758,15 @@ namespace ScreenBlur
 						{
 							if (ok)
 							{
-								List<string> ln = new List<string>();
-								string et;
+								List<string> lines = new List<string>();
+								string line;
 								int len = 0;
 								while (!sr.EndOfStream)
 								{
-									et = sr.ReadLine().Trim();
-									if (et.Length > 0)
+									line = sr.ReadLine().Trim();
+									if (line.Length > 0)
 									{
-										ln.Add(et);
+										lines.Add(line);
 										len++;
 										if (len == 2500)
 										{
@@ -776,7 +776,7 @@ namespace ScreenBlur
 								}
 								if (len > 0)
 								{
-									Guests.AddRange(GetGuests(ln.ToArray(), out int newGuestsLen));
+									Guests.AddRange(GetGuests(lines.ToArray(), out int newGuestsLen));
 									if (WriteGuests(Guests))
 									{
 										Files.Delete(path);
