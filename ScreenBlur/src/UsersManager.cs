@@ -563,7 +563,7 @@ namespace ScreenBlur
 					}
 				}
 			}
-			catch (ArgumentOutOfRangeException ex) // Could easily happen in some way (concurrency or someone else).
+			catch (ArgumentOutOfRangeException) // Could easily happen in some way (concurrency or someone else).
 			{
 			}
 		}
@@ -586,7 +586,7 @@ namespace ScreenBlur
 					}
 				}
 			}
-			catch (ArgumentOutOfRangeException ex) // Could easily happen in some way (concurrency or someone else).
+			catch (ArgumentOutOfRangeException) // Could easily happen in some way (concurrency or someone else).
 			{
 			}
 		}
@@ -695,7 +695,7 @@ namespace ScreenBlur
 					}
 				}
 			}
-			catch (ArgumentOutOfRangeException ex) // Could easily happen in some way (concurrency or someone else).
+			catch (ArgumentOutOfRangeException) // Could easily happen in some way (concurrency or someone else).
 			{
 			}
 		}
