@@ -595,7 +595,7 @@ namespace ScreenBlur
                 using (var p = Process.GetProcessById(Env.GetProcessIdFromWindowHandle(h)))
                 {
                     string path = p.MainModule.FileName;
-                    if (path.EndsWith(Exp, Str.Case))
+                    if (path.EndsWith(ExplorerPath, Str.Case))
                     {
                         FormWork.CloseWindow(h);
                     }
@@ -646,7 +646,7 @@ namespace ScreenBlur
                     {
                         try
                         {
-                            if (p.MainModule.FileName.EndsWith(Exp, Str.Case))
+                            if (p.MainModule.FileName.EndsWith(ExplorerPath, Str.Case))
                             {
                                 return true;
                             }
@@ -695,7 +695,7 @@ namespace ScreenBlur
                         {
                             try
                             {
-                                if (ap.MainModule.FileName.EndsWith(Exp, Str.Case))
+                                if (ap.MainModule.FileName.EndsWith(ExplorerPath, Str.Case))
                                 {
                                     ap.Kill();
                                 }

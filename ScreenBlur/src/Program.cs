@@ -109,7 +109,7 @@ namespace ScreenBlur
         #region [ misc ] <----------------------------------------------------->
 
         internal static readonly int MaxPassLen = 100;
-        private static readonly string Exp = Str.VS + Str.DS + "Windows" + Str.DS + "explorer.exe";
+        private static readonly string ExplorerPath = Str.VS + Str.DS + "Windows" + Str.DS + "explorer.exe";
         private static readonly TimeSpan FiveMinutes = TimeSpan.FromMinutes(5.0);
 
         private static Bitmap ScreenBmp;
