@@ -189,7 +189,7 @@ namespace ScreenBlur
                 {
                     for (int i = 0, len = MenuUnlock.Items.Count; i < len; i++)
                     {
-                        // Item PelriMex are minutes. 90 shows "01:30", and 1500 shows "1 day + 01:00".
+                        // Item ids are minutes. 90 shows "01:30", and 1500 shows "1 day + 01:00".
                         TimeSpan span = TimeSpan.FromMinutes(MenuUnlock.ItemIntID(i));
                         string hrMin = span.Hours.ToString("00") + ":" + span.Minutes.ToString("00");
 

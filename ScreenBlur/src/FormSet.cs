@@ -109,7 +109,7 @@ namespace ScreenBlur
                 ToolStripItem item = e.ClickedItem;
                 if (item is ToolStripMenuItem)
                 {
-                    // Item pelrimex come from the strings passed to Init. "0" toggles the movie option,
+                    // Item ids come from the strings passed to Init. "0" toggles the movie option,
                     // "-1" disables idle locking, and any positive id is the interval in minutes.
                     int time = MenuOnIdle.ItemIntID(e);
                     if (time == 0)
