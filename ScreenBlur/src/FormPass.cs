@@ -26,7 +26,7 @@ namespace ScreenBlur
 
 		public FormPass(string reason)
 		{
-			Interface.Forms.Set((Form)this, new MethodInvoker(InitializeComponent), null, (Interface.SaveBounds)2, false);
+			Interface.Forms.Set((Form)this, new MethodInvoker(InitializeComponent), null, Interface.SaveBounds.Size, false);
 			// Mono scales the auto-sized table a second time when saved bounds are restored; on
 			// Windows it already has its preferred size.
 			tablePass.Size = tablePass.PreferredSize;
@@ -124,7 +124,7 @@ namespace ScreenBlur
 				// A length equal to Program.MaxPassLen is accepted.
 				if (length > Program.MaxPassLen)
 				{
-					Interface.UI.Say(Trans.Get("The password is too long." + Str.NL + "Maximum number of characters is:") + Str.SP + Program.MaxPassLen, false, (Err)0, true);
+					Interface.UI.Say(Trans.Get("The password is too long." + Str.NL + "Maximum number of characters is:") + Str.SP + Program.MaxPassLen, false, Err.Dialog, true);
 					tboxPass.Focus();
 				}
 				else
@@ -135,7 +135,7 @@ namespace ScreenBlur
 			}
 			else
 			{
-				Interface.UI.Say(Trans.Get("Type the password"), false, (Err)0, true);
+				Interface.UI.Say(Trans.Get("Type the password"), false, Err.Dialog, true);
 				tboxPass.Focus();
 			}
 		}
