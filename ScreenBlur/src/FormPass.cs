@@ -26,7 +26,7 @@ namespace ScreenBlur
 
 		public FormPass(string reason)
 		{
-			Interface.Forms.Set((Form)this, new MethodInvoker(InitializeComponent), null, Interface.SaveBounds.Size, false);
+			Interface.Forms.Set(this, InitializeComponent, null, Interface.SaveBounds.Size, false);
 			// Mono scales the auto-sized table a second time when saved bounds are restored; on
 			// Windows it already has its preferred size.
 			tablePass.Size = tablePass.PreferredSize;
