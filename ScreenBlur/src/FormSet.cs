@@ -411,16 +411,16 @@ namespace ScreenBlur
 
                 bool ctrl = (e.Modifiers & Keys.Control) == Keys.Control;
                 bool shft = (e.Modifiers & Keys.Shift) == Keys.Shift;
-                bool alet = (e.Modifiers & Keys.Alt) == Keys.Alt;
+                bool alt = (e.Modifiers & Keys.Alt) == Keys.Alt;
 
                 // At least one of Ctrl, Shift or Alt is required, and the Windows keys are
                 // rejected. Other combinations keep capture running.
-                if ((ctrl || shft || alet) && key != Keys.None && key != Keys.LWin && key != Keys.RWin)
+                if ((ctrl || shft || alt) && key != Keys.None && key != Keys.LWin && key != Keys.RWin)
                 {
                     // Hotkeys 0 and 1 (quick menu and settings) affect the tray icon, so it is
                     // refreshed when either changes. Capture ends after any valid combination,
                     // whether or not registration succeeded.
-                    if (Program.HK.Register(hkey, ctrl, shft, alet, false, key) && hkey < 2)
+                    if (Program.HK.Register(hkey, ctrl, shft, alt, false, key) && hkey < 2)
                         Program.UpTrayIcon();
 
                     StopSetHotkey();
