@@ -820,14 +820,14 @@ namespace ScreenBlur
             const int max = 255 * 5;
             object cv = gridUse.Rows[e.RowIndex].Cells[1].Value;
 
-            if (cv != null && int.TryParse(cv.ToString(), out int col))
+            if (cv != null && int.TryParse(cv.ToString(), out int minutes))
             {
-                if (col > max) col = max;
-                if (col < 0) col = 0;
+                if (minutes > max) minutes = max;
+                if (minutes < 0) minutes = 0;
 
                 // Rounds up to the next multiple of 5 and stores 5-minute units: 31 becomes 7 (35
                 // minutes), 1 becomes 1 (5 minutes), and 0 stays 0.
-                byte o = (byte)((col + 4) / 5);
+                byte o = (byte)((minutes + 4) / 5);
 
                 Program.Set.OnUse[OnUseIndex(e.RowIndex)] = o;
 
