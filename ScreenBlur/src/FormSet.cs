@@ -19,7 +19,7 @@ namespace ScreenBlur
         /// <summary>
         /// Cell value saved at edit start, restored when the edit cannot be parsed.
         /// </summary>
-        private int Min;
+        private int SavedMinutes;
 
         internal FormSet()
         {
@@ -802,7 +802,7 @@ namespace ScreenBlur
         {
             // Keeps the current minutes so a failed edit can restore them. The cell is then
             // cleared so typing starts from empty.
-            Min = int.Parse(gridUse.Rows[e.RowIndex].Cells[1].Value.ToString());
+            SavedMinutes = int.Parse(gridUse.Rows[e.RowIndex].Cells[1].Value.ToString());
             gridUse.Rows[e.RowIndex].Cells[1].Value = string.Empty;
         }
         private void gridUse_CellEndEdit(object sender, DataGridViewCellEventArgs e)
@@ -846,7 +846,7 @@ namespace ScreenBlur
             else
             {
                 // Empty or non-numeric input puts back the value saved when the edit began.
-                gridUse.Rows[e.RowIndex].Cells[1].Value = Min;
+                gridUse.Rows[e.RowIndex].Cells[1].Value = SavedMinutes;
             }
 
             if (Program.Set.LockOnUse)
@@ -859,7 +859,7 @@ namespace ScreenBlur
             // Mono ends an edit by Esc without CellEndEdit, only removing the editing control, so
             // the minutes the cell was emptied of at edit start are put back here.
             if (!gridUse.IsCurrentCellInEditMode && string.Empty.Equals(gridUse.CurrentCell.Value))
-                gridUse.CurrentCell.Value = Min;
+                gridUse.CurrentCell.Value = SavedMinutes;
         }
         private void tableUse_Click(object sender, EventArgs e)
         {
