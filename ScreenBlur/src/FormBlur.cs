@@ -199,7 +199,7 @@ namespace ScreenBlur
                     }
                 }
 
-                void unlsp(object s, ToolStripItemClickedEventArgs e)
+                void menuUnlock_ItemClicked(object s, ToolStripItemClickedEventArgs e)
                 {
                     pboxIM.Focus();
                     TimeSpan unlSpan = TimeSpan.FromMinutes(MenuUnlock.ItemIntID(e));
@@ -211,7 +211,7 @@ namespace ScreenBlur
                     }
                 }
 
-                MenuX.InitSlim(ref MenuUnlock, this, setMenuUnlockTxt, unlsp, autoUn);
+                MenuX.InitSlim(ref MenuUnlock, this, setMenuUnlockTxt, menuUnlock_ItemClicked, autoUn);
 
                 MenuAction.SuspendLayout();
                 MenuAction.Items.Insert(0, MenuX.Separator);
