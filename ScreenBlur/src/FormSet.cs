@@ -19,7 +19,7 @@ namespace ScreenBlur
         /// <summary>
         /// Cell value saved at edit start, restored when the edit cannot be parsed.
         /// </summary>
-        private int Min;
+        private int SavedMinutes;
 
         internal FormSet()
         {
@@ -109,7 +109,7 @@ namespace ScreenBlur
                 ToolStripItem item = e.ClickedItem;
                 if (item is ToolStripMenuItem)
                 {
-                    // Item pelrimex come from the strings passed to Init. "0" toggles the movie option,
+                    // Item ids come from the strings passed to Init. "0" toggles the movie option,
                     // "-1" disables idle locking, and any positive id is the interval in minutes.
                     int time = MenuOnIdle.ItemIntID(e);
                     if (time == 0)
@@ -411,16 +411,16 @@ namespace ScreenBlur
 
                 bool ctrl = (e.Modifiers & Keys.Control) == Keys.Control;
                 bool shft = (e.Modifiers & Keys.Shift) == Keys.Shift;
-                bool alet = (e.Modifiers & Keys.Alt) == Keys.Alt;
+                bool alt = (e.Modifiers & Keys.Alt) == Keys.Alt;
 
                 // At least one of Ctrl, Shift or Alt is required, and the Windows keys are
                 // rejected. Other combinations keep capture running.
-                if ((ctrl || shft || alet) && key != Keys.None && key != Keys.LWin && key != Keys.RWin)
+                if ((ctrl || shft || alt) && key != Keys.None && key != Keys.LWin && key != Keys.RWin)
                 {
                     // Hotkeys 0 and 1 (quick menu and settings) affect the tray icon, so it is
                     // refreshed when either changes. Capture ends after any valid combination,
                     // whether or not registration succeeded.
-                    if (Program.HK.Register(hkey, ctrl, shft, alet, false, key) && hkey < 2)
+                    if (Program.HK.Register(hkey, ctrl, shft, alt, false, key) && hkey < 2)
                         Program.UpTrayIcon();
 
                     StopSetHotkey();
@@ -802,7 +802,7 @@ namespace ScreenBlur
         {
             // Keeps the current minutes so a failed edit can restore them. The cell is then
             // cleared so typing starts from empty.
-            Min = int.Parse(gridUse.Rows[e.RowIndex].Cells[1].Value.ToString());
+            SavedMinutes = int.Parse(gridUse.Rows[e.RowIndex].Cells[1].Value.ToString());
             gridUse.Rows[e.RowIndex].Cells[1].Value = string.Empty;
         }
         private void gridUse_CellEndEdit(object sender, DataGridViewCellEventArgs e)
@@ -820,14 +820,14 @@ namespace ScreenBlur
             const int max = 255 * 5;
             object cv = gridUse.Rows[e.RowIndex].Cells[1].Value;
 
-            if (cv != null && int.TryParse(cv.ToString(), out int col))
+            if (cv != null && int.TryParse(cv.ToString(), out int minutes))
             {
-                if (col > max) col = max;
-                if (col < 0) col = 0;
+                if (minutes > max) minutes = max;
+                if (minutes < 0) minutes = 0;
 
                 // Rounds up to the next multiple of 5 and stores 5-minute units: 31 becomes 7 (35
                 // minutes), 1 becomes 1 (5 minutes), and 0 stays 0.
-                byte o = (byte)((col + 4) / 5);
+                byte o = (byte)((minutes + 4) / 5);
 
                 Program.Set.OnUse[OnUseIndex(e.RowIndex)] = o;
 
@@ -846,7 +846,7 @@ namespace ScreenBlur
             else
             {
                 // Empty or non-numeric input puts back the value saved when the edit began.
-                gridUse.Rows[e.RowIndex].Cells[1].Value = Min;
+                gridUse.Rows[e.RowIndex].Cells[1].Value = SavedMinutes;
             }
 
             if (Program.Set.LockOnUse)
@@ -859,7 +859,7 @@ namespace ScreenBlur
             // Mono ends an edit by Esc without CellEndEdit, only removing the editing control, so
             // the minutes the cell was emptied of at edit start are put back here.
             if (!gridUse.IsCurrentCellInEditMode && string.Empty.Equals(gridUse.CurrentCell.Value))
-                gridUse.CurrentCell.Value = Min;
+                gridUse.CurrentCell.Value = SavedMinutes;
         }
         private void tableUse_Click(object sender, EventArgs e)
         {
