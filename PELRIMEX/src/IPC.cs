@@ -545,13 +545,13 @@ namespace PELRIMEX
         /// <summary>
         /// Checks whether the file created was any of the specified IPC files.
         /// </summary>
-        public static bool Are(FileSystemEventArgs e, params string[] ipcIds)
+        public static bool Are(FileSystemEventArgs e, params string[] ipcIDs)
         {
             // Ids are tried in order, and the first match stops the loop. Each Is call
             // restarts the window even when it does not match.
-            for (int a = 0, b = ipcIds.Length; a < b; a++)
+            for (int a = 0, b = ipcIDs.Length; a < b; a++)
             {
-                if (Is(e, ipcIds[a])) { return true; }
+                if (Is(e, ipcIDs[a])) { return true; }
             }
 
             return false;
@@ -559,20 +559,20 @@ namespace PELRIMEX
         /// <summary>
         /// Checks whether the file created was any of the specified IPC files.
         /// </summary>
-        public static bool Are(FileSystemEventArgs e, out string text, Err showErr, params string[] ipcIds)
+        public static bool Are(FileSystemEventArgs e, out string text, Err showErr, params string[] ipcIDs)
         {
             bool success;
-            return Are(e, out text, out success, showErr, ipcIds);
+            return Are(e, out text, out success, showErr, ipcIDs);
         }
         /// <summary>
         /// Checks whether the file created was any of the specified IPC files.
         /// </summary>
-        public static bool Are(FileSystemEventArgs e, out string text, out bool success, Err showErr, params string[] ipcIds)
+        public static bool Are(FileSystemEventArgs e, out string text, out bool success, Err showErr, params string[] ipcIDs)
         {
-            for (int a = 0, b = ipcIds.Length; a < b; a++)
+            for (int a = 0, b = ipcIDs.Length; a < b; a++)
             {
                 // Always matches per-user names. Ids meant to be global need AreGlobal.
-                if (Is(e, ipcIds[a], out text, out success, false, showErr)) { return true; }
+                if (Is(e, ipcIDs[a], out text, out success, false, showErr)) { return true; }
             }
 
             text = Str.Empty;
@@ -582,11 +582,11 @@ namespace PELRIMEX
         /// <summary>
         /// Checks whether the file created was any of the specified IPC files.
         /// </summary>
-        public static bool AreGlobal(FileSystemEventArgs e, params string[] ipcIds)
+        public static bool AreGlobal(FileSystemEventArgs e, params string[] ipcIDs)
         {
-            for (int a = 0, b = ipcIds.Length; a < b; a++)
+            for (int a = 0, b = ipcIDs.Length; a < b; a++)
             {
-                if (Is(e, ipcIds[a], true)) { return true; }
+                if (Is(e, ipcIDs[a], true)) { return true; }
             }
 
             return false;
@@ -594,13 +594,13 @@ namespace PELRIMEX
         /// <summary>
         /// Checks whether the file created was any of the specified IPC files.
         /// </summary>
-        public static bool AreGlobal(FileSystemEventArgs e, out string text, Err showErr, params string[] ipcIds)
+        public static bool AreGlobal(FileSystemEventArgs e, out string text, Err showErr, params string[] ipcIDs)
         {
             // The text is only set from the first matching id. If the read fails, this still
             // returns true.
-            for (int a = 0, b = ipcIds.Length; a < b; a++)
+            for (int a = 0, b = ipcIDs.Length; a < b; a++)
             {
-                if (Is(e, ipcIds[a], out text, true, showErr)) { return true; }
+                if (Is(e, ipcIDs[a], out text, true, showErr)) { return true; }
             }
 
             text = Str.Empty;
