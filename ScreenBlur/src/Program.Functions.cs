@@ -434,17 +434,17 @@ namespace ScreenBlur
                 if (Str.NotEmpty(Set.SelectedBackIm))
                 {
                     var f = BgImPath + Set.SelectedBackIm;
-                    var nwoe = Paths.GetNameWithoutExt(Set.SelectedBackIm);
+                    var name = Paths.GetNameWithoutExt(Set.SelectedBackIm);
 
-                    // front screen image && use background image
-                    bool _FS_BGIm = Str.Equal(nwoe, out int Id, "screen+blur", "_screen+blur");
+                    // the screen itself, blurred, is the background image
+                    bool screenAsBackIm = Str.Equal(name, out int Id, "screen+blur", "_screen+blur");
 
-                    if ((!update && _FS_BGIm) || preview) // up-to-date backImage may differ
+                    if ((!update && screenAsBackIm) || preview) // up-to-date backImage may differ
                     {
                         Im.Set(ref DeskIm, ScreenX.ScreenShot()); // Copy the screen for internal use
                     }
 
-                    if (_FS_BGIm)
+                    if (screenAsBackIm)
                     {
                         if (DeskIm != null)
                         {
@@ -462,8 +462,8 @@ namespace ScreenBlur
                             using (Image orig = Image.FromFile(f))
                             {
                                 var back = Im.Clone(orig);
-                                if (nwoe.StartsWith("_")) back = Im.Colorize(back, Set.FrontColor);
-                                if (Str.EndsWith(nwoe, "+blur", true)) back = Im.GaussianBlur(back, Set.BackImBlur);
+                                if (name.StartsWith("_")) back = Im.Colorize(back, Set.FrontColor);
+                                if (Str.EndsWith(name, "+blur", true)) back = Im.GaussianBlur(back, Set.BackImBlur);
 
                                 Im.Set(ref BackIm, back);
                             }
