@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 
-
 namespace PELRIMEX.Interface
 {
     public static class Ev
